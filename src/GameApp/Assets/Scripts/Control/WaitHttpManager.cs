@@ -1,0 +1,57 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class WaitHttpManager : WelbeTec.DesignPattern.Singleton<WaitHttpManager>
+{
+	public WaitHttpManager()
+	{ }
+
+    public string URL
+    {
+        get;
+        set;
+    }
+
+    public Dictionary<string, string> Post
+    {
+        get;
+        set;
+    }
+
+    public Protocol.OnWaitHttp WaitHttp
+    {
+        get;
+        set;
+    }
+
+    public bool IsHash
+    {
+        get;
+        set;
+    }
+
+    public bool IsConnect
+    {
+        get;
+        set;
+    }
+
+	
+	
+	public eHttpTimeout TimeOutStatue
+	{
+        get;
+        set;
+	}
+
+
+    public void SaveProtocal(string url, Dictionary<string, string> post, Protocol.OnWaitHttp waitHttp, bool isHash, bool isConnect)
+    { 
+        this.URL = url;
+        this.Post = post;
+        this.WaitHttp = waitHttp;
+        this.IsHash = isHash;
+        this.IsConnect = isConnect;
+		this.TimeOutStatue = eHttpTimeout.None;
+    }
+}

@@ -1,0 +1,64 @@
+using UnityEngine;
+using WelbeTec.DesignPattern;
+
+/// <summary>
+/// 프로필 이미지 선택 UI
+/// </summary>
+public class UI054 : BaseUI
+{
+
+    protected override void OnLoadComplete()
+    {
+        Singleton<GTextConst>.Inst.LabelText("UI054/S02/L01", 159);
+
+        ComponentUtil.SetButtonClickEvt(this, "B01", "DoColse");
+
+        int index = Singleton<GPlayer>.Inst.HeadKind;
+
+        for (int i = 1; i <= 9; i++)
+        {
+            GameObject go = GameObjectUtil.FindChildGameObjectByName(gameObject, string.Format("B{0:00}", i + 10));
+            if (go != null)
+            {
+                UIBtnMsg btnMsg = go.AddComponent<UIBtnMsg>();
+                btnMsg.SetOnClickFunction(gameObject, "DoClick", i);
+
+                if (index == i)
+                {
+                    UIToggle ut = go.GetComponent<UIToggle>();
+                    if (ut != null)
+                        ut.value = true;
+                }
+            }
+        }
+    }
+
+    public override string ResName
+    {
+        get { return "UI054"; }
+    }
+
+    private void DoClick(GameObject button)
+    {
+        int i = button.GetComponent<UIBtnMsg>().Index;
+        Singleton<GPlayer>.Inst.HeadKind = i;
+
+        MonoSingleton<Protocol>.Inst.SendSetHeadPic(i);
+        //선택 했으니깐 보내삼
+
+        if (HeadPicChangeEvt != null)
+            HeadPicChangeEvt.Invoke();
+
+        DoColse();
+    }
+    private void DoColse()
+    {
+        MonoSingleton<UIManager>.Inst.CloseUI(54);
+    }
+
+    public OnHeadPicChangeEvt HeadPicChangeEvt
+    {
+        get;
+        set;
+    }
+}
