@@ -53,7 +53,7 @@ public class Main : MonoBehaviour
         {
             if (Input.GetKey(KeyCode.Escape))
             {
-                if (NewHandManager.Inst.InNewHand())
+                if (NewHandManager.Inst.InNewHand(AnimalBoard.Inst.NowStageNo == 0 ? eNewHand.RecruitAnt : AnimalBoard.Inst.NowStageNo))
                 {
                     return;
                 }
@@ -68,9 +68,11 @@ public class Main : MonoBehaviour
                     GMessage.Inst.ShowMessageBox(
                         GTextConst.Inst[296],
                         QuitGame,
-                        nYes: 190,
-                        act2: CancelQuitGame,
-                        nNo: 157);
+                        null,
+                        CancelQuitGame,
+                        null,
+                        190,
+                        157);
 
                 }
                 return;

@@ -101,7 +101,7 @@ public class Protocol : MonoSingleton<Protocol>
 
     IEnumerator CheckNetworkDisconnect(WWW www,string url, Dictionary<string, string> post, OnWaitHttp waitHttp, bool isHash)
     {
-        UIManager.Inst.OpenUI((uint)eUIKind.Waiting);
+        UIManager.Inst.OpenUI((int)eUIKind.Waiting);
         yield return new WaitForSeconds(10);
 
         D.Log("CheckNetworkDisconnect:{0}", WaitHttpManager.Inst.TimeOutStatue);
@@ -114,9 +114,9 @@ public class Protocol : MonoSingleton<Protocol>
             yield break;
         }
 
-        if (UIManager.Inst.IsUIVisible((uint)eUIKind.Waiting))
+        if (UIManager.Inst.IsUIVisible((int)eUIKind.Waiting))
         {
-            UIManager.Inst.CloseUI((uint)eUIKind.Waiting);
+            UIManager.Inst.CloseUI((int)eUIKind.Waiting);
         }
 
         D.Log("is timeout");
@@ -140,7 +140,7 @@ public class Protocol : MonoSingleton<Protocol>
         OnWaitHttp func = (OnWaitHttp)param[2];
         bool isHash = (bool)param[3];
         POST(url,dictionary,func,isHash,true);
-        UIManager.Inst.OpenUI((uint)eUIKind.Waiting);
+        UIManager.Inst.OpenUI((int)eUIKind.Waiting);
     }
 
     public void HandleTransform()
@@ -149,7 +149,7 @@ public class Protocol : MonoSingleton<Protocol>
         GameDataManager.Inst.Save();
         GameDataManager.Inst.SaveTemp();
         UIManager.Inst.CloseAllUI();
-        UIManager.Inst.OpenUI((uint)eUIKind.SNS);
+        UIManager.Inst.OpenUI((int)eUIKind.SNS);
     }
 
     private bool checkResponse(WWW www)
@@ -160,7 +160,7 @@ public class Protocol : MonoSingleton<Protocol>
             {
                 WaitHttpManager.Inst.TimeOutStatue = eHttpTimeout.NotTimeout;
                 D.Log("checkResponse: not time out");
-                UIManager.Inst.CloseUI((uint)eUIKind.Waiting);
+                UIManager.Inst.CloseUI((int)eUIKind.Waiting);
             }
             
             if (www.text.Contains("err:"))
@@ -393,11 +393,11 @@ public class Protocol : MonoSingleton<Protocol>
                 MonoSingleton<NewHandManager>.Inst.Step = GPlayer.Inst.Data.NewHandStep;
                 if (GPlayer.Inst.Name == string.Empty)
                 {
-                    UIManager.Inst.OpenUI((uint)eUIKind.Prologue);
+                    UIManager.Inst.OpenUI((int)eUIKind.Prologue);
                 }
                 else
                 {                   
-                    UIManager.Inst.OpenUI((uint)eUIKind.Main);
+                    UIManager.Inst.OpenUI((int)eUIKind.Main);
 
                     if(MonoSingleton<NewHandManager>.Inst.InNewHand(1))
                     {
@@ -515,7 +515,7 @@ public class Protocol : MonoSingleton<Protocol>
                         GPlayer.Inst.ID = result.ID;
                         HashKey = result.Key;
                         GameDataManager.Inst.Save();
-                        UIManager.Inst.CloseUI((uint)eUIKind.TransID);
+                        UIManager.Inst.CloseUI((int)eUIKind.TransID);
                         GMessage.Inst.ShowCentralMsg(10003,true);
                         break;
                     case 2:
@@ -552,7 +552,7 @@ public class Protocol : MonoSingleton<Protocol>
                 date = GFunction.UTCTransformLocal(date);
                 TransformDate = date.ToString("g", CultureInfo.CreateSpecificCulture("ja-JP"));
 
-                UIManager.Inst.OpenUI((uint)eUIKind.TransCodeInf,TransformDate);
+                UIManager.Inst.OpenUI((int)eUIKind.TransCodeInf,TransformDate);
                 GameDataManager.Inst.Save();
             }
             catch (Exception e)
@@ -807,8 +807,8 @@ public class Protocol : MonoSingleton<Protocol>
                     sInviteGiftResult res;
                     res = (sInviteGiftResult)JsonConvert.DeserializeObject(www.text, typeof(sInviteGiftResult));
                     GPlayer.Inst.InviteID = res.InviteID;
-                    GPlayer.Inst.AddMoney(res.Value);
-                    UIManager.Inst.CloseUI((uint)eUIKind.InviteFriend);
+                    GPlayer.Inst.AddMoney(res.Value, false);
+                    UIManager.Inst.CloseUI((int)eUIKind.InviteFriend);
                     GMessage.Inst.ShowCentralMsg(301, true);
                     GameDataManager.Inst.Save();
 
@@ -982,7 +982,7 @@ public class Protocol : MonoSingleton<Protocol>
 
     void DoStageControlEvet()
     {
-        if (UIManager.Inst.IsUIVisible((uint)eUIKind.Stage))
+        if (UIManager.Inst.IsUIVisible((int)eUIKind.Stage))
         {
             AnimalBoard.Inst.StageControlEnable(true);
         }
@@ -1022,7 +1022,7 @@ public class Protocol : MonoSingleton<Protocol>
                 GPlayer.Inst.DecMoney(result.Value);
                 GPlayer.Inst.PowerFull();
 
-                UIManager.Inst.CloseUI((uint)eUIKind.Power);
+                UIManager.Inst.CloseUI((int)eUIKind.Power);
                 UIManager.Inst.OpenUI010((uint)eUI010MessageKind.PowerFull, true);
                 GameDataManager.Inst.Save();
 
@@ -1065,7 +1065,7 @@ public class Protocol : MonoSingleton<Protocol>
                         }
                         GameDataManager.Inst.Save();
                         UIManager.Inst.OpenUI076(result.ItemAy);
-                        UIManager.Inst.CloseUI((uint)eUIKind.Gift);
+                        UIManager.Inst.CloseUI((int)eUIKind.Gift);
                         break;
                     case 2:
                         GMessage.Inst.ShowCentralMsg(326);

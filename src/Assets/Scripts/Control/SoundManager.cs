@@ -336,4 +336,8 @@ public class SoundManager : MonoSingleton<SoundManager>
 		}
 		return -1;
 	}
+	/// <summary>
+	/// 背景音樂編號 (Music/MNN)
+	/// </summary>
+	public enum eMUSIC { BOSS = 3 }
 }

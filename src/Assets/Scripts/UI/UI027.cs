@@ -192,7 +192,7 @@ public class UI027 : BaseUI
         MonoSingleton<EffectManager>.Inst.SetEffect("E024",mStarSprAy[mNowStarIndex].gameObject,Vector3.one, StarEffectEnd);
     }
 
-    private void StarEffectEnd(GameObject obj)
+    private void StarEffectEnd(object obj)
     {
         if (mNowStarIndex >= mStarSprAy.Length)
             return;

@@ -559,7 +559,7 @@ public class UI008 : BaseUI
 		if (mMapNo == 1 && GConst.GAME_FIRM == eFirm.PeldaTro)
 		{
 			//解鎖需要迷你狗數量不足。
-            Singleton<GMessage>.Inst.ShowMessageBox(Singleton<GTextConst>.Inst[319, Singleton<GTextConst>.Inst[153, 4]], DoUnlockBilling);
+            Singleton<GMessage>.Inst.ShowMessageBox(Singleton<GTextConst>.Inst[319, Singleton<GTextConst>.Inst[153, 4]], DoUnlockBilling, null);
 		}
 		else
 		{
@@ -674,7 +674,7 @@ public class UI008 : BaseUI
 			Singleton<GMessage>.Inst.ShowCentralMsg(309);
 			return ;		
 		}	
-		Singleton<GMessage>.Inst.ShowMessageBox(Singleton<GTextConst>.Inst[302], ShowAd);
+		Singleton<GMessage>.Inst.ShowMessageBox(Singleton<GTextConst>.Inst[302], ShowAd, null);
 	}
 	
 	void ShowAd(object data)
@@ -1242,8 +1242,9 @@ public class UI008 : BaseUI
 	}	
 	
 	#region 
-	public void TreeEffectEnd(GameObject obj)
+	public void TreeEffectEnd(object args)
 	{
+		GameObject obj = args as GameObject;
 		if(obj == null){	
 			return ;
 		}

@@ -73,7 +73,7 @@ public class UI012 : BaseUI {
 	/// </summary>
 	private void Buy() 
 	{
-		GPlayer.Inst.AddPower(1);
+		GPlayer.Inst.AddPower(1, false);
 	}
 
 	private void DoOpenStore(object data)

@@ -167,7 +167,7 @@ public class UI013 : BaseUI
 			}
 			else if (kind == 6)
 			{
-				GPlayer.Inst.AddPower(5);
+				GPlayer.Inst.AddPower(5, false);
 			}
 			else if (kind == 7)
 			{

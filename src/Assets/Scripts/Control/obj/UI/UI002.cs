@@ -67,18 +67,18 @@ public class UI002 : BaseUI {
 		{
 	        if(GPlayer.Inst.IsDataError) {
 	            GPlayer.Inst.InitData(false);
-	            UIManager.Inst.DestroyUI<UI002>();
+	            UIManager.Inst.DestroyUI(2);
 	            Protocol.Inst.SendLogin();
 	            return;
 	        }
 		}
         NewHandManager.Inst.Step = GPlayer.Inst.Data.NewHandStep;
-        UIManager.Inst.DestroyUI<UI002>();
+        UIManager.Inst.DestroyUI(2);
         if(GPlayer.Inst.Name == string.Empty) {
             if(Protocol.Inst.SendLogin() == null)
-                UIManager.Inst.OpenUI<UI033>();
+                UIManager.Inst.OpenUI(33);
         } else {
-            UIManager.Inst.OpenUI<UI008>();
+            UIManager.Inst.OpenUI(8);
             if(NewHandManager.Inst.InNewHand(eNewHand.RecruitAnt))
                NewHandManager.Inst.StartStep(NewHandManager.Inst.Step);
             else
@@ -130,6 +130,6 @@ public class UI002 : BaseUI {
 
     // 基因轉換成功UI
     void DoTransform() {
-        UIManager.Inst.OpenUI<UI074>();
+        UIManager.Inst.OpenUI(74);
     }
 }

@@ -32,7 +32,7 @@ public class UI005 : BaseUI {
 	}
 
     public void DoClose() {
-        UIManager.Inst.CloseUI<UI005>();
+        UIManager.Inst.CloseUI(5);
     }
 	
 	public override string ResName { get { return "UI005"; } }

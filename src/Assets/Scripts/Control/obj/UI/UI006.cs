@@ -380,7 +380,7 @@ public class UI006 : BaseUI {
                 mIsSend = false;
             }
         }
-        UIManager.Inst.CloseUI<UI006>();
+        UIManager.Inst.CloseUI(6);
     }
 
     /// <summary>
@@ -398,7 +398,7 @@ public class UI006 : BaseUI {
             SetCheckMode(false);
             ShowFriendData();            
         } else {
-            UIManager.Inst.OpenUI<UI022>();
+            UIManager.Inst.OpenUI(22);
         }
     }
 

@@ -1,0 +1,113 @@
+// Stand-in for the game server's HTTP front (a game server is not rebuilt): HttpListener on 127.0.0.1, one
+// url-encoded form POST per route, answered from the state kept in memory (see Routes.cs, State.cs).
+using System;
+using System.Collections.Specialized;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Web;
+
+namespace GameServer
+{
+    public class Server
+    {
+        private HttpListener mListener;
+        private State mState;
+        private Routes mRoutes;
+
+        /// <summary>The state, for tests that look inside (lock it while reading).</summary>
+        public State State
+        {
+            get { return mState; }
+        }
+
+        /// <summary>Seconds a polling request waits for news: GAME_SERVER_POLL_SECONDS, default 5.</summary>
+        public static int PollSeconds
+        {
+            get
+            {
+                int s;
+                return int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_POLL_SECONDS"), out s) && s >= 0 ? s : 5;
+            }
+        }
+
+        public void Start(int port)
+        {
+            mState = new State();
+            mState.LoadTables();
+            mRoutes = new Routes(mState, PollSeconds);
+            mListener = new HttpListener();
+            mListener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
+            mListener.Start();
+            Task.Run(AcceptLoop);
+        }
+
+        public void Stop()
+        {
+            HttpListener l = mListener;
+            mListener = null;
+            if (l == null) return;
+            l.Close();
+            lock (mState)
+            {
+                Monitor.PulseAll(mState);
+            }
+        }
+
+        private async Task AcceptLoop()
+        {
+            HttpListener l = mListener;
+            while (l != null && l.IsListening)
+            {
+                HttpListenerContext ctx;
+                try
+                {
+                    ctx = await l.GetContextAsync();
+                }
+                catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
+                {
+                    return;
+                }
+                _ = Task.Run(() => Answer(ctx));
+            }
+        }
+
+        private void Answer(HttpListenerContext ctx)
+        {
+            string body;
+            try
+            {
+                string text;
+                using (StreamReader r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
+                {
+                    text = r.ReadToEnd();
+                }
+                NameValueCollection form = HttpUtility.ParseQueryString(text);
+                string route = ctx.Request.Url.AbsolutePath.Trim('/');
+                lock (mState)
+                {
+                    body = mRoutes.Handle(route, form);
+                    Monitor.PulseAll(mState);
+                }
+            }
+            catch (Exception e)
+            {
+                body = "err: " + e.GetType().Name;
+            }
+            try
+            {
+                byte[] bytes = Encoding.UTF8.GetBytes(body);
+                ctx.Response.ContentType = "text/plain; charset=utf-8";
+                ctx.Response.ContentLength64 = bytes.Length;
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is IOException || e is InvalidOperationException)
+            {
+                // the client went away or the server stopped
+            }
+        }
+    }
+}

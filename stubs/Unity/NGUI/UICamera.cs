@@ -1,0 +1,81 @@
+// Stand-in for NGUI 3.5 (a UI library, not rebuilt): UICamera, which turns a finger's tap into OnClick on the tapped object, and NGUITools' sound volume.
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The UI's event camera: which layers receive taps, and what the last tap hit.
+/// </summary>
+public class UICamera : MonoBehaviour
+{
+    private static List<UICamera> mList = new List<UICamera>();
+
+    /// <summary>
+    /// Layers whose objects receive taps (all, at first).
+    /// </summary>
+    public LayerMask eventReceiverMask = -1;
+
+    /// <summary>
+    /// What the last tap hit.
+    /// </summary>
+    public static RaycastHit lastHit;
+
+    private void OnEnable()
+    {
+        mList.Add(this);
+    }
+
+    private void OnDisable()
+    {
+        mList.Remove(this);
+    }
+
+    /// <summary>
+    /// A finger's tap on go, as NGUI delivers it (the driver's entry point): it reaches go only if go is active, has an
+    /// enabled collider and is on a layer the first enabled UICamera listens to (any layer if there is none). Then lastHit
+    /// is go and OnClick is sent to it. Returns whether the tap reached go.
+    /// </summary>
+    public static bool Tap(GameObject go)
+    {
+        if (go == null || !go.activeInHierarchy)
+        {
+            return false;
+        }
+        Collider col = go.GetComponent<Collider>();
+        Collider2D col2D = go.GetComponent<Collider2D>();
+        bool hasCollider = (col != null && col.enabled) || (col2D != null && col2D.enabled);
+        if (!hasCollider)
+        {
+            return false;
+        }
+        foreach (UICamera cam in mList)
+        {
+            if (cam != null && cam.enabled && cam.gameObject.activeInHierarchy)
+            {
+                if ((cam.eventReceiverMask.value & (1 << go.layer)) == 0)
+                {
+                    return false;
+                }
+                break;
+            }
+        }
+        lastHit = new RaycastHit();
+        lastHit.collider = col;
+        lastHit.transform = go.transform;
+        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        return true;
+    }
+}
+
+/// <summary>
+/// NGUI's helpers; the game sets only the volume of UI sounds.
+/// </summary>
+public static class NGUITools
+{
+    private static float mSoundVolume = 1f;
+
+    public static float soundVolume
+    {
+        get { return mSoundVolume; }
+        set { mSoundVolume = value; }
+    }
+}

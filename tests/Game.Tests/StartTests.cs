@@ -1,0 +1,17 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void StartShowsTheTitleScreen()
+        {
+            string output = new PlayerRun().Play("show", "quit");
+            Assert.Contains("UI002/G01/B01/L01 \"Play as Guest\"", output);
+            Assert.Contains("UI002/G01/B02/L01 \"Log in with Facebook\"", output);
+            Assert.Contains("UI002/B03/L01 \"Transfer Account\"", output);
+            Assert.Contains("UI002/L01 \"ver 1.0.0\"", output);
+        }
+    }
+}
