@@ -1003,7 +1003,7 @@ public class CubeManager : MonoSingleton<CubeManager>
                 this.mAnimalObjAy[x, y].ChangeStatus();
             }
         }
-        else if (this.NowStatus == eStatus.Destroy)
+        else if (this.NowStatus == eStatus.Throw)
         {
             this.mAnimalObjAy[0, 0].ChangeStatus();
         }

@@ -29,6 +29,9 @@ namespace GameServer
         readonly State mState;
         readonly int mPollSeconds;
 
+        /// <summary>Set when the server stops, so that waiting polls end.</summary>
+        public bool Stopped { get; set; }
+
         public Routes(State state, int pollSeconds)
         {
             mState = state;
@@ -63,7 +66,7 @@ namespace GameServer
         {
             string device = f["Identifier"] ?? string.Empty;
             if (device.Length == 0) return "err: no Identifier";
-            if (mState.TransformedDevices.Remove(device)) return Transform;
+            if (route != "deviceLogin" && route != "Create" && mState.TransformedDevices.Contains(device)) return TellTransform(device);
 
             switch (route)
             {
@@ -114,6 +117,7 @@ namespace GameServer
         #region login, account
         string LoginJson(Player p, bool create)
         {
+            mState.AdjPower(p);
             uint[] scores = new uint[p.Scores.Count == 0 ? 0 : p.Scores.Keys.Max()];
             foreach (KeyValuePair<int, uint> s in p.Scores) scores[s.Key - 1] = s.Value;
             return Json(new
@@ -209,6 +213,12 @@ namespace GameServer
         }
         #endregion
 
+        /// <summary>A device whose account was taken over is told once; its other requests until it logs in again are refused.</summary>
+        string TellTransform(string device)
+        {
+            return mState.ToldDevices.Add(device) ? Transform : "err: account transferred";
+        }
+
         #region polling
         bool HasNews(Player p, string device)
         {
@@ -220,13 +230,13 @@ namespace GameServer
         string Polling(Player p, string device)
         {
             DateTime end = DateTime.UtcNow.AddSeconds(mPollSeconds);
-            while (!HasNews(p, device) && mState.ByDevice.ContainsKey(device))
+            while (!Stopped && !HasNews(p, device) && mState.ByDevice.ContainsKey(device))
             {
                 TimeSpan left = end - DateTime.UtcNow;
                 if (left <= TimeSpan.Zero) break;
                 Monitor.Wait(mState, left);
             }
-            if (mState.TransformedDevices.Remove(device)) return Transform;
+            if (mState.TransformedDevices.Contains(device)) return TellTransform(device);
             if (!mState.ByDevice.TryGetValue(device, out p)) return CreateRole;
             p.ReportedMail = p.NewMail;
             p.ReportedDay = DateTime.Now.Day;
@@ -365,7 +375,10 @@ namespace GameServer
 
         string DelItem(Player p, NameValueCollection f)
         {
-            int id = Int(f, "ID");
+            // the form carries ID twice: the item's (first), then the player's that every request adds
+            string[] ids = f.GetValues("ID") ?? new string[0];
+            int id;
+            int.TryParse(ids.Length > 0 ? ids[0] : string.Empty, out id);
             Item it = p.Items.FirstOrDefault(x => x.ID == id);
             if (it != null) it.Num = Math.Max(0, it.Num - Int(f, "ItemNum"));
             return string.Empty;

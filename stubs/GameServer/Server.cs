@@ -33,11 +33,14 @@ namespace GameServer
             }
         }
 
+        /// <summary>Seconds a polling request waits for news in this server (PollSeconds unless set before Start).</summary>
+        public int PollWait = PollSeconds;
+
         public void Start(int port)
         {
             mState = new State();
             mState.LoadTables();
-            mRoutes = new Routes(mState, PollSeconds);
+            mRoutes = new Routes(mState, PollWait);
             mListener = new HttpListener();
             mListener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
             mListener.Start();
@@ -52,6 +55,7 @@ namespace GameServer
             l.Close();
             lock (mState)
             {
+                mRoutes.Stopped = true;
                 Monitor.PulseAll(mState);
             }
         }

@@ -112,8 +112,10 @@ namespace GameServer
 
         public Dictionary<string, Player> Players = new Dictionary<string, Player>();
         public Dictionary<string, Player> ByDevice = new Dictionary<string, Player>();
-        /// <summary>Devices whose account was taken over by DoTransform and that were not yet told.</summary>
+        /// <summary>Devices whose account was taken over by DoTransform, until they log in again.</summary>
         public HashSet<string> TransformedDevices = new HashSet<string>();
+        /// <summary>Transformed devices already told so.</summary>
+        public HashSet<string> ToldDevices = new HashSet<string>();
 
         /// <summary>Gift codes (ExchangeCode), each usable once per player.</summary>
         public Dictionary<string, Item[]> GiftCodes = new Dictionary<string, Item[]>
@@ -221,6 +223,7 @@ namespace GameServer
             p.Device = device;
             ByDevice[device] = p;
             TransformedDevices.Remove(device);
+            ToldDevices.Remove(device);
         }
 
         public Player Find(string id)

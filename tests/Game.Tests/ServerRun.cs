@@ -10,8 +10,13 @@ namespace Game.Tests
         public GameServer.Server Server { get; } = new GameServer.Server();
         public int Port { get; }
 
-        public ServerRun()
+        /// <summary>pollSeconds: how long a polling request waits for news (the setting's value when left out).</summary>
+        public ServerRun(int pollSeconds = -1)
         {
+            if (pollSeconds >= 0)
+            {
+                Server.PollWait = pollSeconds;
+            }
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             Port = ((IPEndPoint)probe.LocalEndpoint).Port;

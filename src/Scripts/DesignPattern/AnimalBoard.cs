@@ -5,9 +5,11 @@ using WelbeTec.DesignPattern;
 /// </summary>
 public class AnimalBoard : Singleton<AnimalBoard>
 {
+    private const int BOSS_STAGE_UNIT = 10;   // 每張地圖的最後一關 (第 10、20... 關) 是 Boss 關
+
     private ushort mNowStageNo = 0;
     private bool mIsBossStage = false;
-    private bool mIsStageControlEnable = true;
+    private bool mIsStageControlEnable = false;
 
     /// <summary>
     /// 目前的關卡編號
@@ -15,7 +17,11 @@ public class AnimalBoard : Singleton<AnimalBoard>
     public ushort NowStageNo
     {
         get { return mNowStageNo; }
-        set { mNowStageNo = value; }
+        set
+        {
+            mNowStageNo = value;
+            mIsBossStage = value > 0 && value % BOSS_STAGE_UNIT == 0;
+        }
     }
 
     /// <summary>
@@ -28,17 +34,38 @@ public class AnimalBoard : Singleton<AnimalBoard>
     }
 
     /// <summary>
-    /// 設定目前關卡的資訊
+    /// 盤面是否接受點擊
     /// </summary>
-    public void SetStageInfo()
+    public bool IsStageControlEnable
     {
+        get { return mIsStageControlEnable; }
     }
 
     /// <summary>
-    /// 開啟或關閉關卡操作
+    /// 設定目前關卡的資訊：回合規則與盤面開始 (盤面先關閉，等目標畫面關閉後才開啟)
+    /// </summary>
+    public void SetStageInfo()
+    {
+        mIsStageControlEnable = false;
+        MonoSingleton<RoundManager>.Inst.OnStart();
+        MonoSingleton<CubeManager>.Inst.OnStart();
+    }
+
+    /// <summary>
+    /// 開啟或關閉關卡操作：盤面點擊、時間關的倒數與傳送門特效、投擲倒數的暫停
     /// </summary>
     public void StageControlEnable(bool enable)
     {
         mIsStageControlEnable = enable;
+        if (!MonoSingleton<UIManager>.Inst.IsUIVisible(1))
+        {
+            return;
+        }
+        MonoSingleton<CubeManager>.Inst.PortalEffectEnable(enable);
+        if (enable)
+        {
+            UI001 ui = MonoSingleton<UIManager>.Inst.GetUIComponent(1) as UI001;
+            ui.DoPauseCountDown(false);
+        }
     }
 }

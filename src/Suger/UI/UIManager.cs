@@ -452,7 +452,7 @@ public class UIManager : MonoSingleton<UIManager>
         }
         if (this.mComAy.ContainsKey(22))
         {
-            (this.mComAy[22] as UI019).HeroCode = GPlayer.Inst.ID;
+            (this.mComAy[22] as UI022).HeroCode = GPlayer.Inst.ID;
         }
     }
 

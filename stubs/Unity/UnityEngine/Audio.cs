@@ -1,5 +1,8 @@
 // Stand-in for UnityEngine (a whole engine, not rebuilt): sound, animation and particles — nothing is heard or
-// drawn; they record what they are told (clip, state, playing for its duration).
+// drawn; they record what they are told (clip, state, playing for its duration); an Animator sends the animation
+// events that its view names.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public sealed class AudioListener : Behaviour
@@ -36,24 +39,83 @@ namespace UnityEngine
         public string CurrentState;
         public float speed = 1f;
 
+        /// The clips' animation events, as the view sets them: "state:function:seconds", several joined by ','.
+        /// When the state starts (an empty state: when the object becomes active), the function is sent to the
+        /// object that many seconds of game time later, if nothing else was played or the object left meanwhile.
+        public string events;
+
+        sealed class Pending
+        {
+            public Animator Owner;
+            public string Function;
+            public float Due;
+            public int Start;
+        }
+
+        static readonly List<Pending> sPending = new List<Pending>();
+        int mStarts;
+
         public void CrossFade(string stateName, float transitionDuration)
         {
-            CurrentState = stateName;
+            StartState(stateName);
         }
 
         public void CrossFade(string stateName, float transitionDuration, int layer)
         {
-            CurrentState = stateName;
+            StartState(stateName);
         }
 
         public void Play(string stateName)
         {
-            CurrentState = stateName;
+            StartState(stateName);
         }
 
         public void Play(string stateName, int layer)
         {
-            CurrentState = stateName;
+            StartState(stateName);
+        }
+
+        void StartState(string stateName)
+        {
+            if (stateName.Length > 0) CurrentState = stateName;
+            mStarts++;
+            if (string.IsNullOrEmpty(events)) return;
+            foreach (string one in events.Split(','))
+            {
+                string[] e = one.Split(':');
+                if (e.Length == 3 && e[0].Trim() == stateName)
+                {
+                    sPending.Add(new Pending { Owner = this, Function = e[1].Trim(), Start = mStarts,
+                        Due = Time.time + float.Parse(e[2], System.Globalization.CultureInfo.InvariantCulture) });
+                }
+            }
+        }
+
+        internal override void OnObjectActivated()
+        {
+            StartState("");
+        }
+
+        internal override void OnObjectDeactivated()
+        {
+            mStarts++;
+        }
+
+        /// Sends the events that are due; the frame loop calls it.
+        internal static void RunEvents()
+        {
+            foreach (Pending p in sPending.ToArray())
+            {
+                if (p.Owner.mDestroyed || p.Owner.mStarts != p.Start || !p.Owner.isActiveAndEnabled)
+                {
+                    sPending.Remove(p);
+                }
+                else if (Time.time >= p.Due)
+                {
+                    sPending.Remove(p);
+                    p.Owner.SendMessage(p.Function, SendMessageOptions.DontRequireReceiver);
+                }
+            }
         }
     }
 

@@ -73,6 +73,7 @@ namespace UnityEngine
             }
             sCoroutines.RemoveAll(c => c.mDone);
             RunInvokes();
+            Animator.RunEvents();
             foreach (MonoBehaviour mb in list)
             {
                 if (mb.mStartCalled && IsLive(mb)) Messages.Call(mb, "LateUpdate");

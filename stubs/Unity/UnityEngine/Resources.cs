@@ -336,14 +336,13 @@ namespace UnityEngine
             }
             if (type.IsEnum) return Enum.Parse(type, value);
             if (type == typeof(bool)) return bool.Parse(value);
-            if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Color))
+            if (type == typeof(Vector2) || type == typeof(Vector3))
             {
                 string[] s = value.Split(',');
                 float[] v = new float[4] { 0f, 0f, 0f, 1f };
                 for (int i = 0; i < s.Length && i < 4; i++) v[i] = float.Parse(s[i], CultureInfo.InvariantCulture);
                 if (type == typeof(Vector2)) return new Vector2(v[0], v[1]);
-                if (type == typeof(Vector3)) return new Vector3(v[0], v[1], v[2]);
-                return new Color(v[0], v[1], v[2], v[3]);
+                return new Vector3(v[0], v[1], v[2]);
             }
             Type under = Nullable.GetUnderlyingType(type) ?? type;
             return System.Convert.ChangeType(value, under, CultureInfo.InvariantCulture);

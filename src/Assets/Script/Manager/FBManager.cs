@@ -157,7 +157,8 @@ public class FBManager : Singleton<FBManager>
 	private void UserIDCallBack(FBResult result)
 	{
 		Dictionary<string, object> dict = (Dictionary<string, object>)Json.Deserialize(result.Text);
-		mMyFBID = dict["id"].ToString();
+		object id;
+		if (dict.TryGetValue("id", out id)) mMyFBID = id.ToString();
 	}
 
 	private void FriendsCallBack(FBResult result)

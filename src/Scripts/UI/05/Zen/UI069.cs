@@ -11,7 +11,7 @@ public class UI069 : BaseUI
     {
         Singleton<GTextConst>.Inst.LabelText(ResName + "/L17", 226);
 
-        for (int i = 11; i < 16; i++)
+        for (int i = 11; i < 17; i++)
         {
             SetBtnLabel(i, GameObjectUtil.FindChildGameObjectByName(gameObject, string.Format("L{0:00}", i)).GetComponent<UILabel>());
         }

@@ -13,6 +13,6 @@ public enum eFriendFunction
 /// </summary>
 public enum eSocialPlatform
 {
-    Normal = 0,
-    FaceBook = 1,
+    Normal = 1,
+    FaceBook = 2,
 }

@@ -1,0 +1,102 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class TutorialTests
+    {
+        static readonly string[] NewPlayer =
+        {
+            "tap UI002/G01/B01", "wait 8",
+            "tap UI033/B01", "tap UI033/B01", "tap UI033/B01", "tap UI033/B01", "wait 1",
+            "type UI004/S04/L01 Tia", "tap UI004/B01", "wait 3",
+        };
+
+        // The stage 1 steps: the stage button, start, the bubbles, the three highlighted cells (cube30..32 are the
+        // cells (2,3), (3,3), (4,3)), then one round of the player's own (four in the bottom row) and the win.
+        static readonly string[] Stage1 =
+        {
+            "tap UI042", "tap UI008/P01/P001/G0001/B01", "wait 1", "tap UI007/G01/B03", "wait 6",
+            "tap UI042", "tap UI040/S01", "tap UI040/S01",
+            "tap UI001/cube31", "tap UI001/cube30", "wait 1",
+            "tap UI040/S01", "tap UI059/S01",
+            "tap UI001/cube32", "tap UI001/cube31", "wait 1",
+            "tap UI001/cube32", "wait 8",
+            "tap UI040/S01", "tap UI060", "tap UI042",
+            "tap UI001/cube73", "wait 1", "tap UI001/cube74", "wait 1", "tap UI001/cube75", "wait 35",
+            "tap UI027/B01", "wait 3",
+        };
+
+        [Fact]
+        public void TheStage1StepsLeadToTheWinByTheHighlightedTaps()
+        {
+            using var server = new ServerRun();
+            var player = new PlayerRun(server.Port, "device-tut1");
+            player.Env["GAME_RANDOM_SEED"] = "1";
+            string output = player.Play(NewPlayer.Concat(new[] { "back", "wait 1", "tap UI042", "tap UI008/B06" }).Concat(Stage1.Skip(1)).Concat(new[] { "quit" }).ToArray());
+
+            Assert.Contains("UI042/S03/L01 \"Welcome to the jungle! Let me show you how to play.\"", output);
+            Assert.DoesNotContain("Quit the game?", output);
+            string[] bubbles = { "Throw the animals onto the board", "This is the animal you will throw next.",
+                "You get three throws every round.", "Tap this cell to throw", "Three in a row clear away!",
+                "Clearing animals scores points.", "Tap here to throw again.", "Line up four to make a special animal!",
+                "These are the targets of this stage.", "Meet the targets before the rounds run out.", "Well done! Now try it yourself.",
+                "Stage Clear!" };
+            int at = 0;
+            foreach (string b in bubbles)
+            {
+                int i = output.IndexOf(b, at);
+                Assert.True(i > at, "missing or out of order: " + b);
+                at = i;
+            }
+            // taps outside the highlight do not reach: the shop at step 1, the next cells before their turn
+            Assert.Contains("> tap UI008/B06\nthe tap does not reach it", output);
+            Assert.Contains("> tap UI001/cube31\nthe tap does not reach it", output);
+            Assert.Contains("> tap UI001/cube32\nthe tap does not reach it", output);
+            Assert.Equal(1, server.Server.State.ByDevice["device-tut1"].Scores.Keys.Max());
+        }
+
+        [Fact]
+        public void APlayerWhoQuitsResumesAtTheSavedStep()
+        {
+            using var server = new ServerRun();
+            var player = new PlayerRun(server.Port, "device-tut2");
+            player.Env["GAME_RANDOM_SEED"] = "1";
+            // quit in the middle of the first block: it starts again from its beginning
+            player.Play(NewPlayer.Concat(new[] { "tap UI042", "quit" }).ToArray());
+            string again = player.Play("tap UI002/G01/B01", "wait 8", "quit");
+            Assert.Contains("UI042/S03/L01 \"Welcome to the jungle! Let me show you how to play.\"", again);
+
+            // the end of the stage 1 block saves step 20: the next start skips it and the stage 2 block follows
+            player.Play(new[] { "tap UI002/G01/B01", "wait 8" }.Concat(Stage1).Concat(new[] { "quit" }).ToArray());
+            string output = player.Play("tap UI002/G01/B01", "wait 8", "back", "wait 1", "tap UI011/G01/B02",
+                "tap UI008/P01/P001/G0002/B01", "wait 1", "tap UI007/G01/B03", "wait 6", "quit");
+            Assert.DoesNotContain("Welcome to the jungle!", output);
+            Assert.Contains("Quit the game?", output);
+            Assert.Contains("UI042/S03/L01 \"Stage 2: special animals.\"", output);
+        }
+
+        [Fact]
+        public void TheNewcomerGiftAddsTenBananas()
+        {
+            using var server = new ServerRun();
+            var player = new PlayerRun(server.Port, "device-tut3");
+            player.Play(NewPlayer.Concat(new[] { "quit" }).ToArray());
+            // the account has been through the tutorial up to the gift (step 99) on another device, with 2 bananas
+            var account = server.Server.State.ByDevice["device-tut3"];
+            account.NewHandStep = 99;
+            account.Power = 2;
+            account.FullTime = System.DateTime.UtcNow.AddMinutes(90);
+
+            var other = new PlayerRun(server.Port, "device-tut3");
+            string output = other.Play("tap UI002/G01/B01", "wait 8", "tap UI030/B01", "tap UI008/P01/P001/G0001/B01", "wait 1",
+                "tap UI053/B01", "wait 2", "show", "quit");
+            Assert.Contains("UI053/L01 \"We sent you 10 bananas!\"", output);
+            Assert.Equal(12, account.Power);
+            Assert.True(account.HadNewHandGift);
+            string screen = output.Substring(output.LastIndexOf("> show"));
+            Assert.Equal(5, screen.Split('\n').Count(l => l.Contains("UI008/S1") && l.Contains("[icon033]")));
+            Assert.DoesNotContain("UI053/", screen);
+        }
+    }
+}
