@@ -94,8 +94,9 @@ public enum eBomb
 /// </summary>
 public enum eStatus
 {
-    Normal = 0,
-    Throw,
+    Throw = 0,
+    /// <summary>盤面靜止, 等待投擲 (RoundManager 時間到時檢查)</summary>
+    Normal = Throw,
     CountSame,
     FindPath,
     Compare,

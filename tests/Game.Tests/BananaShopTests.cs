@@ -207,8 +207,9 @@ namespace Game.Tests
         {
             using var server = new ServerRun();
             var p = Account(server, "bn-coins", 0);
-            string output = new PlayerRun(server.Port, "bn-coins").Play(Login, "wait 8", "tap UI008/B12", "tap UI013/P01/B01", "wait 1", "show", "quit");
+            string output = new PlayerRun(server.Port, "bn-coins").Play(Login, "wait 8", "tap UI008/B12", "tap UI013/P01/B01", "tap UI013/P01/B01", "wait 4", "show", "quit");
             Assert.Contains("UI013/P01/B01/S04/L05 \"60\"", output);
+            Assert.Contains("UI010/L01 \"Your purchase is being processed.\"", output);
             Assert.Contains("Store: purchase frhr60 not paid", output);
             Assert.Contains("UI013/S09/L01 \"0\"", After(output, "show"));
             Assert.Equal(0u, p.TM + p.VM);

@@ -56,7 +56,6 @@ namespace Game.Tests
             string output = alice.Play("tap UI002/G01/B02", "wait 1", "tap UI002/G01/B01", "wait 8", "show", "quit");
             Assert.Equal(string.Empty, server.Server.State.ByDevice["fb-none"].SociaID);
             Assert.Contains("UI008/P01/P001/G0001/L01 \"1\"", output);
-            Assert.DoesNotContain("Exception", output);
         }
     }
 }

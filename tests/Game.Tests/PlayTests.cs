@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -122,6 +123,24 @@ namespace Game.Tests
             Assert.Contains("UI026/S02/L01 \"Stage 1\"", After(output, "tap UI025/B02"));
             Assert.Contains("UI008/P01/P001/G0001/L01", After(output, "tap UI026/B02"));
             Assert.False(server.Server.State.ByDevice["play-lose"].Scores.ContainsKey(1));
+        }
+
+        [Fact]
+        public void TheTimeStageFailsWhenItsTimeRunsOut()
+        {
+            using var server = new ServerRun();
+            var player = new PlayerRun(server.Port, "play-time");
+            // stage 7 (ConditionKind 1) opened by the scores of stages 1-6, its 60 seconds cut to 5
+            string cond = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "StageCondition.json"));
+            player.Resources["Data/StageCondition.json"] = cond.Replace("\"ConditionKind\": 1, \"ConditionValue\": 60,", "\"ConditionKind\": 1, \"ConditionValue\": 5,");
+            string scores = string.Concat(Enumerable.Repeat("<unsignedInt>3000</unsignedInt>", 6));
+            File.WriteAllText(Path.Combine(player.DataDir, "FHData.dat"), Save.Replace("</PlayerData>", "</PlayerData><ScoreAy>" + scores + "</ScoreAy>"));
+            string output = player.Play("tap UI002/G01/B01", "wait 8", "tap UI030/B01", "tap UI008/P01/P001/G0007/B01", "wait 2",
+                "tap UI007/G01/B03", "wait 4", "tap UI001/cube41", "wait 10", "quit");
+            Assert.Contains("UI001/G02/S06/L01 \"Time\"", output);
+            string end = After(output, "wait 10");
+            Assert.Contains("+ UI026/S02/L01 \"Stage 7\"", end);
+            Assert.DoesNotContain("UI025/", end);
         }
 
         [Fact]

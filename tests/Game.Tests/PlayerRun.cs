@@ -11,6 +11,9 @@ namespace Game.Tests
         public string DataDir { get; } = Directory.CreateTempSubdirectory("game-test-").FullName;
         public Dictionary<string, string> Env { get; } = new Dictionary<string, string>();
 
+        /// <summary>Resource files to play with instead of the built ones, e.g. "Data/stage001.json" → its text.</summary>
+        public Dictionary<string, string> Resources { get; } = new Dictionary<string, string>();
+
         public PlayerRun(int serverPort = 0, string deviceId = "device-test")
         {
             Env["GAME_DATA_DIR"] = DataDir;
@@ -21,7 +24,22 @@ namespace Game.Tests
         /// <summary>Plays the commands, one a line, and returns everything the player printed.</summary>
         public string Play(params string[] commands)
         {
-            var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
+            string dir = AppContext.BaseDirectory;
+            if (Resources.Count > 0)
+            {
+                dir = Path.Combine(DataDir, "player");
+                foreach (string f in Directory.GetFiles(AppContext.BaseDirectory, "*", SearchOption.AllDirectories))
+                {
+                    string to = Path.Combine(dir, Path.GetRelativePath(AppContext.BaseDirectory, f));
+                    Directory.CreateDirectory(Path.GetDirectoryName(to));
+                    File.Copy(f, to);
+                }
+                foreach (var kv in Resources)
+                {
+                    File.WriteAllText(Path.Combine(dir, "Resources", kv.Key), kv.Value);
+                }
+            }
+            var psi = new ProcessStartInfo("dotnet", Path.Combine(dir, "Player.dll"))
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,

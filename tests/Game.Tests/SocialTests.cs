@@ -180,6 +180,60 @@ namespace Game.Tests
             Assert.DoesNotContain("Bob", output);
         }
 
+        /// <summary>A local save of a named player past the tutorial (ID empty: the login sends it with Create).</summary>
+        static string Save(string id = "", int today = 0, string askedToday = null)
+        {
+            return "<?xml version=\"1.0\" encoding=\"utf-8\"?><sGameData><PlayerData><ID>" + id + "</ID><SociaID></SociaID>"
+                + "<Name>Alice</Name><HeadPic>7</HeadPic><InviteID></InviteID><TodayDate>" + today + "</TodayDate>"
+                + "<NewHandStep>200</NewHandStep><Power>5</Power><LockMapNO>1</LockMapNO><DayAwardKind>1</DayAwardKind><ItemAy />"
+                + "</PlayerData>" + (askedToday == null ? "" : "<SendBanaaIDAy><string>" + askedToday + "</string></SendBanaaIDAy>")
+                + "</sGameData>";
+        }
+
+        [Fact]
+        public void AScoreMadeOfflineIsSentWithTheNextPolling()
+        {
+            using var server = new ServerRun();
+            var player = new PlayerRun(0, "dev-off");
+            File.WriteAllText(Path.Combine(player.DataDir, "FHData.dat"), Save());
+            // without GAME_HOSTS the device has no network: stage 1 (cube10, cube14, cube18 win) is played offline
+            string output = player.Play(Login, "wait 8", "tap UI030/B01", "tap UI008/P01/P001/G0001/B01", "wait 2",
+                "tap UI007/G01/B03", "wait 4", "tap UI001/cube10", "wait 1", "tap UI001/cube14", "wait 1",
+                "tap UI001/cube18", "wait 30", "quit");
+            Assert.Contains("UI027/L01 \"Stage Clear!\"", output);
+            Assert.Contains("<StageID>1</StageID>", File.ReadAllText(Path.Combine(player.DataDir, "FHTData.dat")));
+
+            player.Env["GAME_HOSTS"] = "203.0.113.20:3000=127.0.0.1:" + server.Port;
+            player.Play(Cmds("wait 2"));
+            lock (server.Server.State)
+            {
+                Assert.True(server.Server.State.ByDevice["dev-off"].Scores[1] >= 300);
+            }
+            Assert.DoesNotContain("<StageID>", File.ReadAllText(Path.Combine(player.DataDir, "FHTData.dat")));
+        }
+
+        [Fact]
+        public void ANewDayLetsFriendsAskedYesterdayBeAskedAgain()
+        {
+            using var server = new ServerRun(1);
+            Player a = Account(server, "dev-day-a", "Alice");
+            Player b = Account(server, "dev-day-b", "Bob");
+            lock (server.Server.State)
+            {
+                a.Friends.Add(b.ID);
+                b.Friends.Add(a.ID);
+            }
+            var player = new PlayerRun(server.Port, "dev-day-a");
+            string save = Path.Combine(player.DataDir, "FHData.dat");
+            string[] ask = Cmds("wait 2", "tap UI030/B01", "tap UI008/B11", "tap UI012/B05", "wait 1");
+            File.WriteAllText(save, Save(a.ID, DateTime.Now.Day, b.ID));
+            Assert.DoesNotContain("UI006/P01/G00/L01 \"Bob\"", player.Play(ask));
+
+            File.WriteAllText(save, Save(a.ID, DateTime.Now.Day % 28 + 1, b.ID));
+            Assert.Contains("+ UI006/P01/G00/L01 \"Bob\"", player.Play(ask));
+            Assert.Contains("<TodayDate>" + DateTime.Now.Day + "</TodayDate>", File.ReadAllText(save));
+        }
+
         [Fact]
         public void InviterCodeNeedsStageTenAndAValidCode()
         {

@@ -77,6 +77,45 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheStage2StepsMakeAStripedAnimalAndABombThatGoOff()
+        {
+            using var server = new ServerRun();
+            var player = new PlayerRun(server.Port, "device-tut4");
+            player.Play(NewPlayer.Concat(new[] { "quit" }).ToArray());
+            // the account has finished the stage 1 block (step 20) and stage 1
+            var account = server.Server.State.ByDevice["device-tut4"];
+            account.NewHandStep = 20;
+            account.Scores[1] = 300;
+
+            var other = new PlayerRun(server.Port, "device-tut4");
+            other.Env["GAME_RANDOM_SEED"] = "1";
+            // cube22, 52, 33 are the cells (3,2), (6,5), (5,3); after the first round (3,2) is cube85, (6,4) cube43, (6,3) cube34
+            string output = other.Play("tap UI002/G01/B01", "wait 8", "tap UI030/B01", "tap UI008/P01/P001/G0002/B01", "wait 1",
+                "tap UI007/G01/B03", "wait 6", "tap UI042",
+                "tap UI001/cube23", "tap UI001/cube22", "wait 1", "tap UI001/cube52", "wait 1", "tap UI001/cube33", "wait 10",
+                "tap UI001/cube85", "wait 1", "tap UI001/cube43", "wait 1", "tap UI001/cube34", "wait 10",
+                "tap UI042", "wait 1", "tap UI001/cube1", "quit");
+
+            string[] steps = { "Stage 2: special animals.", "Make a row of four to get a striped animal.", "Match it to clear a whole line!",
+                "Tap here.", "UI001/L02 \"100\"", "Make an L or T shape to get a bomb.", "Tap here to set it off.",
+                "Bombs clear everything around them!", "Great! Special animals are the key to high scores." };
+            int at = 0;
+            foreach (string s in steps)
+            {
+                int i = output.IndexOf(s, at);
+                Assert.True(i > at, "missing or out of order: " + s);
+                at = i;
+            }
+            Assert.Contains("> tap UI001/cube23\nthe tap does not reach it", output);
+            // the four made a striped animal (100 points); the L made a bomb that the next fall set off, with the striped one
+            string round2 = output.Substring(output.IndexOf("Tap here to set it off."));
+            int score = round2.Split('\n').Where(l => l.StartsWith("+ UI001/L02 ")).Select(l => int.Parse(l.Split('"')[1])).First();
+            Assert.True(score > 2000, "score after the bomb: " + score);
+            // the block has ended: the mask is gone and any cell takes a tap
+            Assert.DoesNotContain("> tap UI001/cube1\nthe tap does not reach it", output);
+        }
+
+        [Fact]
         public void TheNewcomerGiftAddsTenBananas()
         {
             using var server = new ServerRun();

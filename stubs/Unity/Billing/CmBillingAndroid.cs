@@ -1,7 +1,6 @@
 // Stand-in for China Mobile's billing plug-in (CmBillingAndroid): no payment is taken; every billing answers
 // "not paid" on the next frame, through SendMessage as the plug-in does.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,21 +11,14 @@ public class CmBillingAndroid
 {
     private static CmBillingAndroid mInstance = new CmBillingAndroid();
 
-    /// <summary>Every billing index asked for, in order.</summary>
-    public static readonly List<string> Billings = new List<string>();
-
     public static CmBillingAndroid Instance { get { return mInstance; } }
-
-    public bool Initialized { get; private set; }
 
     public void InitializeApp()
     {
-        Initialized = true;
     }
 
     public void Exit()
     {
-        Initialized = false;
     }
 
     public bool IsMusicEnabled()
@@ -36,7 +28,6 @@ public class CmBillingAndroid
 
     public void DoBilling(bool isRepeated, bool useSms, string billingIndex, string cpParam, string gameObjectName, string callbackMethod)
     {
-        Billings.Add(billingIndex);
         Console.WriteLine("CmBilling: billing " + billingIndex);
         PluginHost.Later(() =>
         {

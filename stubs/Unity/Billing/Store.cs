@@ -1,7 +1,6 @@
 // Stand-in for the game's in-app purchase wrapper (Store, over Google Play billing): no payment is taken. Every
-// purchase ends unpaid on the next frame; only a test's own call (CompleteForTest) makes one paid.
+// purchase ends unpaid when the buyer leaves the store's pay sheet; only a test's own call (CompleteForTest) makes one paid.
 using System;
-using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
 /// <summary>
@@ -16,8 +15,9 @@ public class Store
     /// <summary>The store's price of each product, by SKU index (NT$).</summary>
     private static readonly int[] PRICES = new int[] { 30, 90, 150, 300 };
 
-    /// <summary>Every SKU a purchase was started for, in order.</summary>
-    public static readonly List<string> Purchases = new List<string>();
+    /// <summary>How long the store's pay sheet stays open before the buyer leaves it unpaid (game seconds).</summary>
+    private const float PAY_SHEET_SECONDS = 3f;
+
 
     private string[] mSkus;
     private int mPendingIndex = -1;
@@ -62,7 +62,7 @@ public class Store
         return "NT$" + PRICES[index];
     }
 
-    /// <summary>Starts buying the product at index; it ends unpaid on the next frame.</summary>
+    /// <summary>Starts buying the product at index; it ends unpaid when the pay sheet is left.</summary>
     public void PurchaseProduct(int index)
     {
         string[] skus = Skus();
@@ -72,7 +72,6 @@ public class Store
         }
         mPendingIndex = index;
         int order = ++mOrderCount;
-        Purchases.Add(skus[index]);
         Console.WriteLine("Store: purchase " + skus[index]);
         PluginHost.Later(() =>
         {
@@ -81,7 +80,7 @@ public class Store
                 mPendingIndex = -1;
                 Console.WriteLine("Store: purchase " + skus[index] + " not paid");
             }
-        });
+        }, PAY_SHEET_SECONDS);
     }
 
     /// <summary>

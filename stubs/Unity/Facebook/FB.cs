@@ -15,33 +15,16 @@ public delegate void HideUnityDelegate(bool isUnityShown);
 
 public enum HttpMethod
 {
-    GET,
-    POST,
-    DELETE
+    GET
 }
 
-/// <summary>An Open Graph action type of an app request (send, askfor, turn).</summary>
+/// <summary>An Open Graph action type of an app request (the game sends none).</summary>
 public sealed class OGActionType
 {
-    public static readonly OGActionType Send = new OGActionType("send");
-    public static readonly OGActionType AskFor = new OGActionType("askfor");
-    public static readonly OGActionType Turn = new OGActionType("turn");
-
-    private readonly string mName;
-
-    private OGActionType(string name)
-    {
-        mName = name;
-    }
-
-    public override string ToString()
-    {
-        return mName;
-    }
 }
 
 /// <summary>What a Facebook call answers: the text of the answer, or an error.</summary>
-public class FBResult : IDisposable
+public class FBResult
 {
     public FBResult(string text, string error = null)
     {
@@ -52,23 +35,6 @@ public class FBResult : IDisposable
     public string Text { get; private set; }
 
     public string Error { get; private set; }
-
-    public void Dispose()
-    {
-    }
-}
-
-/// <summary>One FB.AppRequest as the game sent it.</summary>
-public sealed class FBAppRequest
-{
-    public string Message;
-    public OGActionType ActionType;
-    public string ObjectId;
-    public List<object> Filters;
-    public string[] ExcludeIds;
-    public int? MaxRecipients;
-    public string Data;
-    public string Title;
 }
 
 /// <summary>
@@ -77,8 +43,8 @@ public sealed class FBAppRequest
 /// </summary>
 public sealed class FB
 {
-    /// <summary>Every FB.AppRequest the game made, in order.</summary>
-    public static readonly List<FBAppRequest> AppRequests = new List<FBAppRequest>();
+    /// <summary>How many FB.AppRequest calls the game made.</summary>
+    private static int mRequestCount;
 
     private static string mUserId;
     private static string mUserName;
@@ -136,16 +102,7 @@ public sealed class FB
     public static void AppRequest(string message, OGActionType actionType, string objectId, List<object> filters = null,
         string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null)
     {
-        FBAppRequest request = new FBAppRequest();
-        request.Message = message;
-        request.ActionType = actionType;
-        request.ObjectId = objectId;
-        request.Filters = filters;
-        request.ExcludeIds = excludeIds;
-        request.MaxRecipients = maxRecipients;
-        request.Data = data;
-        request.Title = title;
-        AppRequests.Add(request);
+        mRequestCount++;
         Console.WriteLine("FB: app request \"" + title + "\": " + message);
         PluginHost.Later(() =>
         {
@@ -156,7 +113,7 @@ public sealed class FB
             }
             else
             {
-                result = new FBResult("{\"request\":\"" + AppRequests.Count + "\",\"to\":[]}");
+                result = new FBResult("{\"request\":\"" + mRequestCount + "\",\"to\":[]}");
             }
             if (callback != null)
             {

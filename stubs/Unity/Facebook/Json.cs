@@ -34,12 +34,6 @@ namespace Facebook.MiniJSON
             }
         }
 
-        /// <summary>The JSON text of a value made of dictionaries, lists, strings, numbers, bools and null.</summary>
-        public static string Serialize(object obj)
-        {
-            return JsonConvert.SerializeObject(obj);
-        }
-
         private static object ToPlain(JToken token)
         {
             switch (token.Type)

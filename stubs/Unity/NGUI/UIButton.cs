@@ -11,10 +11,6 @@ public class EventDelegate
     private MonoBehaviour mTarget;
     private string mMethodName;
 
-    public EventDelegate()
-    {
-    }
-
     public MonoBehaviour target
     {
         get { return mTarget; }
@@ -65,16 +61,9 @@ public class EventDelegate
 }
 
 /// <summary>
-/// Base of UIButton (in NGUI it tints the button by state; nothing is drawn here).
-/// </summary>
-public class UIButtonColor : UIWidgetContainer
-{
-}
-
-/// <summary>
 /// A button: on a click, when enabled, calls its onClick list. Disabled, it shows its disabled sprite.
 /// </summary>
-public class UIButton : UIButtonColor
+public class UIButton : UIWidgetContainer
 {
     public List<EventDelegate> onClick = new List<EventDelegate>();
     public string disabledSprite;
@@ -217,15 +206,13 @@ public class UIEventListener : MonoBehaviour
 }
 
 /// <summary>
-/// A check box; in a group (group != 0) at most one enabled toggle is on, and a click does not turn the one that is on off
-/// unless optionCanBeNone.
+/// A check box; in a group (group != 0) at most one enabled toggle is on, and a click does not turn the one that is on off.
 /// </summary>
 public class UIToggle : UIWidgetContainer
 {
     private static List<UIToggle> mList = new List<UIToggle>();
 
     public int group = 0;
-    public bool optionCanBeNone = false;
     private bool mIsActive;
 
     public bool value
@@ -233,7 +220,7 @@ public class UIToggle : UIWidgetContainer
         get { return mIsActive; }
         set
         {
-            if (group == 0 || value || optionCanBeNone)
+            if (group == 0 || value)
             {
                 Set(value);
             }

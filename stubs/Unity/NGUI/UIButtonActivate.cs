@@ -3,18 +3,17 @@
 using UnityEngine;
 
 /// <summary>
-/// On a tap, sets the target active as 'state' says.
+/// On a tap, sets the target active.
 /// </summary>
 public class UIButtonActivate : MonoBehaviour
 {
     public GameObject target;
-    public bool state = true;
 
     private void OnClick()
     {
         if (target != null)
         {
-            target.SetActive(state);
+            target.SetActive(true);
         }
     }
 }

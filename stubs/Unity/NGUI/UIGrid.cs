@@ -19,46 +19,22 @@ public class UIWidgetContainer : MonoBehaviour
 }
 
 /// <summary>
-/// Places its children in rows (or columns) of cells.
+/// Places its children in a row of cells.
 /// </summary>
 public class UIGrid : UIWidgetContainer
 {
-    public enum Arrangement
-    {
-        Horizontal,
-        Vertical,
-    }
-
     public enum Sorting
     {
         None,
-        Alphabetic,
-        Horizontal,
-        Vertical,
         Custom,
     }
 
-    public Arrangement arrangement = Arrangement.Horizontal;
     public Sorting sorting = Sorting.None;
-    public int maxPerLine = 0;
-    public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    public bool hideInactive = true;
     public BetterList<Transform>.CompareFunc onCustomSort;
 
     public static int SortByName(Transform a, Transform b)
     {
         return string.CompareOrdinal(a.name, b.name);
-    }
-
-    public static int SortHorizontal(Transform a, Transform b)
-    {
-        return a.localPosition.x.CompareTo(b.localPosition.x);
-    }
-
-    public static int SortVertical(Transform a, Transform b)
-    {
-        return b.localPosition.y.CompareTo(a.localPosition.y);
     }
 
     private void Start()
@@ -67,7 +43,7 @@ public class UIGrid : UIWidgetContainer
     }
 
     /// <summary>
-    /// Lays the (active) children out: cellWidth apart along a line, cellHeight between lines, maxPerLine to a line (0: one line).
+    /// Lays the active children out 200 apart along one line.
     /// </summary>
     public void Reposition()
     {
@@ -75,38 +51,22 @@ public class UIGrid : UIWidgetContainer
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform child = transform.GetChild(i);
-            if (!hideInactive || child.gameObject.activeSelf)
+            if (child.gameObject.activeSelf)
             {
                 list.Add(child);
             }
         }
 
-        BetterList<Transform>.CompareFunc compare = null;
-        switch (sorting)
-        {
-            case Sorting.Alphabetic: compare = SortByName; break;
-            case Sorting.Horizontal: compare = SortHorizontal; break;
-            case Sorting.Vertical: compare = SortVertical; break;
-            case Sorting.Custom: compare = onCustomSort; break;
-        }
+        BetterList<Transform>.CompareFunc compare = sorting == Sorting.Custom ? onCustomSort : null;
         if (compare != null)
         {
             list = list.OrderBy(t => t, Comparer<Transform>.Create((a, b) => compare(a, b))).ToList();
         }
 
         int x = 0;
-        int y = 0;
         foreach (Transform t in list)
         {
-            float z = t.localPosition.z;
-            t.localPosition = (arrangement == Arrangement.Horizontal)
-                ? new Vector3(cellWidth * x, -cellHeight * y, z)
-                : new Vector3(cellWidth * y, -cellHeight * x, z);
-            if (++x >= maxPerLine && maxPerLine > 0)
-            {
-                x = 0;
-                ++y;
-            }
+            t.localPosition = new Vector3(200f * x++, 0f, t.localPosition.z);
         }
     }
 }

@@ -10,13 +10,11 @@ public abstract class UIRect : MonoBehaviour
 }
 
 /// <summary>
-/// A widget: draw order and size.
+/// A widget: draw order.
 /// </summary>
 public class UIWidget : UIRect
 {
     private int mDepth;
-    private int mWidth = 100;
-    private int mHeight = 100;
 
     /// <summary>
     /// Draw order; higher is drawn on top.
@@ -27,22 +25,8 @@ public class UIWidget : UIRect
         set { mDepth = value; }
     }
 
-    public int width
-    {
-        get { return mWidth; }
-        set { mWidth = value; }
-    }
-
-    public int height
-    {
-        get { return mHeight; }
-        set { mHeight = value; }
-    }
-
     public void SetDimensions(int w, int h)
     {
-        mWidth = w;
-        mHeight = h;
     }
 
     /// <summary>

@@ -13,8 +13,8 @@ internal sealed class PluginHost : MonoBehaviour
 {
     private static PluginHost mHost;
 
-    /// <summary>Runs act on the next frame.</summary>
-    internal static void Later(Action act)
+    /// <summary>Runs act on the next frame, or after that many seconds of game time.</summary>
+    internal static void Later(Action act, float seconds = 0f)
     {
         if (mHost == null)
         {
@@ -22,12 +22,12 @@ internal sealed class PluginHost : MonoBehaviour
             DontDestroyOnLoad(go);
             mHost = go.AddComponent<PluginHost>();
         }
-        mHost.StartCoroutine(RunLater(act));
+        mHost.StartCoroutine(RunLater(act, seconds));
     }
 
-    private static IEnumerator RunLater(Action act)
+    private static IEnumerator RunLater(Action act, float seconds)
     {
-        yield return null;
+        yield return seconds > 0f ? new WaitForSeconds(seconds) : null;
         act();
     }
 

@@ -1,30 +1,19 @@
 // Stand-in for UniWebView 1.x/2.x (a native web view plug-in): nothing is shown; a load prints its URL and reports
-// success on the next frame, Show and Hide record whether the view would be seen.
+// success on the next frame; Show asks the game for the view's margins.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public enum UniWebViewOrientation
 {
-    Portrait,
-    LandScape
+    Portrait
 }
 
 /// <summary>The margins of the web view from the screen's edges, in points.</summary>
 public class UniWebViewEdgeInsets
 {
-    public int top;
-    public int left;
-    public int bottom;
-    public int right;
-
     public UniWebViewEdgeInsets(int aTop, int aLeft, int aBottom, int aRight)
     {
-        top = aTop;
-        left = aLeft;
-        bottom = aBottom;
-        right = aRight;
     }
 }
 
@@ -37,9 +26,8 @@ public class UniWebViewHelper
 }
 
 /// <summary>
-/// A web view component. Load records the URL (Loaded), prints "UniWebView: load URL" and raises OnLoadComplete
-/// (success) on the next frame; Show asks InsetsForScreenOreitation for its margins and marks it visible; Hide
-/// marks it hidden.
+/// A web view component. Load prints "UniWebView: load URL" and raises OnLoadComplete (success) on the next
+/// frame; Show asks InsetsForScreenOreitation for its margins; Hide does nothing.
 /// </summary>
 public class UniWebView : MonoBehaviour
 {
@@ -55,19 +43,10 @@ public class UniWebView : MonoBehaviour
 
     public event InsetsForScreenOreitationDelegate InsetsForScreenOreitation;
 
-    /// <summary>Every URL any web view loaded, in order.</summary>
-    public static readonly List<string> Loaded = new List<string>();
-
     public string url;
-
-    public UniWebViewEdgeInsets insets = new UniWebViewEdgeInsets(0, 0, 0, 0);
-
-    /// <summary>Whether the view would be on the screen.</summary>
-    public bool visible { get; private set; }
 
     public void Load()
     {
-        Loaded.Add(url);
         Console.WriteLine("UniWebView: load " + url);
         StartCoroutine(LoadComplete());
     }
@@ -85,13 +64,11 @@ public class UniWebView : MonoBehaviour
     {
         if (InsetsForScreenOreitation != null)
         {
-            insets = InsetsForScreenOreitation(this, UniWebViewOrientation.Portrait);
+            InsetsForScreenOreitation(this, UniWebViewOrientation.Portrait);
         }
-        visible = true;
     }
 
     public void Hide()
     {
-        visible = false;
     }
 }

@@ -8,11 +8,6 @@ namespace UnityEngine
     {
         readonly byte[] mBytes;
 
-        public TextAsset()
-        {
-            mBytes = new byte[0];
-        }
-
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;
@@ -36,56 +31,29 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
     }
 
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
 
         /// A blank texture; LoadImage keeps the bytes (nothing is decoded).
         public bool LoadImage(byte[] data)
         {
-            mData = data;
             return data != null && data.Length > 0;
         }
-
-        internal byte[] mData;
     }
 
     public sealed class AudioClip : Object
     {
-        public float length { get; internal set; }
     }
 
     public sealed class Font : Object
     {
         public void RequestCharactersInTexture(string characters)
         {
-        }
-
-        public void RequestCharactersInTexture(string characters, int size)
-        {
-        }
-    }
-
-    public class Material : Object
-    {
-        public Texture mainTexture { get; set; }
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name)
-        {
-            Shader s = new Shader();
-            s.name = name;
-            return s;
         }
     }
 }

@@ -7,8 +7,6 @@ namespace UnityEngine
 {
     public sealed class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     public sealed class AudioSource : Behaviour
@@ -18,8 +16,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
 
         /// True after Play until Stop or Pause.
         public bool isPlaying { get { return mPlaying && !mDestroyed; } }
@@ -27,18 +23,10 @@ namespace UnityEngine
         public void Play() { mPlaying = true; }
         public void Stop() { mPlaying = false; }
         public void Pause() { mPlaying = false; }
-
-        public void PlayOneShot(AudioClip c)
-        {
-        }
     }
 
     public class Animator : Behaviour
     {
-        /// The last state CrossFade or Play was told.
-        public string CurrentState;
-        public float speed = 1f;
-
         /// The clips' animation events, as the view sets them: "state:function:seconds", several joined by ','.
         /// When the state starts (an empty state: when the object becomes active), the function is sent to the
         /// object that many seconds of game time later, if nothing else was played or the object left meanwhile.
@@ -60,24 +48,13 @@ namespace UnityEngine
             StartState(stateName);
         }
 
-        public void CrossFade(string stateName, float transitionDuration, int layer)
-        {
-            StartState(stateName);
-        }
-
         public void Play(string stateName)
-        {
-            StartState(stateName);
-        }
-
-        public void Play(string stateName, int layer)
         {
             StartState(stateName);
         }
 
         void StartState(string stateName)
         {
-            if (stateName.Length > 0) CurrentState = stateName;
             mStarts++;
             if (string.IsNullOrEmpty(events)) return;
             foreach (string one in events.Split(','))
@@ -119,7 +96,7 @@ namespace UnityEngine
         }
     }
 
-    /// Play makes isPlaying true for duration seconds of game time (always, when looping); playOnAwake starts
+    /// Play makes isPlaying true for one second of game time (always, when looping); playOnAwake starts
     /// it when its object becomes active.
     public sealed class ParticleSystem : Component
     {
@@ -130,30 +107,18 @@ namespace UnityEngine
         {
         }
 
-        public float duration { get; set; } = 1f;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
 
         public bool isPlaying
         {
-            get { return mPlaying && (loop || Time.time < mStartTime + duration); }
+            get { return mPlaying && (loop || Time.time < mStartTime + 1f); }
         }
-
-        public bool isStopped { get { return !isPlaying; } }
 
         public void Play()
         {
             mPlaying = true;
             mStartTime = Time.time;
-        }
-
-        public void Stop()
-        {
-            mPlaying = false;
-        }
-
-        public void Clear()
-        {
         }
 
         internal override void OnObjectActivated()

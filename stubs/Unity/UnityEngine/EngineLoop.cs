@@ -45,8 +45,6 @@ namespace UnityEngine
         public static void RunFrame()
         {
             Time.frameCount = Time.frameCount + 1;
-            Time.unscaledDeltaTime = FrameTime;
-            Time.realtimeSinceStartup = Time.realtimeSinceStartup + FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time = Time.time + Time.deltaTime;
             Input.BeginFrame();

@@ -16,10 +16,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         /// A new object is a root of the scene.
         public GameObject(string name) : this(name, true, true)
         {
@@ -57,8 +53,6 @@ namespace UnityEngine
             }
         }
 
-        internal bool IsInScene { get { return mInScene && !mDestroyed; } }
-
         public void SetActive(bool value)
         {
             if (mActiveSelf == value) return;
@@ -69,8 +63,6 @@ namespace UnityEngine
             if (now) EngineLoop.Activate(this);
             else EngineLoop.Deactivate(this);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         // ---- components ----
 
@@ -88,15 +80,6 @@ namespace UnityEngine
             foreach (Component c in mComponents)
             {
                 if (type.IsInstanceOfType(c)) return c;
-            }
-            return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in mComponents)
-            {
-                if (c.GetType().Name == type) return c;
             }
             return null;
         }
@@ -150,17 +133,6 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = mTransform; t != null; t = t.mParent)
-            {
-                if (!t.mGameObject.activeInHierarchy) continue;
-                T c = t.mGameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -196,11 +168,6 @@ namespace UnityEngine
         // ---- messages ----
 
         /// A missing receiver is silent unless the caller asks for SendMessageOptions.RequireReceiver.
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.DontRequireReceiver);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
@@ -226,23 +193,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            for (Transform t = mTransform; t != null; t = t.mParent)
-            {
-                t.mGameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object value)
-        {
-            if (!activeInHierarchy) return;
-            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in mTransform.mChildren.ToArray())
-            {
-                child.mGameObject.BroadcastMessage(methodName, value);
-            }
-        }
 
         // ---- finding ----
 
@@ -299,15 +249,6 @@ namespace UnityEngine
                 if (child.name == name) list.Add(child.mGameObject);
                 CollectNamed(child, name, list);
             }
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject g in EngineLoop.AllSceneObjects())
-            {
-                if (g.tag == tag && g.activeInHierarchy) return g;
-            }
-            return null;
         }
     }
 

@@ -13,16 +13,6 @@ namespace UnityEngine
             return sDown.Contains(key);
         }
 
-        public static bool GetKeyDown(KeyCode key)
-        {
-            return sDown.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return false;
-        }
-
         /// Driver call: GetKey(key) is true during the next EngineLoop.RunFrame only.
         public static void PressForOneFrame(KeyCode key)
         {

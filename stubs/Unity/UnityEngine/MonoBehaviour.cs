@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -59,11 +58,6 @@ namespace UnityEngine
             }
         }
 
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         // ---- coroutines ----
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -74,55 +68,10 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine(this, routine, null);
+            Coroutine c = new Coroutine(this, routine);
             EngineLoop.AddCoroutine(c);
             c.Step();
             return c;
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo m = Messages.Find(GetType(), methodName);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            IEnumerator e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
-            if (mDestroyed || mGameObject == null || !mGameObject.mInScene || !mGameObject.activeInHierarchy)
-            {
-                return StartCoroutine(e);
-            }
-            Coroutine c = new Coroutine(this, e, methodName);
-            EngineLoop.AddCoroutine(c);
-            c.Step();
-            return c;
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in EngineLoop.CoroutinesOf(this))
-            {
-                if (c.mMethodName == methodName) c.Stop();
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in EngineLoop.CoroutinesOf(this))
-            {
-                if (c.mRoutine == routine) c.Stop();
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.mOwner == this) routine.Stop();
         }
 
         public void StopAllCoroutines()
@@ -142,11 +91,6 @@ namespace UnityEngine
             EngineLoop.AddInvoke(new InvokeEntry(this, methodName, Time.time + time, repeatRate));
         }
 
-        public void CancelInvoke()
-        {
-            EngineLoop.CancelInvokes(this, null);
-        }
-
         public void CancelInvoke(string methodName)
         {
             EngineLoop.CancelInvokes(this, methodName);
@@ -155,11 +99,6 @@ namespace UnityEngine
         public bool IsInvoking(string methodName)
         {
             return EngineLoop.IsInvoking(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return EngineLoop.IsInvoking(this, null);
         }
     }
 
@@ -194,31 +133,19 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     /// A running coroutine: a stack of enumerators (nested IEnumerators run inside it) and what it waits for.
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour mOwner;
-        internal readonly IEnumerator mRoutine;
-        internal readonly string mMethodName;
         readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
         internal bool mDone;
         object mWait;
         int mYieldFrame;
         float mResumeTime;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             mOwner = owner;
-            mRoutine = routine;
-            mMethodName = methodName;
             mStack.Push(routine);
         }
 

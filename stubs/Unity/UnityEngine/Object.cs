@@ -25,8 +25,6 @@ namespace UnityEngine
         internal virtual string GetNameInternal() { return mName; }
         internal virtual void SetNameInternal(string value) { mName = value ?? ""; }
 
-        public int GetInstanceID() { return mInstanceId; }
-
         internal static bool IsNull(Object o)
         {
             return ReferenceEquals(o, null) || o.mDestroyed;
@@ -71,18 +69,6 @@ namespace UnityEngine
             EngineLoop.QueueDestroy(obj, 0f);
         }
 
-        public static void Destroy(Object obj, float t)
-        {
-            if (IsNull(obj)) return;
-            EngineLoop.QueueDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            EngineLoop.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             // one scene only: nothing is unloaded
@@ -104,29 +90,6 @@ namespace UnityEngine
             copy.mDestroyQueued = false;
             copy.SetNameInternal(original.name + "(Clone)");
             return copy;
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object o = Instantiate(original);
-            Transform t = o is GameObject ? ((GameObject)o).transform : (o is Component ? ((Component)o).transform : null);
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return o;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in EngineLoop.AllSceneObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                T c = go.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return null;
         }
 
         /// Copies a tree into the scene: new objects, components copied field by field, references inside the
@@ -246,12 +209,6 @@ namespace UnityEngine
 
         public Transform transform { get { return mGameObject != null ? mGameObject.transform : null; } }
 
-        public string tag
-        {
-            get { return mGameObject != null ? mGameObject.tag : null; }
-            set { if (mGameObject != null) mGameObject.tag = value; }
-        }
-
         internal override string GetNameInternal() { return mGameObject != null ? mGameObject.name : base.GetNameInternal(); }
 
         internal override void SetNameInternal(string value)
@@ -277,20 +234,9 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return mGameObject.GetComponent(type); }
-        public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
         public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
-        public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
 
-        public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
         public void SendMessage(string methodName, SendMessageOptions options) { mGameObject.SendMessage(methodName, null, options); }
-        public void SendMessageUpwards(string methodName, object value) { mGameObject.SendMessageUpwards(methodName, value); }
-        public void BroadcastMessage(string methodName, object value) { mGameObject.BroadcastMessage(methodName, value); }
     }
 
     public enum SendMessageOptions

@@ -43,30 +43,16 @@ namespace UnityEngine
             }
             return -1;
         }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 ? (sNames[layer] ?? "") : "";
-        }
     }
 
     public struct Ray
     {
-        public Vector3 origin;
-        public Vector3 direction;
-
-        public Ray(Vector3 origin, Vector3 direction)
-        {
-            this.origin = origin;
-            this.direction = direction;
-        }
     }
 
     public struct RaycastHit
     {
         Collider mCollider;
         Transform mTransform;
-        public Vector3 point;
 
         public Collider collider
         {
@@ -88,24 +74,15 @@ namespace UnityEngine
             hitInfo = new RaycastHit();
             return false;
         }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
-        {
-            hitInfo = new RaycastHit();
-            return false;
-        }
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 center { get; set; }
     }
 
     public class Collider2D : Behaviour
@@ -116,7 +93,6 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
-        public Vector2 center { get; set; }
     }
 
     public class Camera : Behaviour
@@ -139,13 +115,9 @@ namespace UnityEngine
             }
         }
 
-        public float orthographicSize { get; set; } = 1f;
-        public bool orthographic { get; set; } = true;
-        public int cullingMask { get; set; } = -1;
-
         public Ray ScreenPointToRay(Vector3 position)
         {
-            return new Ray(new Vector3(position.x, position.y, transform != null ? transform.position.z : 0f), Vector3.forward);
+            return new Ray();
         }
     }
 }

@@ -29,10 +29,6 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
-        public static bool isEditor { get { return false; } }
-
-        public static bool isPlaying { get { return true; } }
-
         public static void OpenURL(string url)
         {
             Console.WriteLine("OpenURL: " + url);
@@ -55,10 +51,6 @@ namespace UnityEngine
                 return string.IsNullOrEmpty(id) ? "device-1" : id;
             }
         }
-
-        public static string deviceModel { get { return "Headless"; } }
-
-        public static string operatingSystem { get { return "Android OS (headless)"; } }
     }
 
     public struct NetworkPlayer
@@ -77,7 +69,11 @@ namespace UnityEngine
 
     public class Network
     {
-        public static NetworkPlayer player { get { return new NetworkPlayer("127.0.0.1"); } }
+        /// The device's address: "0.0.0.0" (no network, as Unity 4 answers offline) while GAME_HOSTS maps no host.
+        public static NetworkPlayer player
+        {
+            get { return new NetworkPlayer(string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_HOSTS")) ? "0.0.0.0" : "127.0.0.1"); }
+        }
     }
 
     /// Stored as JSON in PlayerPrefs.json under Application.persistentDataPath, written on every change.
@@ -86,8 +82,6 @@ namespace UnityEngine
         sealed class Store
         {
             public Dictionary<string, int> Ints = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats = new Dictionary<string, float>();
-            public Dictionary<string, string> Strings = new Dictionary<string, string>();
         }
 
         static Store sStore;
@@ -112,109 +106,34 @@ namespace UnityEngine
             File.WriteAllText(sFile, JsonConvert.SerializeObject(sStore, Formatting.Indented));
         }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
-
-        public static int GetInt(string key, int defaultValue)
+        public static int GetInt(string key)
         {
             int v;
-            return Data.Ints.TryGetValue(key, out v) ? v : defaultValue;
+            return Data.Ints.TryGetValue(key, out v) ? v : 0;
         }
 
         public static void SetInt(string key, int value)
         {
-            Store s = Data;
-            s.Floats.Remove(key);
-            s.Strings.Remove(key);
-            s.Ints[key] = value;
-            Write();
-        }
-
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            float v;
-            return Data.Floats.TryGetValue(key, out v) ? v : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Store s = Data;
-            s.Ints.Remove(key);
-            s.Strings.Remove(key);
-            s.Floats[key] = value;
-            Write();
-        }
-
-        public static string GetString(string key) { return GetString(key, ""); }
-
-        public static string GetString(string key, string defaultValue)
-        {
-            string v;
-            return Data.Strings.TryGetValue(key, out v) ? v : defaultValue;
-        }
-
-        public static void SetString(string key, string value)
-        {
-            Store s = Data;
-            s.Ints.Remove(key);
-            s.Floats.Remove(key);
-            s.Strings[key] = value ?? "";
+            Data.Ints[key] = value;
             Write();
         }
 
         public static bool HasKey(string key)
         {
-            Store s = Data;
-            return s.Ints.ContainsKey(key) || s.Floats.ContainsKey(key) || s.Strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Store s = Data;
-            s.Ints.Remove(key);
-            s.Floats.Remove(key);
-            s.Strings.Remove(key);
-            Write();
-        }
-
-        public static void DeleteAll()
-        {
-            Store s = Data;
-            s.Ints.Clear();
-            s.Floats.Clear();
-            s.Strings.Clear();
-            Write();
-        }
-
-        /// Every change is written already; this writes once more.
-        public static void Save()
-        {
-            if (Data != null) Write();
+            return Data.Ints.ContainsKey(key);
         }
     }
 
     /// Seeded (GAME_RANDOM_SEED, else a fixed seed) so that runs repeat.
     public static class Random
     {
-        static int sSeed = InitialSeed();
-        static System.Random sRandom = new System.Random(sSeed);
+        static System.Random sRandom = new System.Random(InitialSeed());
 
         static int InitialSeed()
         {
             int s;
             string env = Environment.GetEnvironmentVariable("GAME_RANDOM_SEED");
             return !string.IsNullOrEmpty(env) && int.TryParse(env, out s) ? s : 12345;
-        }
-
-        public static int seed
-        {
-            get { return sSeed; }
-            set
-            {
-                sSeed = value;
-                sRandom = new System.Random(value);
-            }
         }
 
         /// min inclusive, max exclusive (min when max <= min).
@@ -230,8 +149,6 @@ namespace UnityEngine
             if (max <= min) return min;
             return min + (float)sRandom.NextDouble() * (max - min);
         }
-
-        public static float value { get { return (float)sRandom.NextDouble(); } }
     }
 
     public static class Caching
@@ -240,60 +157,22 @@ namespace UnityEngine
         {
             return true;
         }
-
-        public static bool Authorize(string name, string domain, long size, string signature)
-        {
-            return true;
-        }
     }
 
-    /// No Android here: objects and calls are recorded in Calls and do nothing.
-    public class AndroidJavaObject : IDisposable
+    /// No Android here: objects and calls do nothing.
+    public class AndroidJavaObject
     {
-        public static readonly List<string> Calls = new List<string>();
-
-        readonly string mClassName;
-
         public AndroidJavaObject(string className, params object[] args)
         {
-            mClassName = className;
-            Record("new", args);
         }
 
         public void Call(string methodName, params object[] args)
         {
-            Record(methodName, args);
-        }
-
-        public ReturnType Call<ReturnType>(string methodName, params object[] args)
-        {
-            Record(methodName, args);
-            return default(ReturnType);
         }
 
         public ReturnType GetStatic<ReturnType>(string fieldName)
         {
-            Record("get " + fieldName, new object[0]);
             return default(ReturnType);
-        }
-
-        public void CallStatic(string methodName, params object[] args)
-        {
-            Record(methodName, args);
-        }
-
-        void Record(string what, object[] args)
-        {
-            List<string> parts = new List<string>();
-            if (args != null)
-            {
-                foreach (object a in args) parts.Add(a == null ? "null" : a.ToString());
-            }
-            lock (Calls) Calls.Add(mClassName + " " + what + "(" + string.Join(", ", parts) + ")");
-        }
-
-        public void Dispose()
-        {
         }
     }
 
@@ -309,18 +188,10 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Object> mObjects = new Dictionary<string, Object>();
 
-        public Object mainAsset { get; set; }
-
         public Object Load(string name)
         {
             Object o;
             return mObjects.TryGetValue(name, out o) ? o : null;
-        }
-
-        public Object Load(string name, Type type)
-        {
-            Object o = Load(name);
-            return o != null && type.IsInstanceOfType(o) ? o : null;
         }
 
         public void Unload(bool unloadAllLoadedObjects)

@@ -108,10 +108,6 @@ namespace UnityEngine
             return new AsyncOperation();
         }
 
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
-
         static TextAsset LoadText(string path, bool withTxt)
         {
             string key = "text:" + path;

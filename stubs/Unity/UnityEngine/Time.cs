@@ -14,13 +14,6 @@ namespace UnityEngine
         /// Scaled seconds of the last frame.
         public static float deltaTime { get; internal set; }
 
-        public static float unscaledDeltaTime { get; internal set; }
-
-        /// Unscaled seconds since the start (frames times EngineLoop.FrameTime).
-        public static float realtimeSinceStartup { get; internal set; }
-
-        public static float timeSinceLevelLoad { get { return time; } }
-
         public static int frameCount { get; internal set; }
 
         public static float timeScale
@@ -32,44 +25,14 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message)
-        {
-            Console.Error.WriteLine(message == null ? "Null" : message.ToString());
-        }
-
-        public static void Log(object message, Object context)
-        {
-            Log(message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.Error.WriteLine("Warning: " + (message == null ? "Null" : message.ToString()));
-        }
-
-        public static void LogWarning(object message, Object context)
-        {
-            LogWarning(message);
-        }
-
         public static void LogError(object message)
         {
             Console.Error.WriteLine("Error: " + (message == null ? "Null" : message.ToString()));
         }
 
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
-        }
-
         public static void LogException(Exception exception)
         {
             Console.Error.WriteLine(exception.GetType().FullName + ": " + exception.Message + Environment.NewLine + exception.StackTrace);
-        }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
         }
     }
 }

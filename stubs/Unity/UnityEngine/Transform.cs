@@ -38,7 +38,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles
         {
             get { return mLocalRotation.eulerAngles; }
-            set { mLocalRotation = Quaternion.Euler(value.x, value.y, value.z); }
         }
 
         public Vector3 position
@@ -50,13 +49,6 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return mParent == null ? mLocalRotation : mParent.rotation * mLocalRotation; }
-            set { mLocalRotation = mParent == null ? value : Quaternion.Inverse(mParent.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
         }
 
         public Vector3 lossyScale
@@ -74,11 +66,6 @@ namespace UnityEngine
             Vector3 local = Quaternion.Inverse(rotation) * (p - position);
             Vector3 s = lossyScale;
             return new Vector3(s.x == 0f ? 0f : local.x / s.x, s.y == 0f ? 0f : local.y / s.y, s.z == 0f ? 0f : local.z / s.z);
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            mLocalPosition = mLocalPosition + translation;
         }
 
         /// Setting the parent keeps the local values.
@@ -131,16 +118,6 @@ namespace UnityEngine
             mLocalRotation = src.mLocalRotation;
         }
 
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.mParent != null) t = t.mParent;
-                return t;
-            }
-        }
-
         public int childCount { get { return mChildren.Count; } }
 
         public Transform GetChild(int index) { return mChildren[index]; }
@@ -176,22 +153,6 @@ namespace UnityEngine
                 t = next;
             }
             return t;
-        }
-
-        public Transform FindChild(string name) { return Find(name); }
-
-        public int GetSiblingIndex() { return mParent == null ? 0 : mParent.mChildren.IndexOf(this); }
-
-        public void SetAsLastSibling()
-        {
-            if (mParent == null) return;
-            mParent.mChildren.Remove(this);
-            mParent.mChildren.Add(this);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in mChildren.ToArray()) c.parent = null;
         }
 
         public IEnumerator GetEnumerator()

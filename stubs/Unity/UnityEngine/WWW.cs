@@ -15,7 +15,6 @@ namespace UnityEngine
         static readonly HttpClient sClient = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         static readonly List<WWW> sInFlight = new List<WWW>();
 
-        readonly string mUrl;
         volatile bool mDone;
         string mError;
         byte[] mBytes = new byte[0];
@@ -26,18 +25,9 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, WWWForm form) : this(url, form.data, null)
-        {
-        }
-
-        public WWW(string url, byte[] postData) : this(url, postData, null)
-        {
-        }
-
         /// Unity 4 form: postData is sent as a POST (form url-encoded) with the given headers.
         public WWW(string url, byte[] postData, Hashtable headers)
         {
-            mUrl = url;
             string target = MapUrl(url);
             if (target == null)
             {
@@ -145,13 +135,9 @@ namespace UnityEngine
             }
         }
 
-        public string url { get { return mUrl; } }
-
         public bool isDone { get { return mDone; } }
 
         public float progress { get { return mDone ? 1f : 0f; } }
-
-        public float uploadProgress { get { return mDone ? 1f : 0f; } }
 
         /// null when the request succeeded.
         public string error { get { return mDone ? mError : null; } }
@@ -199,11 +185,6 @@ namespace UnityEngine
             mFields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
         }
 
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
-        }
-
         /// application/x-www-form-urlencoded, UTF-8.
         public byte[] data
         {
@@ -216,16 +197,6 @@ namespace UnityEngine
                     sb.Append(WebUtility.UrlEncode(f.Key)).Append('=').Append(WebUtility.UrlEncode(f.Value));
                 }
                 return Encoding.UTF8.GetBytes(sb.ToString());
-            }
-        }
-
-        public Dictionary<string, string> headers
-        {
-            get
-            {
-                Dictionary<string, string> h = new Dictionary<string, string>();
-                h["Content-Type"] = "application/x-www-form-urlencoded";
-                return h;
             }
         }
     }

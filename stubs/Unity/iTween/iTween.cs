@@ -35,7 +35,6 @@ public class iTween : MonoBehaviour
     private float mDelay;
     private float mRunningTime;
     private EaseType mEase;
-    private bool mIsLocal;
     private bool mStarted;
     private bool mDisposed;
     private Vector3[] mPath;
@@ -63,7 +62,7 @@ public class iTween : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves to "position", or to "x"/"y"/"z" (the others kept), or along "path"; world space unless "islocal".
+    /// Moves to "position", or to "x"/"y"/"z" (the others kept), or along "path"; world space.
     /// </summary>
     public static void MoveTo(GameObject target, Hashtable args)
     {
@@ -71,7 +70,7 @@ public class iTween : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves by "x"/"y"/"z" (or "amount") in world space.
+    /// Moves by "x"/"y"/"z" in world space.
     /// </summary>
     public static void MoveBy(GameObject target, Hashtable args)
     {
@@ -178,7 +177,6 @@ public class iTween : MonoBehaviour
         tween._name = clean["name"] as string;
         tween.mTime = clean.Contains("time") ? (float)clean["time"] : 1f;
         tween.mDelay = clean.Contains("delay") ? (float)clean["delay"] : 0f;
-        tween.mIsLocal = clean.Contains("islocal") && (bool)clean["islocal"];
         tween.mEase = EaseType.easeOutExpo;
         if (clean.Contains("easetype"))
         {
@@ -239,11 +237,10 @@ public class iTween : MonoBehaviour
 
         if (mType == "move")
         {
-            Vector3 from = mIsLocal ? transform.localPosition : transform.position;
+            Vector3 from = transform.position;
             if (mMethod == "by")
             {
-                Vector3 amount = mArgs.Contains("amount") ? (Vector3)mArgs["amount"] : Vector3.zero;
-                amount = new Vector3(Arg("x", amount.x), Arg("y", amount.y), Arg("z", amount.z));
+                Vector3 amount = new Vector3(Arg("x", 0f), Arg("y", 0f), Arg("z", 0f));
                 mPath = new Vector3[] { from, from + amount };
             }
             else if (mArgs.Contains("path"))
@@ -285,15 +282,7 @@ public class iTween : MonoBehaviour
     {
         if (mType == "move")
         {
-            Vector3 pos = PointOnPath(t);
-            if (mIsLocal)
-            {
-                transform.localPosition = pos;
-            }
-            else
-            {
-                transform.position = pos;
-            }
+            transform.position = PointOnPath(t);
         }
         else if (mType == "scale")
         {

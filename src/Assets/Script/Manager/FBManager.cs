@@ -157,8 +157,7 @@ public class FBManager : Singleton<FBManager>
 	private void UserIDCallBack(FBResult result)
 	{
 		Dictionary<string, object> dict = (Dictionary<string, object>)Json.Deserialize(result.Text);
-		object id;
-		if (dict.TryGetValue("id", out id)) mMyFBID = id.ToString();
+		mMyFBID = dict["id"].ToString();
 	}
 
 	private void FriendsCallBack(FBResult result)
