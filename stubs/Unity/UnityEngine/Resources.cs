@@ -279,15 +279,7 @@ namespace UnityEngine
             foreach (string part in path.Split('/'))
             {
                 if (part.Length == 0) continue;
-                Transform next = null;
-                foreach (Transform c in t.mChildren)
-                {
-                    if (c.name == part)
-                    {
-                        next = c;
-                        break;
-                    }
-                }
+                Transform next = t.Find(part);
                 if (next == null)
                 {
                     GameObject g = new GameObject(part, false, false);
