@@ -32,6 +32,15 @@ namespace Game.Tests
             return new[] { Login, "wait 8" }.Concat(commands).Concat(new[] { "quit" }).ToArray();
         }
 
+        static void MakeFriends(ServerRun server, Player a, Player b)
+        {
+            lock (server.Server.State)
+            {
+                a.Friends.Add(b.ID);
+                b.Friends.Add(a.ID);
+            }
+        }
+
         static void AreFriends(ServerRun server, Player a, Player b, bool expected)
         {
             lock (server.Server.State)
@@ -129,11 +138,7 @@ namespace Game.Tests
             using var server = new ServerRun();
             Player a = Account(server, "dev-fr-a", "Alice");
             Player b = Account(server, "dev-fr-b", "Bob");
-            lock (server.Server.State)
-            {
-                a.Friends.Add(b.ID);
-                b.Friends.Add(a.ID);
-            }
+            MakeFriends(server, a, b);
             var player = new PlayerRun(server.Port, "dev-fr-a");
             string output = player.Play(Cmds("tap UI008/B11", "tap UI012/B05", "wait 1", "tap UI006/P02/B02", "tap UI010",
                 "tap UI006/P01/G00/B01", "tap UI006/P02/B02", "wait 1", "tap UI010", "tap UI006/B01"));
@@ -157,11 +162,7 @@ namespace Game.Tests
             using var server = new ServerRun();
             Player a = Account(server, "dev-poll-a", "Alice");
             Player b = Account(server, "dev-poll-b", "Bob");
-            lock (server.Server.State)
-            {
-                a.Friends.Add(b.ID);
-                b.Friends.Add(a.ID);
-            }
+            MakeFriends(server, a, b);
             var player = new PlayerRun(server.Port, "dev-poll-a");
             string output = player.Play(Cmds("tap UI008/B07", "wait 1"));
             Assert.Contains("+ UI006/P01/G00/L01 \"Bob\"", output);
@@ -218,11 +219,7 @@ namespace Game.Tests
             using var server = new ServerRun(1);
             Player a = Account(server, "dev-day-a", "Alice");
             Player b = Account(server, "dev-day-b", "Bob");
-            lock (server.Server.State)
-            {
-                a.Friends.Add(b.ID);
-                b.Friends.Add(a.ID);
-            }
+            MakeFriends(server, a, b);
             var player = new PlayerRun(server.Port, "dev-day-a");
             string save = Path.Combine(player.DataDir, "FHData.dat");
             string[] ask = Cmds("wait 2", "tap UI030/B01", "tap UI008/B11", "tap UI012/B05", "wait 1");
