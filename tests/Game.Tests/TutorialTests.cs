@@ -27,6 +27,33 @@ namespace Game.Tests
             "tap UI027/B01", "wait 3",
         };
 
+        /// <summary>Makes the device's account through the name screen, then puts it at a tutorial step on the server.</summary>
+        static GameServer.Player NewAccount(ServerRun server, string device, byte step)
+        {
+            new PlayerRun(server.Port, device).Play(NewPlayer.Concat(new[] { "quit" }).ToArray());
+            var account = server.Server.State.ByDevice[device];
+            account.NewHandStep = step;
+            return account;
+        }
+
+        static void InOrder(string output, string[] texts)
+        {
+            int at = 0;
+            foreach (string t in texts)
+            {
+                int i = output.IndexOf(t, at);
+                Assert.True(i > at, "missing or out of order: " + t);
+                at = i;
+            }
+        }
+
+        /// <summary>The first score shown after the text.</summary>
+        static int ScoreAfter(string output, string text)
+        {
+            string rest = output.Substring(output.IndexOf(text));
+            return rest.Split('\n').Where(l => l.StartsWith("+ UI001/L02 ")).Select(l => int.Parse(l.Split('"')[1])).First();
+        }
+
         [Fact]
         public void TheStage1StepsLeadToTheWinByTheHighlightedTaps()
         {
@@ -42,13 +69,7 @@ namespace Game.Tests
                 "Clearing animals scores points.", "Tap here to throw again.", "Line up four to make a special animal!",
                 "These are the targets of this stage.", "Meet the targets before the rounds run out.", "Well done! Now try it yourself.",
                 "Stage Clear!" };
-            int at = 0;
-            foreach (string b in bubbles)
-            {
-                int i = output.IndexOf(b, at);
-                Assert.True(i > at, "missing or out of order: " + b);
-                at = i;
-            }
+            InOrder(output, bubbles);
             // taps outside the highlight do not reach: the shop at step 1, the next cells before their turn
             Assert.Contains("> tap UI008/B06\nthe tap does not reach it", output);
             Assert.Contains("> tap UI001/cube31\nthe tap does not reach it", output);
@@ -80,12 +101,8 @@ namespace Game.Tests
         public void TheStage2StepsMakeAStripedAnimalAndABombThatGoOff()
         {
             using var server = new ServerRun();
-            var player = new PlayerRun(server.Port, "device-tut4");
-            player.Play(NewPlayer.Concat(new[] { "quit" }).ToArray());
             // the account has finished the stage 1 block (step 20) and stage 1
-            var account = server.Server.State.ByDevice["device-tut4"];
-            account.NewHandStep = 20;
-            account.Scores[1] = 300;
+            NewAccount(server, "device-tut4", 20).Scores[1] = 300;
 
             var other = new PlayerRun(server.Port, "device-tut4");
             other.Env["GAME_RANDOM_SEED"] = "1";
@@ -99,31 +116,46 @@ namespace Game.Tests
             string[] steps = { "Stage 2: special animals.", "Make a row of four to get a striped animal.", "Match it to clear a whole line!",
                 "Tap here.", "UI001/L02 \"100\"", "Make an L or T shape to get a bomb.", "Tap here to set it off.",
                 "Bombs clear everything around them!", "Great! Special animals are the key to high scores." };
-            int at = 0;
-            foreach (string s in steps)
-            {
-                int i = output.IndexOf(s, at);
-                Assert.True(i > at, "missing or out of order: " + s);
-                at = i;
-            }
+            InOrder(output, steps);
             Assert.Contains("> tap UI001/cube23\nthe tap does not reach it", output);
             // the four made a striped animal (100 points); the L made a bomb that the next fall set off, with the striped one
-            string round2 = output.Substring(output.IndexOf("Tap here to set it off."));
-            int score = round2.Split('\n').Where(l => l.StartsWith("+ UI001/L02 ")).Select(l => int.Parse(l.Split('"')[1])).First();
+            int score = ScoreAfter(output, "Tap here to set it off.");
             Assert.True(score > 2000, "score after the bomb: " + score);
             // the block has ended: the mask is gone and any cell takes a tap
             Assert.DoesNotContain("> tap UI001/cube1\nthe tap does not reach it", output);
         }
 
         [Fact]
+        public void TheStage4StepsMixTwoSpecialsEachRound()
+        {
+            using var server = new ServerRun();
+            // the account has finished the stage 3 block (step 60) and stages 1-3
+            var account = NewAccount(server, "device-tut5", 60);
+            account.Scores[1] = account.Scores[2] = account.Scores[3] = 300;
+
+            var other = new PlayerRun(server.Port, "device-tut5");
+            // cube49..51 are the cells (3,5), (4,5), (5,5); after the first round (2,5) is cube39, (3,5) cube40, (5,5) cube42
+            string output = other.Play("tap UI002/G01/B01", "wait 8", "tap UI030/B01", "tap UI008/P01/P001/G0004/B01", "wait 1",
+                "tap UI007/G01/B03", "wait 6", "tap UI042",
+                "tap UI001/cube49", "wait 1", "tap UI001/cube50", "wait 1", "tap UI001/cube51", "wait 12",
+                "tap UI001/cube39", "wait 1", "tap UI001/cube42", "wait 1", "tap UI001/cube40", "wait 1", "wait 15", "quit");
+
+            // round 0: the throws finish a line with a horizontal and a vertical arrow (a cross, 3000 points);
+            // round 1: a column with a bomb and a vertical arrow, and a row with two bombs
+            string[] steps = { "Stage 4: mixing special animals.", "Tap here first.", "Now tap here.",
+                "Mix two special animals for a huge blast!", "UI001/L02 \"3000\"", "Tap here.", "Striped plus bomb clears three lines!",
+                "Tap here.", "Two bombs in one line blow up a huge area!", "You are a natural!" };
+            InOrder(output, steps);
+            int score = ScoreAfter(output, "Two bombs in one line");
+            Assert.True(score > 20000, "score after the two mixes: " + score);
+        }
+
+        [Fact]
         public void TheNewcomerGiftAddsTenBananas()
         {
             using var server = new ServerRun();
-            var player = new PlayerRun(server.Port, "device-tut3");
-            player.Play(NewPlayer.Concat(new[] { "quit" }).ToArray());
             // the account has been through the tutorial up to the gift (step 99) on another device, with 2 bananas
-            var account = server.Server.State.ByDevice["device-tut3"];
-            account.NewHandStep = 99;
+            var account = NewAccount(server, "device-tut3", 99);
             account.Power = 2;
             account.FullTime = System.DateTime.UtcNow.AddMinutes(90);
 
