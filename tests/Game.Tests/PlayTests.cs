@@ -48,6 +48,7 @@ namespace Game.Tests
             string output = Play(server, "play-start", Start);
             Assert.Contains("UI007/G01/S02/L01 \"Stage 1\"", output);
             Assert.Contains("UI007/G01/G2/S01/L01 \"300\"", output);
+            Assert.Contains("UI007/G02/S03/L01 \"Global Ranking\"", output);
             Assert.Contains("UI009/L01 \"Score 300 points in 5 rounds.\"", output);
             Assert.Contains("UI001/G03/S11/L01 \"300\"", output);
             Assert.Contains("UI001/cube81/body", output);
@@ -75,14 +76,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FiveInALineMakesAMonkey()
+        public void FiveInALineMakesAMonkeyThatATapSwitchesOn()
         {
             using var server = new ServerRun();
-            // column 0 holds bears at rows 0, 2, 4: bears on rows 1 and 3 make five, kept as a monkey (type 8)
-            string output = Play(server, "play-five", Start, Round("cube10", "cube28", "cube2"));
+            // column 0 holds bears at rows 0, 2, 4: bears on rows 1 and 3 make five, kept as a monkey (type 8) that falls to
+            // (0, 4); a tap switches it on without a throw, and bears on (1, 4) and (2, 4) match it
+            string output = Play(server, "play-five", Start, Round("cube10", "cube28", "cube2"),
+                new[] { "tap UI001/cube28", "wait 1" }, Round("cube38", "cube39", "cube2"));
             string round = After(output, "tap UI001/cube2");
             Assert.Contains("+ UI001/cube28/body [cube_08_01]", round);
             Assert.Contains("UI001/E044 \"150\"", round);
+            string tap = output.Substring(output.LastIndexOf("> tap UI001/cube28")).Split("> tap UI001/cube38")[0];
+            Assert.DoesNotContain("UI001/S04", tap);
+            Assert.DoesNotContain("UI001/cube28/body", tap);
+            // the three with the monkey (80) and every bear on the board (21, 100 each) on top of the 150
+            Assert.Contains("+ UI001/L02 \"2330\"", After(output, "tap UI001/cube39"));
+            Assert.Contains("- UI001/cube28/body [cube_08_01]", After(output, "tap UI001/cube39"));
         }
 
         [Fact]
@@ -121,6 +130,7 @@ namespace Game.Tests
                 { new[] { "tap UI025/B02", "wait 1", "tap UI026/B02", "wait 2" } }).ToArray());
             Assert.Contains("UI025/S03/L01 \"Stage 1\"", output);
             Assert.Contains("UI026/S02/L01 \"Stage 1\"", After(output, "tap UI025/B02"));
+            Assert.Contains("UI026/B01/L01 \"Try Again\"", After(output, "tap UI025/B02"));
             Assert.Contains("UI008/P01/P001/G0001/L01", After(output, "tap UI026/B02"));
             Assert.False(server.Server.State.ByDevice["play-lose"].Scores.ContainsKey(1));
         }
@@ -141,6 +151,35 @@ namespace Game.Tests
             string end = After(output, "wait 10");
             Assert.Contains("+ UI026/S02/L01 \"Stage 7\"", end);
             Assert.DoesNotContain("UI025/", end);
+        }
+
+        [Fact]
+        public void WithNoBananaRestartSellsOneForCoinsOrLeadsToTheCoinShop()
+        {
+            using var server = new ServerRun();
+            // one banana (the next in two hours) and 10 coins: the start spends the banana
+            var player = new PlayerRun(server.Port, "play-nobanana");
+            File.WriteAllText(Path.Combine(player.DataDir, "FHData.dat"), Save
+                .Replace("<Power>5</Power>", "<Power>1</Power><PowerFullTime>" + DateTime.Now.AddHours(2).ToString("s") + "</PowerFullTime>")
+                .Replace("<InviteID></InviteID>", "<InviteID></InviteID><Money>10</Money>"));
+            string[] restart = { "tap UI001/B07", "tap UI031/B02", "wait 1", "tap UI021/B04" };
+            string output = player.Play(Start.Concat(restart).Concat(new[] { "wait 3" }).Concat(restart).Concat(new[] { "wait 1", "quit" }).ToArray());
+            Assert.Contains("+ UI031/B02/L01 \"Restart\"", output);
+            Assert.Contains("+ UI031/B03/L01 \"Music\"", output);
+            Assert.Contains("+ UI031/B04/L01 \"Sound\"", output);
+            string box = After(output, "tap UI031/B02").Split("> tap UI021/B04")[0];
+            Assert.Contains("+ UI021/S02/L01 \"Bananas\"", box);
+            Assert.Contains("+ UI021/B04/L01 \"10\"", box);
+            Assert.Contains("+ UI021/B05/L01 \"Help\"", box);
+            // the banana bought with the 10 coins restarts the stage; the next restart has no coins left for one
+            string paid = After(output, "tap UI021/B04").Split("> wait 3")[0];
+            Assert.Contains("+ UI001/cube1/body", paid);
+            var p = server.Server.State.ByDevice["play-nobanana"];
+            Assert.Equal(0u, p.TM + p.VM);
+            Assert.Equal(0, p.Power);
+            string unpaid = output.Substring(output.LastIndexOf("> tap UI021/B04"));
+            Assert.Contains("+ UI013/", unpaid);
+            Assert.Contains("UI010/L01 \"Not enough coins.\"", unpaid);
         }
 
         [Fact]

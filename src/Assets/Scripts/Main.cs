@@ -53,7 +53,7 @@ public class Main : MonoBehaviour
         {
             if (Input.GetKey(KeyCode.Escape))
             {
-                if (NewHandManager.Inst.InNewHand(AnimalBoard.Inst.NowStageNo == 0 ? eNewHand.RecruitAnt : AnimalBoard.Inst.NowStageNo))
+                if (!UIManager.Inst.IsUIVisible((int)UI_INDEX.LOGO) && NewHandManager.Inst.InNewHand(AnimalBoard.Inst.NowStageNo == 0 ? eNewHand.RecruitAnt : AnimalBoard.Inst.NowStageNo))
                 {
                     return;
                 }
