@@ -60,18 +60,24 @@ namespace Game.Tests
             using var server = new ServerRun();
             var player = new PlayerRun(server.Port, "device-tut1");
             player.Env["GAME_RANDOM_SEED"] = "1";
-            string output = player.Play(NewPlayer.Concat(new[] { "back", "wait 1", "tap UI042", "tap UI008/B06" }).Concat(Stage1.Skip(1)).Concat(new[] { "quit" }).ToArray());
+            // at the welcome and the stage's first speech the mask lies in front: taps on the shop, the help and an item
+            // button do not reach them, and back is ignored
+            string output = player.Play(NewPlayer.Concat(new[] { "back", "wait 1", "tap UI008/B06", "tap UI042" }).Concat(Stage1.Skip(1).Take(4))
+                .Concat(new[] { "back", "wait 1", "tap UI001/B08", "tap UI001/G04/B02" }).Concat(Stage1.Skip(5)).Concat(new[] { "quit" }).ToArray());
 
             Assert.Contains("UI042/S03/L01 \"Welcome to the jungle! Let me show you how to play.\"", output);
             Assert.DoesNotContain("Quit the game?", output);
+            Assert.DoesNotContain("UI031/", output);
             string[] bubbles = { "Throw the animals onto the board", "This is the animal you will throw next.",
                 "You get three throws every round.", "Tap this cell to throw", "Three in a row clear away!",
                 "Clearing animals scores points.", "Tap here to throw again.", "Line up four to make a special animal!",
                 "These are the targets of this stage.", "Meet the targets before the rounds run out.", "Well done! Now try it yourself.",
                 "Stage Clear!" };
             InOrder(output, bubbles);
-            // taps outside the highlight do not reach: the shop at step 1, the next cells before their turn
+            // taps outside the highlight do not reach: the buttons under the mask, the next cells before their turn
             Assert.Contains("> tap UI008/B06\nthe tap does not reach it", output);
+            Assert.Contains("> tap UI001/B08\nthe tap does not reach it", output);
+            Assert.Contains("> tap UI001/G04/B02\nthe tap does not reach it", output);
             Assert.Contains("> tap UI001/cube31\nthe tap does not reach it", output);
             Assert.Contains("> tap UI001/cube32\nthe tap does not reach it", output);
             Assert.Equal(1, server.Server.State.ByDevice["device-tut1"].Scores.Keys.Max());
@@ -123,6 +129,35 @@ namespace Game.Tests
             Assert.True(score > 2000, "score after the bomb: " + score);
             // the block has ended: the mask is gone and any cell takes a tap
             Assert.DoesNotContain("> tap UI001/cube1\nthe tap does not reach it", output);
+        }
+
+        [Fact]
+        public void TheStage3StepsCallTheMonkeyThatATapSwitchesOnToClearAKind()
+        {
+            using var server = new ServerRun();
+            // the account has finished the stage 2 block (step 40) and stages 1-2
+            var account = NewAccount(server, "device-tut6", 40);
+            account.Scores[1] = account.Scores[2] = 300;
+
+            var other = new PlayerRun(server.Port, "device-tut6");
+            // cube21, 42, 33 are the cells (2,2), (5,4), (5,3): a bear at (2,2) lines up five in row 2 and two kind 2s line up
+            // three in column 5; the monkey stays at (2,2) between the bears at (2,1) and (2,3). cube73..75 in the bottom row
+            // take the next round's throws on their own kinds
+            string output = other.Play("tap UI002/G01/B01", "wait 8", "tap UI030/B01", "tap UI008/P01/P001/G0003/B01", "wait 1",
+                "tap UI007/G01/B03", "wait 6", "tap UI042",
+                "tap UI001/cube21", "wait 1", "tap UI001/cube42", "wait 1", "tap UI001/cube33", "wait 1", "wait 3", "tap UI042",
+                "tap UI001/cube21", "wait 1", "tap UI001/cube73", "wait 1", "tap UI001/cube74", "wait 1", "tap UI001/cube75", "wait 12", "quit");
+
+            string[] steps = { "Stage 3: the monkey!", "Line up five to call the monkey.", "Tap here.",
+                "The monkey clears every animal of one kind!", "+ UI001/cube21/body [cube_08_01]", "UI001/E044 \"150\"",
+                "Tap the monkey to switch it on: it matches any animal!", "- UI001/cube21/body [cube_08_01]" };
+            InOrder(output, steps);
+            // the tap switches the monkey on without a throw; the round's end clears every bear
+            string tap = output.Substring(output.LastIndexOf("> tap UI001/cube21")).Split("> tap UI001/cube73")[0];
+            Assert.DoesNotContain("UI001/S04", tap);
+            int before = ScoreAfter(output, "The monkey clears every animal");
+            int score = ScoreAfter(output, "> tap UI001/cube75");
+            Assert.True(score - before > 2000, "score of the monkey's clear: " + (score - before));
         }
 
         [Fact]

@@ -30,9 +30,27 @@ public class UICamera : MonoBehaviour
     }
 
     /// <summary>
+    /// The screens under this camera in the order they were shown: the last shown lies in front.
+    /// </summary>
+    private List<Transform> mShown = new List<Transform>();
+
+    private void Update()
+    {
+        mShown.RemoveAll(t => t == null || !t.gameObject.activeSelf);
+        foreach (Transform t in transform)
+        {
+            if (t.gameObject.activeSelf && !mShown.Contains(t))
+            {
+                mShown.Add(t);
+            }
+        }
+    }
+
+    /// <summary>
     /// A finger's tap on go, as NGUI delivers it (the driver's entry point): it reaches go only if go is active, has an
-    /// enabled collider and is on a layer the first enabled UICamera listens to (any layer if there is none). Then lastHit
-    /// is go and OnClick is sent to it. Returns whether the tap reached go.
+    /// enabled collider and is on a layer the first enabled UICamera listens to (any layer if there is none), and no
+    /// screen shown after go's own covers it with a collider on its root on such a layer (NGUI gives a tap to the
+    /// front-most collider). Then lastHit is go and OnClick is sent to it. Returns whether the tap reached go.
     /// </summary>
     public static bool Tap(GameObject go)
     {
@@ -54,6 +72,21 @@ public class UICamera : MonoBehaviour
                 if ((cam.eventReceiverMask.value & (1 << go.layer)) == 0)
                 {
                     return false;
+                }
+                Transform screen = go.transform;
+                while (screen.parent != null && screen.parent != cam.transform)
+                {
+                    screen = screen.parent;
+                }
+                int at = cam.mShown.IndexOf(screen);
+                for (int i = at + 1; at >= 0 && i < cam.mShown.Count; i++)
+                {
+                    GameObject front = cam.mShown[i].gameObject;
+                    Collider cover = front.GetComponent<Collider>();
+                    if (front.activeSelf && cover != null && cover.enabled && (cam.eventReceiverMask.value & (1 << front.layer)) != 0)
+                    {
+                        return false;
+                    }
                 }
                 break;
             }
