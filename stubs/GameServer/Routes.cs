@@ -24,7 +24,6 @@ namespace GameServer
         const string Transform = "Transform";
         const string DataError = "GameDataError";
         const string NotEnoughMoney = "msg: 154";
-        const string IllegalName = "msg: 320";
 
         readonly State mState;
         readonly int mPollSeconds;
@@ -164,10 +163,6 @@ namespace GameServer
         string SetPlayerName(Player p, NameValueCollection f)
         {
             string name = f["Name"] ?? string.Empty;
-            foreach (string word in new[] { "err:", "msg:", CreateRole, Transform, DataError })
-            {
-                if (name.Contains(word)) return IllegalName;
-            }
             p.Name = name;
             return name;
         }
@@ -331,7 +326,7 @@ namespace GameServer
                 switch (kind)
                 {
                     case 1:
-                        ok = mState.StageConditions.Count == 0 || mState.TotalStars(p) >= mapNo * State.UnlockStarsPerMap;
+                        ok = mState.TotalStars(p) >= mapNo * State.UnlockStarsPerMap;
                         break;
                     case 2:
                         if (!mState.Spend(p, State.UnlockCoins)) return NotEnoughMoney;

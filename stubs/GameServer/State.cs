@@ -137,14 +137,10 @@ namespace GameServer
 
         public void LoadTables()
         {
-            string shopPath = Environment.GetEnvironmentVariable("GAME_SHOPLIST");
-            if (string.IsNullOrEmpty(shopPath) || !File.Exists(shopPath))
-            {
-                shopPath = FindDataFile("ShopList.json");
-            }
+            string shopPath = FindDataFile("ShopList.json");
             if (shopPath == null)
             {
-                Console.WriteLine("GameServer: no ShopList.json found; buyStoreItem is refused");
+                Console.WriteLine("GameServer: no ShopList.json found; buyStoreItem and the star unlock are refused");
                 return;
             }
             string dir = Path.GetDirectoryName(Path.GetFullPath(shopPath));

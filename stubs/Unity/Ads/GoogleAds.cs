@@ -1,5 +1,5 @@
 // Stand-in for the game's Google Mobile Ads wrapper (GoogleAds): an ad service is not rebuilt; each request is
-// recorded and printed, and reported loaded; nothing is shown.
+// printed as done; nothing is loaded or shown.
 using System;
 
 /// <summary>

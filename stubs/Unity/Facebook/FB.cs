@@ -1,8 +1,7 @@
 // Stand-in for the Facebook SDK for Unity 6.x (global FB, FBResult): a sign-in service is not rebuilt. Who is
-// signed in comes from settings (FB_USER, FB_FRIENDS or FB_ACCOUNTS_FILE); answers come on the next frame.
+// signed in comes from settings (FB_USER, FB_FRIENDS); answers come on the next frame.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -91,7 +90,7 @@ public sealed class FB
     {
         PluginHost.Later(() =>
         {
-            FBResult result = Graph(query, method);
+            FBResult result = Graph(query);
             if (callback != null)
             {
                 callback(result);
@@ -123,7 +122,7 @@ public sealed class FB
     }
 
     /// <summary>The answer of the Graph API to a query: "me", "me/friends" or a user id, with ?fields=.</summary>
-    private static FBResult Graph(string query, HttpMethod method)
+    private static FBResult Graph(string query)
     {
         if (mUserId == null)
         {
@@ -144,10 +143,6 @@ public sealed class FB
             }
         }
         path = path.Trim('/');
-        if (method != HttpMethod.GET)
-        {
-            return new FBResult(GraphError(100, "Unsupported " + method + " request."), "400 Bad Request");
-        }
         if (path == "me/friends")
         {
             JArray data = new JArray();
@@ -157,7 +152,6 @@ public sealed class FB
             }
             JObject list = new JObject();
             list["data"] = data;
-            list["summary"] = new JObject(new JProperty("total_count", mFriends.Count));
             return new FBResult(list.ToString(Formatting.None));
         }
         string id = path == "me" ? mUserId : path;
@@ -206,49 +200,27 @@ public sealed class FB
         return new JObject(new JProperty("error", error)).ToString(Formatting.None);
     }
 
-    /// <summary>Reads who is signed in from the settings: FB_ACCOUNTS_FILE, else FB_USER and FB_FRIENDS.</summary>
+    /// <summary>Reads who is signed in from the settings: FB_USER and FB_FRIENDS.</summary>
     private static void ReadAccounts()
     {
         mUserId = null;
         mUserName = null;
         mFriends = new List<KeyValuePair<string, string>>();
-        string file = Environment.GetEnvironmentVariable("FB_ACCOUNTS_FILE");
-        if (!string.IsNullOrEmpty(file))
+        KeyValuePair<string, string> user;
+        if (ParseAccount(Environment.GetEnvironmentVariable("FB_USER"), out user))
         {
-            JObject accounts = JObject.Parse(File.ReadAllText(file));
-            JToken user = accounts["user"];
-            if (user != null && user.Type == JTokenType.Object && !string.IsNullOrEmpty((string)user["id"]))
-            {
-                mUserId = (string)user["id"];
-                mUserName = (string)user["name"] ?? string.Empty;
-            }
-            JArray friends = accounts["friends"] as JArray;
-            if (friends != null)
-            {
-                foreach (JToken f in friends)
-                {
-                    mFriends.Add(new KeyValuePair<string, string>((string)f["id"], (string)f["name"] ?? string.Empty));
-                }
-            }
+            mUserId = user.Key;
+            mUserName = user.Value;
         }
-        else
+        string friends = Environment.GetEnvironmentVariable("FB_FRIENDS");
+        if (!string.IsNullOrEmpty(friends))
         {
-            KeyValuePair<string, string> user;
-            if (ParseAccount(Environment.GetEnvironmentVariable("FB_USER"), out user))
+            foreach (string one in friends.Split(','))
             {
-                mUserId = user.Key;
-                mUserName = user.Value;
-            }
-            string friends = Environment.GetEnvironmentVariable("FB_FRIENDS");
-            if (!string.IsNullOrEmpty(friends))
-            {
-                foreach (string one in friends.Split(','))
+                KeyValuePair<string, string> f;
+                if (ParseAccount(one, out f))
                 {
-                    KeyValuePair<string, string> f;
-                    if (ParseAccount(one, out f))
-                    {
-                        mFriends.Add(f);
-                    }
+                    mFriends.Add(f);
                 }
             }
         }

@@ -1,5 +1,4 @@
 // Stand-in for NGUI 3.5 (a UI library, not rebuilt): the widgets the game sets (UIRect, UIWidget, UIBasicSprite, UISprite, UITexture, UILabel). Nothing is drawn; each widget keeps what it is told.
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -27,15 +26,6 @@ public class UIWidget : UIRect
 
     public void SetDimensions(int w, int h)
     {
-    }
-
-    /// <summary>
-    /// The texture the widget draws with. Only widgets that hold a texture themselves (UITexture) can be given one.
-    /// </summary>
-    public virtual Texture mainTexture
-    {
-        get { return null; }
-        set { throw new NotImplementedException(GetType() + " has no mainTexture setter"); }
     }
 
     /// <summary>
@@ -102,7 +92,7 @@ public class UITexture : UIBasicSprite
 {
     private Texture mTexture;
 
-    public override Texture mainTexture
+    public Texture mainTexture
     {
         get { return mTexture; }
         set { mTexture = value; }

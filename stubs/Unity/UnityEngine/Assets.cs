@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine (a whole engine, not rebuilt): asset types — text, textures, audio clips, fonts and
-// asset bundles, as blank or plain-data objects.
+// Stand-in for UnityEngine (a whole engine, not rebuilt): asset types — text, textures, audio clips and fonts,
+// as blank or plain-data objects.
 using System.Text;
 
 namespace UnityEngine
@@ -39,7 +39,7 @@ namespace UnityEngine
         {
         }
 
-        /// A blank texture; LoadImage keeps the bytes (nothing is decoded).
+        /// A blank texture; LoadImage only says whether there were bytes (nothing is kept or decoded).
         public bool LoadImage(byte[] data)
         {
             return data != null && data.Length > 0;

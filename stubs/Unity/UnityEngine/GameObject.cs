@@ -308,11 +308,6 @@ namespace UnityEngine
             return true;
         }
 
-        internal static bool Call(MonoBehaviour mb, string name, object arg)
-        {
-            return Send(mb, name, arg);
-        }
-
         /// SendMessage: a method of that name with one parameter that takes the value, else one with none.
         internal static bool Send(MonoBehaviour mb, string name, object value)
         {

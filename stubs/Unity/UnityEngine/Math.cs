@@ -48,7 +48,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
@@ -81,20 +80,10 @@ namespace UnityEngine
         /// Unity's order: rotate about z, then x, then y (angles in degrees).
         public static Quaternion Euler(float x, float y, float z)
         {
-            Quaternion qx = AxisAngle(new Vector3(1f, 0f, 0f), x);
-            Quaternion qy = AxisAngle(new Vector3(0f, 1f, 0f), y);
-            Quaternion qz = AxisAngle(new Vector3(0f, 0f, 1f), z);
-            return qy * qx * qz;
-        }
-
-        static Quaternion AxisAngle(Vector3 axis, float degrees)
-        {
-            float mag = axis.magnitude;
-            if (mag < 1e-8f) return identity;
-            axis = axis / mag;
-            double half = degrees * Math.PI / 360.0;
-            float s = (float)Math.Sin(half);
-            return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
+            double hx = x * Math.PI / 360.0, hy = y * Math.PI / 360.0, hz = z * Math.PI / 360.0;
+            double sx = Math.Sin(hx), cx = Math.Cos(hx), sy = Math.Sin(hy), cy = Math.Cos(hy), sz = Math.Sin(hz), cz = Math.Cos(hz);
+            return new Quaternion((float)(cy * sx * cz + sy * cx * sz), (float)(sy * cx * cz - cy * sx * sz),
+                (float)(cy * cx * sz - sy * sx * cz), (float)(cy * cx * cz + sy * sx * sz));
         }
 
         public Vector3 eulerAngles
@@ -128,35 +117,5 @@ namespace UnityEngine
             if (d > 359.9995) d = 0.0;
             return (float)Math.Round(d, 4);
         }
-
-        public static Quaternion operator *(Quaternion a, Quaternion b)
-        {
-            return new Quaternion(
-                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        }
-
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            // v' = q v q^-1
-            Quaternion p = new Quaternion(v.x, v.y, v.z, 0f);
-            Quaternion r = q * p * Inverse(q);
-            return new Vector3(r.x, r.y, r.z);
-        }
-
-        public static Quaternion Inverse(Quaternion q)
-        {
-            float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-            if (n < 1e-12f) return identity;
-            return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-        }
-
-        public static bool operator ==(Quaternion a, Quaternion b) { return Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-        public override bool Equals(object other) { return other is Quaternion && this == (Quaternion)other; }
-        public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
-        public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
     }
 }

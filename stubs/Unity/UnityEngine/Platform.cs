@@ -183,24 +183,16 @@ namespace UnityEngine
         }
     }
 
-    /// Nothing is downloaded as a bundle here; a bundle built by code hands out its named objects.
+    /// Nothing is downloaded as a bundle here (WWW.assetBundle is null): a bundle holds no objects.
     public sealed class AssetBundle : Object
     {
-        readonly Dictionary<string, Object> mObjects = new Dictionary<string, Object>();
-
         public Object Load(string name)
         {
-            Object o;
-            return mObjects.TryGetValue(name, out o) ? o : null;
+            return null;
         }
 
         public void Unload(bool unloadAllLoadedObjects)
         {
-            if (unloadAllLoadedObjects)
-            {
-                foreach (Object o in mObjects.Values) EngineLoop.DestroyNow(o);
-            }
-            mObjects.Clear();
         }
     }
 }

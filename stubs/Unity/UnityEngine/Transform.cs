@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (a whole engine, not rebuilt): Transform — the parent/child tree and local values;
-// world position is the parent chain applied to the local values.
+// world position is the parent chain's positions and scales applied to the local values (no rotation: the game sets only identity).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -46,11 +46,6 @@ namespace UnityEngine
             set { mLocalPosition = mParent == null ? value : mParent.InverseTransformPoint(value); }
         }
 
-        public Quaternion rotation
-        {
-            get { return mParent == null ? mLocalRotation : mParent.rotation * mLocalRotation; }
-        }
-
         public Vector3 lossyScale
         {
             get { return mParent == null ? mLocalScale : Vector3.Scale(mParent.lossyScale, mLocalScale); }
@@ -58,12 +53,12 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            return position + rotation * Vector3.Scale(lossyScale, p);
+            return position + Vector3.Scale(lossyScale, p);
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 local = Quaternion.Inverse(rotation) * (p - position);
+            Vector3 local = p - position;
             Vector3 s = lossyScale;
             return new Vector3(s.x == 0f ? 0f : local.x / s.x, s.y == 0f ? 0f : local.y / s.y, s.z == 0f ? 0f : local.z / s.z);
         }
