@@ -645,5 +645,18 @@ public class UIManager : MonoSingleton<UIManager>
     /// <summary>
     /// 介面編號 (UI021 - UI029)
     /// </summary>
-    public enum UIPanel { UI_INFO = 1, UI_HELP = 5, UI_STAGE = 8, UI_STAGE_INFO = 9, UI_SHOP = 13, UI_BUY_ITEM = 21, UI_INVITE = 22, UI_TV = 24, UI_BUY_TIME = 25, UI_FAIL = 26, UI_PAUSE = 31 }
+    public enum UIPanel
+    {
+        UI_INFO = 1,
+        UI_HELP = 5,
+        UI_STAGE = 8,
+        UI_STAGE_INFO = 9,
+        UI_SHOP = 13,
+        UI_BUY_ITEM = 21,
+        UI_INVITE = 22,
+        UI_TV = 24,
+        UI_BUY_TIME = 25,
+        UI_FAIL = 26,
+        UI_PAUSE = 31,
+    }
 }

@@ -339,5 +339,8 @@ public class SoundManager : MonoSingleton<SoundManager>
 	/// <summary>
 	/// 背景音樂編號 (Music/MNN)
 	/// </summary>
-	public enum eMUSIC { BOSS = 3 }
+	public enum eMUSIC
+	{
+		BOSS = 3,
+	}
 }
