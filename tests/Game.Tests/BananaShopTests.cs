@@ -221,14 +221,24 @@ namespace Game.Tests
         {
             using var server = new ServerRun();
             var p = Account(server, UnityEngine.SystemInfo.deviceUniqueIdentifier, 0);
-            Environment.SetEnvironmentVariable("GAME_HOSTS", "203.0.113.20:3000=127.0.0.1:" + server.Port);
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", new PlayerRun().DataDir);
-            GPlayer.Inst.ID = p.ID;
+            string hosts = Environment.GetEnvironmentVariable("GAME_HOSTS");
+            string dataDir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+            try
+            {
+                Environment.SetEnvironmentVariable("GAME_HOSTS", "203.0.113.20:3000=127.0.0.1:" + server.Port);
+                Environment.SetEnvironmentVariable("GAME_DATA_DIR", new PlayerRun().DataDir);
+                GPlayer.Inst.ID = p.ID;
 
-            Store.Inst.CompleteForTest(1);
-            UnityEngine.EngineLoop.RunFor(2);
-            Assert.Equal(190u, p.TM);
-            Assert.Equal(190u, GPlayer.Inst.TMoney);
+                Store.Inst.CompleteForTest(1);
+                UnityEngine.EngineLoop.RunFor(2);
+                Assert.Equal(190u, p.TM);
+                Assert.Equal(190u, GPlayer.Inst.TMoney);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAME_HOSTS", hosts);
+                Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+            }
         }
 
         [Fact]

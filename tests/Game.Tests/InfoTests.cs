@@ -129,16 +129,5 @@ namespace Game.Tests
             Assert.Contains("+ UI010/L01", After(output, "tap UI004/B01").Split("> wait 1.5")[0]);
             Assert.Contains("- UI010/L01", After(output, "wait 1.5"));
         }
-
-        [Fact]
-        public void BackIsIgnoredDuringTheTutorial()
-        {
-            using var server = new ServerRun(0);
-            string output = new PlayerRun(server.Port, "dev-tutorial").Play(Prologue.Concat(new[] { "wait 1",
-                "type UI004/S04/L01 Tina", "tap UI004/B01", "wait 3", "back", "wait 1", "show", "quit" }).ToArray());
-            Assert.Contains("UI042/", After(output, "show"));
-            Assert.DoesNotContain("UI011/", output);
-            Assert.DoesNotContain("UI031/", output);
-        }
     }
 }

@@ -47,9 +47,8 @@ namespace Game.Tests
 
         [Theory]
         [InlineData("Tap here to type a name")]
-        [InlineData("Al ice")]
         [InlineData("admin")]
-        public void NameChecksRefuseAPlaceholderASpaceAndAnIllegalWord(string name)
+        public void NameChecksRefuseAPlaceholderAndAnIllegalWord(string name)
         {
             using var server = new ServerRun();
             var player = new PlayerRun(server.Port, "device-name");

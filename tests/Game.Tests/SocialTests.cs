@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using GameServer;
 using Xunit;
 
@@ -159,7 +158,8 @@ namespace Game.Tests
         [Fact]
         public void PollingBringsMailCountAndARemovedFriend()
         {
-            using var server = new ServerRun();
+            // polls answer at once: none is still held for the player after it quits
+            using var server = new ServerRun(0);
             Player a = Account(server, "dev-poll-a", "Alice");
             Player b = Account(server, "dev-poll-b", "Bob");
             MakeFriends(server, a, b);
@@ -167,7 +167,6 @@ namespace Game.Tests
             string output = player.Play(Cmds("tap UI008/B07", "wait 1"));
             Assert.Contains("+ UI006/P01/G00/L01 \"Bob\"", output);
 
-            Thread.Sleep(6000);
             lock (server.Server.State)
             {
                 b.Friends.Remove(a.ID);
@@ -275,7 +274,9 @@ namespace Game.Tests
         [Fact]
         public void AnAccountIsTakenOverOnAnotherDeviceWithItsTransferCode()
         {
-            using var server = new ServerRun();
+            // polls answer at once, so none is held for the old device after it quits: the server stand-in tells a
+            // device of the take-over once, and a held poll would take that notice
+            using var server = new ServerRun(0);
             Player a = Account(server, "dev-tr-a", "Alice");
             var oldDevice = new PlayerRun(server.Port, "dev-tr-a");
             string output = oldDevice.Play(Cmds("tap UI008/B08", "tap UI019/B11", "tap UI073/B01", "wait 1",
@@ -283,9 +284,6 @@ namespace Game.Tests
             Assert.Matches("\\+ UI073/L02 \"\\d{4}/\\d{2}/\\d{2} ", output);
             Assert.Equal("secret1", a.TransformCode);
 
-            // Let the old device's last long poll end first: the server stand-in tells a device of the take-over
-            // once, and a poll still held for a player that has quit would take that notice.
-            Thread.Sleep(6000);
             var newDevice = new PlayerRun(server.Port, "dev-tr-c");
             output = newDevice.Play("tap UI002/B03", "tap UI074/B01", "type UI074/S02/L01 " + a.ID,
                 "type UI074/S04/L01 wrong", "tap UI074/B01", "wait 1", "tap UI010",

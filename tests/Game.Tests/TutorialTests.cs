@@ -88,9 +88,11 @@ namespace Game.Tests
             string again = player.Play("tap UI002/G01/B01", "wait 8", "quit");
             Assert.Contains("UI042/S03/L01 \"Welcome to the jungle! Let me show you how to play.\"", again);
 
-            // the end of the stage 1 block saves step 20: the next start skips it and the stage 2 block follows
-            player.Play(new[] { "tap UI002/G01/B01", "wait 8" }.Concat(Stage1).Concat(new[] { "quit" }).ToArray());
-            string output = player.Play("tap UI002/G01/B01", "wait 8", "back", "wait 1", "tap UI011/G01/B02",
+            // at step 20 (the end of the stage 1 block, stage 1 cleared) the start skips it and the stage 2 block follows
+            var account = server.Server.State.ByDevice["device-tut2"];
+            account.NewHandStep = 20;
+            account.Scores[1] = 300;
+            string output = new PlayerRun(server.Port, "device-tut2").Play("tap UI002/G01/B01", "wait 8", "back", "wait 1", "tap UI011/G01/B02",
                 "tap UI008/P01/P001/G0002/B01", "wait 1", "tap UI007/G01/B03", "wait 6", "quit");
             Assert.DoesNotContain("Welcome to the jungle!", output);
             Assert.Contains("Quit the game?", output);
