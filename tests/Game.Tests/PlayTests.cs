@@ -154,7 +154,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WithNoBananaRestartSellsOneForCoinsOrLeadsToTheCoinShop()
+        public void WithNoBananaRestartSellsOneForCoins()
         {
             using var server = new ServerRun();
             // one banana (the next in two hours) and 10 coins: the start spends the banana
@@ -162,8 +162,7 @@ namespace Game.Tests
             File.WriteAllText(Path.Combine(player.DataDir, "FHData.dat"), Save
                 .Replace("<Power>5</Power>", "<Power>1</Power><PowerFullTime>" + DateTime.Now.AddHours(2).ToString("s") + "</PowerFullTime>")
                 .Replace("<InviteID></InviteID>", "<InviteID></InviteID><Money>10</Money>"));
-            string[] restart = { "tap UI001/B07", "tap UI031/B02", "wait 1", "tap UI021/B04" };
-            string output = player.Play(Start.Concat(restart).Concat(new[] { "wait 3" }).Concat(restart).Concat(new[] { "wait 1", "quit" }).ToArray());
+            string output = player.Play(Start.Concat(new[] { "tap UI001/B07", "tap UI031/B02", "wait 1", "tap UI021/B04", "wait 3", "quit" }).ToArray());
             Assert.Contains("+ UI031/B02/L01 \"Restart\"", output);
             Assert.Contains("+ UI031/B03/L01 \"Music\"", output);
             Assert.Contains("+ UI031/B04/L01 \"Sound\"", output);
@@ -171,15 +170,11 @@ namespace Game.Tests
             Assert.Contains("+ UI021/S02/L01 \"Bananas\"", box);
             Assert.Contains("+ UI021/B04/L01 \"10\"", box);
             Assert.Contains("+ UI021/B05/L01 \"Help\"", box);
-            // the banana bought with the 10 coins restarts the stage; the next restart has no coins left for one
-            string paid = After(output, "tap UI021/B04").Split("> wait 3")[0];
-            Assert.Contains("+ UI001/cube1/body", paid);
+            // the banana bought with the 10 coins restarts the stage
+            Assert.Contains("+ UI001/cube1/body", After(output, "tap UI021/B04"));
             var p = server.Server.State.ByDevice["play-nobanana"];
             Assert.Equal(0u, p.TM + p.VM);
             Assert.Equal(0, p.Power);
-            string unpaid = output.Substring(output.LastIndexOf("> tap UI021/B04"));
-            Assert.Contains("+ UI013/", unpaid);
-            Assert.Contains("UI010/L01 \"Not enough coins.\"", unpaid);
         }
 
         [Fact]

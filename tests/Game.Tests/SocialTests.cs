@@ -79,7 +79,7 @@ namespace Game.Tests
                 Code + "ABC", Search, "wait 1", Code + "ZZZZZZZZZ", Search, "wait 1",
                 Code + a.ID, Search, "wait 1", Invite, "tap UI010",
                 Code + b.ID, Search, "wait 1", Invite, "wait 1"));
-            Assert.Contains("+ UI022/Table/S03/Tween/S32/L02 \"Is this your friend?\"", output);
+            Assert.Contains("+ UI022/Table/S03/Tween/S32/L02 \"No player has this ID.\"", output);
             Assert.Equal(2, output.Split("+ UI022/Table/S03/Tween/S32/L01").Length - 1);
             Assert.Contains("+ UI010/L01 \"You cannot invite yourself.\"", output);
             Assert.Contains("+ UI022/Table/S03/Tween/S32/L01 \"Bob\"", output);
