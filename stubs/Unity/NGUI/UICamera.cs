@@ -49,7 +49,7 @@ public class UICamera : MonoBehaviour
     /// <summary>
     /// A finger's tap on go, as NGUI delivers it (the driver's entry point): it reaches go only if go is active, has an
     /// enabled collider and is on a layer the first enabled UICamera listens to (any layer if there is none), and no
-    /// screen shown after go's own covers it with a collider on its root on such a layer (NGUI gives a tap to the
+    /// screen shown after go's own covers it with a sized collider on its root on such a layer (NGUI gives a tap to the
     /// front-most collider). Then lastHit is go and OnClick is sent to it. Returns whether the tap reached go.
     /// </summary>
     public static bool Tap(GameObject go)
@@ -82,8 +82,8 @@ public class UICamera : MonoBehaviour
                 for (int i = at + 1; at >= 0 && i < cam.mShown.Count; i++)
                 {
                     GameObject front = cam.mShown[i].gameObject;
-                    Collider cover = front.GetComponent<Collider>();
-                    if (front.activeSelf && cover != null && cover.enabled && (cam.eventReceiverMask.value & (1 << front.layer)) != 0)
+                    BoxCollider cover = front.GetComponent<BoxCollider>();
+                    if (front.activeSelf && cover != null && cover.enabled && cover.size.x > 0f && (cam.eventReceiverMask.value & (1 << front.layer)) != 0)
                     {
                         return false;
                     }

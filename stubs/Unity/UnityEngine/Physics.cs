@@ -83,6 +83,8 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
+        /// The box's size in UI units, where a view gives it (unset: the box of its own widget).
+        public Vector3 size { get; set; }
     }
 
     public class Collider2D : Behaviour
