@@ -24,26 +24,10 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
+        /// An asset type (the game's TextAsset, a view's font): its file or a blank one, never a view.
         public static Object Load(string path, Type systemTypeInstance)
         {
-            if (systemTypeInstance == typeof(Object)) return Load(path);
-            if (!typeof(GameObject).IsAssignableFrom(systemTypeInstance) && !typeof(Component).IsAssignableFrom(systemTypeInstance))
-            {
-                // an asset type: its file or a blank one, never a view
-                if (typeof(TextAsset).IsAssignableFrom(systemTypeInstance)) return LoadText(path, true);
-                Object cached;
-                if (sCache.TryGetValue(path, out cached) && systemTypeInstance.IsInstanceOfType(cached)) return cached;
-                if (FindFile(path, ".txt") == null)
-                {
-                    Object plain = Load(path);
-                    if (systemTypeInstance.IsInstanceOfType(plain)) return plain;
-                }
-                return Placeholder(path, systemTypeInstance);
-            }
-            Object o = Load(path);
-            if (o != null && systemTypeInstance.IsInstanceOfType(o)) return o;
-            GameObject g = o as GameObject;
-            if (g != null && typeof(Component).IsAssignableFrom(systemTypeInstance)) return g.GetComponent(systemTypeInstance);
+            if (typeof(TextAsset).IsAssignableFrom(systemTypeInstance)) return LoadText(path, true);
             return Placeholder(path, systemTypeInstance);
         }
 
@@ -131,19 +115,8 @@ namespace UnityEngine
             string key = "blank:" + type.FullName + ":" + path;
             Object cached;
             if (sCache.TryGetValue(key, out cached)) return cached;
-            Object o = null;
-            if (type == typeof(GameObject)) o = new GameObject(LastPart(path), false, false);
-            else if (typeof(Component).IsAssignableFrom(type)) return null;
-            else if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
-            {
-                o = (Object)Activator.CreateInstance(type, true);
-                o.name = LastPart(path);
-            }
-            else if (type == typeof(Texture2D) || type == typeof(Texture))
-            {
-                o = new Texture2D(1, 1);
-                o.name = LastPart(path);
-            }
+            Object o = (Object)Activator.CreateInstance(type, true);
+            o.name = LastPart(path);
             sCache[key] = o;
             return o;
         }
@@ -172,7 +145,7 @@ namespace UnityEngine
     }
 
     /// Reads a view: one line per object in hierarchy order,
-    /// `<path> <Component>[{field=value;...}] ... [@active=false] [@layer=Name]`; `#` comments.
+    /// `<path> <Component>[{field=value;...}] ... [@active=false]`; `#` comments.
     internal static class ViewLoader
     {
         sealed class Assign
@@ -206,13 +179,6 @@ namespace UnityEngine
                         string key = eq < 0 ? opt : opt.Substring(0, eq);
                         string val = eq < 0 ? "" : opt.Substring(eq + 1);
                         if (key == "active") g.mActiveSelf = bool.Parse(val);
-                        else if (key == "layer")
-                        {
-                            int layer;
-                            if (!int.TryParse(val, out layer)) layer = LayerMask.NameToLayer(val);
-                            if (layer < 0) Error(file, n, "unknown layer " + val);
-                            else g.mLayer = layer;
-                        }
                         else Error(file, n, "unknown option @" + key);
                         continue;
                     }
@@ -313,30 +279,24 @@ namespace UnityEngine
         {
             if (type == typeof(string)) return value;
             if (value.StartsWith("res:")) return ResourceRef(type, value.Substring(4));
-            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            if (type == typeof(GameObject))
             {
                 Transform t = value == "." ? root.transform : root.transform.Find(value);
                 if (t == null) throw new ArgumentException("no object at " + value);
-                if (type == typeof(GameObject)) return t.mGameObject;
-                Component c = t.mGameObject.GetComponent(type);
-                if (c == null) throw new ArgumentException("no " + type.Name + " on " + value);
-                return c;
+                return t.mGameObject;
             }
-            if (type.IsEnum) return Enum.Parse(type, value);
             if (type == typeof(bool)) return bool.Parse(value);
-            if (type == typeof(Vector2) || type == typeof(Vector3))
+            if (type == typeof(Vector3))
             {
                 string[] s = value.Split(',');
-                float[] v = new float[4] { 0f, 0f, 0f, 1f };
-                for (int i = 0; i < s.Length && i < 4; i++) v[i] = float.Parse(s[i], CultureInfo.InvariantCulture);
-                if (type == typeof(Vector2)) return new Vector2(v[0], v[1]);
+                float[] v = new float[3];
+                for (int i = 0; i < s.Length && i < 3; i++) v[i] = float.Parse(s[i], CultureInfo.InvariantCulture);
                 return new Vector3(v[0], v[1], v[2]);
             }
-            Type under = Nullable.GetUnderlyingType(type) ?? type;
-            return System.Convert.ChangeType(value, under, CultureInfo.InvariantCulture);
+            return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
-        /// Another resource: its template root, the component of the field's type on it, or a blank asset.
+        /// Another resource: the component of the field's type on its template root, or a blank asset.
         static object ResourceRef(Type type, string path)
         {
             if (typeof(Component).IsAssignableFrom(type))
@@ -346,7 +306,6 @@ namespace UnityEngine
                 if (c == null) throw new ArgumentException("no " + type.Name + " on resource " + path);
                 return c;
             }
-            if (type == typeof(object) || type == typeof(Object)) return Resources.Load(path);
             return Resources.Load(path, type);
         }
 
