@@ -103,10 +103,6 @@ namespace UnityEngine
         float mStartTime = -1f;
         bool mPlaying;
 
-        public ParticleSystem()
-        {
-        }
-
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
 

@@ -41,7 +41,7 @@ namespace UnityEngine
             }
         }
 
-        /// One frame: time, Start, Update, coroutines and invokes, LateUpdate, OnGUI, then the destroy queue.
+        /// One frame: time, Start, Update, coroutines and invokes, OnGUI, then the destroy queue.
         public static void RunFrame()
         {
             Time.frameCount = Time.frameCount + 1;
@@ -72,10 +72,6 @@ namespace UnityEngine
             sCoroutines.RemoveAll(c => c.mDone);
             RunInvokes();
             Animator.RunEvents();
-            foreach (MonoBehaviour mb in list)
-            {
-                if (mb.mStartCalled && IsLive(mb)) Messages.Call(mb, "LateUpdate");
-            }
             foreach (MonoBehaviour mb in list)
             {
                 if (mb.mStartCalled && IsLive(mb)) Messages.Call(mb, "OnGUI");

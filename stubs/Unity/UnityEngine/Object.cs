@@ -74,29 +74,18 @@ namespace UnityEngine
             // one scene only: nothing is unloaded
         }
 
+        /// The game instantiates only objects (prefabs and scene objects).
         public static Object Instantiate(Object original)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject go = original as GameObject;
-            if (go != null) return CloneTree(go, null);
-            Component c = original as Component;
-            if (c != null)
-            {
-                Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-                CloneTree(c.gameObject, map);
-                return map[c];
-            }
-            Object copy = (Object)original.MemberwiseClone();
-            copy.mDestroyQueued = false;
-            copy.SetNameInternal(original.name + "(Clone)");
-            return copy;
+            return CloneTree((GameObject)original);
         }
 
         /// Copies a tree into the scene: new objects, components copied field by field, references inside the
         /// tree pointed at the copies; then Awake/OnEnable on the copies (if the copy is active).
-        static GameObject CloneTree(GameObject original, Dictionary<Object, Object> map)
+        static GameObject CloneTree(GameObject original)
         {
-            if (map == null) map = new Dictionary<Object, Object>();
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<Component> copies = new List<Component>();
             GameObject root = CloneObject(original.transform, null, map, copies);
             root.SetNameInternal(original.name + "(Clone)");

@@ -63,8 +63,6 @@ namespace UnityEngine
         }
 
         public string ipAddress { get { return mIp ?? "0.0.0.0"; } }
-
-        public override string ToString() { return ipAddress; }
     }
 
     public class Network

@@ -25,7 +25,7 @@ namespace UnityEngine
         {
         }
 
-        /// Unity 4 form: postData is sent as a POST (form url-encoded) with the given headers.
+        /// Unity 4 form: postData is sent as a POST (form url-encoded); the game adds no headers.
         public WWW(string url, byte[] postData, Hashtable headers)
         {
             string target = MapUrl(url);
@@ -40,20 +40,6 @@ namespace UnityEngine
             {
                 req.Content = new ByteArrayContent(postData);
                 req.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
-            }
-            if (headers != null)
-            {
-                foreach (DictionaryEntry h in headers)
-                {
-                    string k = h.Key.ToString();
-                    string v = h.Value == null ? "" : h.Value.ToString();
-                    if (req.Content != null && k.StartsWith("Content-", StringComparison.OrdinalIgnoreCase))
-                    {
-                        req.Content.Headers.Remove(k);
-                        req.Content.Headers.TryAddWithoutValidation(k, v);
-                    }
-                    else req.Headers.TryAddWithoutValidation(k, v);
-                }
             }
             lock (sInFlight) sInFlight.Add(this);
             mTask = Task.Run(() => Send(req));

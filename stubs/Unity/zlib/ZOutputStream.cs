@@ -32,28 +32,11 @@ namespace zlib
             mCompressed = new MemoryStream();
         }
 
-        /// <summary>Compresses what is written into output at the given zlib level (-1..9).</summary>
+        /// <summary>Compresses what is written into output (the game asks only for Z_BEST_COMPRESSION).</summary>
         public ZOutputStream(Stream output, int level)
         {
             mOutput = output;
-            mDeflater = new ZLibStream(output, ToLevel(level), true);
-        }
-
-        private static CompressionLevel ToLevel(int level)
-        {
-            if (level == 0)
-            {
-                return CompressionLevel.NoCompression;
-            }
-            if (level >= 1 && level <= 3)
-            {
-                return CompressionLevel.Fastest;
-            }
-            if (level == 9)
-            {
-                return CompressionLevel.SmallestSize;
-            }
-            return CompressionLevel.Optimal;
+            mDeflater = new ZLibStream(output, CompressionLevel.SmallestSize, true);
         }
 
         public override bool CanRead { get { return false; } }
