@@ -18,7 +18,6 @@ public class Store
     /// <summary>How long the store's pay sheet stays open before the buyer leaves it unpaid (game seconds).</summary>
     private const float PAY_SHEET_SECONDS = 3f;
 
-
     private string[] mSkus;
     private int mPendingIndex = -1;
     private int mOrderCount;
@@ -35,7 +34,6 @@ public class Store
         }
     }
 
-    /// <summary>Whether a purchase is going on.</summary>
     public bool IsPurchasing { get { return mPendingIndex >= 0; } }
 
     /// <summary>Connects to the store: takes the game's SKUs.</summary>

@@ -42,7 +42,6 @@ public class FBResult
 /// </summary>
 public sealed class FB
 {
-    /// <summary>How many FB.AppRequest calls the game made.</summary>
     private static int mRequestCount;
 
     private static string mUserId;

@@ -14,9 +14,6 @@ public class UICamera : MonoBehaviour
     /// </summary>
     public LayerMask eventReceiverMask = -1;
 
-    /// <summary>
-    /// What the last tap hit.
-    /// </summary>
     public static RaycastHit lastHit;
 
     private void OnEnable()
@@ -47,10 +44,9 @@ public class UICamera : MonoBehaviour
     }
 
     /// <summary>
-    /// A finger's tap on go, as NGUI delivers it (the driver's entry point): it reaches go only if go is active, has an
-    /// enabled collider and is on a layer the first enabled UICamera listens to (any layer if there is none), and no
-    /// screen shown after go's own covers it with a collider on its root on such a layer (NGUI gives a tap to the
-    /// front-most collider). Then lastHit is go and OnClick is sent to it. Returns whether the tap reached go.
+    /// A finger's tap on go (the driver's entry point): it reaches go if go is active with an enabled collider, on a
+    /// layer the first enabled UICamera listens to (any, if none), and no screen shown after go's own covers it with a
+    /// collider on its root on such a layer. Then lastHit is go and OnClick is sent to it. Returns whether it reached go.
     /// </summary>
     public static bool Tap(GameObject go)
     {

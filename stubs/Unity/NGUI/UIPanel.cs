@@ -8,9 +8,6 @@ public class UIPanel : UIRect
 {
     private Vector2 mClipOffset;
 
-    /// <summary>
-    /// Offset of the clipping area.
-    /// </summary>
     public Vector2 clipOffset
     {
         get { return mClipOffset; }
