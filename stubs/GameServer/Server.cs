@@ -74,7 +74,9 @@ namespace GameServer
                 {
                     return;
                 }
-                _ = Task.Run(() => Answer(ctx));
+                // each answer on a thread of its own: a held poll waits there for up to PollWait seconds, and on the
+                // pool it would keep the listener's own I/O and the other answers waiting for new pool threads
+                new Thread(() => Answer(ctx)) { IsBackground = true }.Start();
             }
         }
 
