@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 
 namespace Game.Tests
 {
@@ -9,6 +10,16 @@ namespace Game.Tests
     {
         public GameServer.Server Server { get; } = new GameServer.Server();
         public int Port { get; }
+
+        static ServerRun()
+        {
+            // The test host keeps two pool threads waiting for the whole run, and each test that runs waits on one for
+            // its player: that is the pool's minimum on a two-core machine, and past it the server's I/O would wait
+            // (half a second and more) for the pool to add threads. The new minimum leaves a free thread a core above them.
+            int workers, ports;
+            ThreadPool.GetMinThreads(out workers, out ports);
+            ThreadPool.SetMinThreads(workers + Environment.ProcessorCount + 2, ports);
+        }
 
         /// <summary>pollSeconds: how long a polling request waits for news (the setting's value when left out).</summary>
         public ServerRun(int pollSeconds = -1)
