@@ -1136,7 +1136,9 @@ public class CubeManager : MonoSingleton<CubeManager>
         }
         if (tempBonusList.Count == 0)
         {
-            yield return null;
+            this.DoBonusAnimation(false);
+            CoroutineManager.StartCoroutineEx(this.WaitTransform());
+            yield break;
         }
         this.mBonusList.Clear();
         for (int i = 0; i < MonoSingleton<RoundManager>.Inst.RemainValue; i++)
@@ -1145,7 +1147,7 @@ public class CubeManager : MonoSingleton<CubeManager>
             {
                 break;
             }
-            int index = UnityEngine.Random.Range(0, tempBonusList.Count - 1);
+            int index = UnityEngine.Random.Range(0, tempBonusList.Count);
             this.mBonusList.Add(tempBonusList[index]);
             tempBonusList.RemoveAt(index);
         }
@@ -1672,7 +1674,7 @@ public class CubeManager : MonoSingleton<CubeManager>
         int num = this.MAXPeaInBoard - this.PeaInBoardCount;
         if (num + this.PeaInBoardCount > peaValue)
         {
-            num = num + this.PeaInBoardCount - peaValue;
+            num = peaValue - this.PeaInBoardCount;
         }
         if (num <= 0)
         {

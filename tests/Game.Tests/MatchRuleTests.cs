@@ -57,15 +57,20 @@ namespace Game.Tests
         /// <summary>Plays stage 1 on the board: each round is three cells tapped, then the cascade's time.</summary>
         static string Play(string device, string board, params string[][] rounds)
         {
+            return Play(device, board, 90000, rounds);
+        }
+
+        static string Play(string device, string board, int target, params string[][] rounds)
+        {
             using var server = new ServerRun();
             var player = new PlayerRun(server.Port, device);
             string data = Path.Combine(AppContext.BaseDirectory, "Resources", "Data");
             string list = File.ReadAllText(Path.Combine(data, "StageRandomList.json")).TrimEnd().TrimEnd(']');
             player.Resources["Data/StageRandomList.json"] = list + "," + string.Join(",", Rows) + "]";
-            // a target out of reach: the stage is not won (and its board not cleared) by the rule's score
+            // by default a target out of reach: the stage is not won (and its board not cleared) by the rule's score
             string cond = File.ReadAllText(Path.Combine(data, "StageCondition.json"));
             int at = cond.IndexOf("\"TargetValue1\": 300,");
-            player.Resources["Data/StageCondition.json"] = cond.Remove(at, 20).Insert(at, "\"TargetValue1\": 90000,");
+            player.Resources["Data/StageCondition.json"] = cond.Remove(at, 20).Insert(at, "\"TargetValue1\": " + target + ",");
             player.Resources["Data/stage001.json"] = board;
             File.WriteAllText(Path.Combine(player.DataDir, "FHData.dat"), Save);
             var commands = new[] { "tap UI002/G01/B01", "wait 8", "tap UI030/B01", "tap UI008/P01/P001/G0001/B01", "wait 2",
@@ -125,6 +130,17 @@ namespace Game.Tests
             Assert.Contains("+ UI001/L02 \"120\"", first);
             Assert.DoesNotContain("- UI001/floor11 [floor003]", first);
             Assert.Contains("- UI001/floor11 [floor003]", After(stone, "cube72"));
+        }
+
+        [Fact]
+        public void BonusTimeWithNoAnimalForAStarEndsInAWin()
+        {
+            // the mix's 1200 points meet stage 1's target of 300 in the first round; stone and trash cans are left,
+            // which take no bonus star, so bonus time has none to place and the stage ends at once
+            string stone = new string('S', 9);
+            string output = Play("rule-bonus", Board("HV.SSSSSS", stone, stone, stone, stone, stone, stone, stone, stone), 300,
+                new[] { "cube3", "cube3", "cube3" }, new string[0]);
+            Assert.Contains("UI027/L01 \"Stage Clear!\"", output);
         }
     }
 }

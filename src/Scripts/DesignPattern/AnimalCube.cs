@@ -3147,7 +3147,7 @@ public class AnimalCube : BaseCube
                 if (checkUp)
                 {
                     AnimalCube upCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)temp2.x, (int)temp2.y);
-                    if (!upCube.IsCanThrough() || fallCube.IsBeDestroy)
+                    if (!upCube.IsCanThrough() || upCube.IsBeDestroy)
                     {
                         if (!CheckUpHaveCube(new Vector2(temp1.x, temp1.y - 1)))
                         {
@@ -3171,7 +3171,7 @@ public class AnimalCube : BaseCube
                 if (checkUp)
                 {
                     AnimalCube upCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)temp2.x, (int)temp2.y);
-                    if (!upCube.IsCanThrough() || fallCube.IsBeDestroy)
+                    if (!upCube.IsCanThrough() || upCube.IsBeDestroy)
                     {
                         if (!CheckUpHaveCube(new Vector2(temp1.x, temp1.y - 1)))
                         {
@@ -3246,6 +3246,8 @@ public class AnimalCube : BaseCube
                     fallCube.AnimalType = AnimalType;
                     fallCube.IsMainEvolution = IsMainEvolution;
                     fallCube.IsMonkeyEnable = IsMonkeyEnable;
+                    fallCube.MixType = MixType;
+                    MixType = eMixType.none;
                     IsMainEvolution = false;
                     IsMonkeyEnable = false;
                     fallCube.ObjIndex = ObjIndex;
@@ -3276,6 +3278,8 @@ public class AnimalCube : BaseCube
                     mCube.AnimalType = AnimalType;
                     mCube.IsMainEvolution = IsMainEvolution;
                     mCube.IsMonkeyEnable = IsMonkeyEnable;
+                    mCube.MixType = MixType;
+                    MixType = eMixType.none;
                     IsMainEvolution = false;
                     IsMonkeyEnable = false;
                     mCube.ObjIndex = MonoSingleton<CubeManager>.Inst.ResetAnimalObj();

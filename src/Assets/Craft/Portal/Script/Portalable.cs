@@ -36,6 +36,7 @@ public class Portalable : MonoBehaviour
 	// exit portal
 	void OnTriggerExit2D(Collider2D other)
 	{
+		if(nowportal != null && nowportal.Equals(other.gameObject)){nowportal = null;}
 		if(portal == null){return;}
 		if(other.GetComponent<Portal>() != portal){return;}
 		portal = null;
