@@ -104,6 +104,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnItemUsedUpForTheStageIsRefusedAndTheArmedOneStays()
+        {
+            using var server = new ServerRun();
+            var player = new PlayerRun(server.Port, "play-quota");
+            File.WriteAllText(Path.Combine(player.DataDir, "FHData.dat"), Save.Replace("<Num>2</Num></sItem>", "<Num>4</Num></sItem><sItem><ID>4</ID><Num>1</Num></sItem>"));
+            // three evolutions a stage; then the lion is armed, a fourth evolution is refused and the cell takes the lion
+            var evolutions = new[] { "cube40", "cube41", "cube42" }.SelectMany(c => new[] { "tap UI001/G04/B01", "tap UI001/" + c, "wait 3" });
+            string output = player.Play(Start.Concat(evolutions).Concat(new[] { "tap UI001/G04/B04", "tap UI001/G04/B01", "tap UI001/cube43", "wait 3", "quit" }).ToArray());
+            Assert.Contains("+ UI010/L01 \"That item is already in use.\"", output);
+            string tap = After(output, "tap UI001/cube43");
+            Assert.Contains("+ UI001/G04/B04/L004 \"0\"", tap);
+            Assert.DoesNotContain("UI001/G04/B01/L001", tap);
+        }
+
+        [Fact]
         public void AGoodRoundWinsWithStarsAndTheScoreIsRanked()
         {
             using var server = new ServerRun();

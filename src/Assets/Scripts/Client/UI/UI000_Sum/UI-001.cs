@@ -182,7 +182,7 @@ public class UI001 : BaseUI {
     // 初始化星星位置列表。
     private void InitStarPositionAy() {
         mStarPositoinAy[0] = new sStarPosition(-50, 23, 00, 0.025f);
-        mStarPositoinAy[1] = new sStarPosition(-57, 25, 0.05f, 0.075f);
+        mStarPositoinAy[1] = new sStarPosition(-57, 25, 0.025f, 0.050f);
         mStarPositoinAy[2] = new sStarPosition(-64, 28, 0.05f, 0.075f);
         mStarPositoinAy[3] = new sStarPosition(-71, 30, 0.075f, 0.100f);
         mStarPositoinAy[4] = new sStarPosition(-77, 32, 0.100f, 0.125f);
@@ -328,16 +328,16 @@ public class UI001 : BaseUI {
         eItemType t = EnumUtil.IntToEnum<eItemType>(idx);
         eItemType tCurItem = MonoSingleton<CubeManager>.Inst.UsingItem;
 
+        //檢查使用數量。
+        if (!this.CheckItemCanUseQuantity(t)) {
+            return;
+        }
+
         if (t != MonoSingleton<CubeManager>.Inst.UsingItem) {
             ResetItemBtnStatus();
         }
 
         MonoSingleton<CubeManager>.Inst.UsingItem = t;
-
-        //檢查使用數量。
-        if (!this.CheckItemCanUseQuantity(t)) {
-            return;
-        }
 
         switch (t) {
             case eItemType.Evolution:
