@@ -336,9 +336,9 @@ public class UI006 : BaseUI {
         GameObject toggleBtn = GameObjectUtil.FindChildGameObjectByName(item, "B01");
         if(toggleBtn != null)
         {
-            mToggleBtnList.Add(toggleBtn);
                 int cnt = ItemCount;
                 if(index >= cnt) {
+                    mToggleBtnList.Add(toggleBtn);
                     UIBtnMsg ubm = toggleBtn.GetComponent<UIBtnMsg>();
                     ubm.SetOnClickFunction(gameObject, "DoCheckClick", index);
                 }
