@@ -732,10 +732,12 @@ public class UI008 : BaseUI
 		{
 			if(mScrollViewObj.transform.localPosition.y >= mScrollViewDesY){
 				ScrollViewMoveEnd();
+				return;
 			}
 		}else{
 			if(mScrollViewObj.transform.localPosition.y <= mScrollViewDesY){
 				ScrollViewMoveEnd();
+				return;
 			}				
 		}
 		SetScrollViewY(mScrollViewObj.transform.localPosition.y + mScrollViewShiftY);
@@ -943,6 +945,7 @@ public class UI008 : BaseUI
 			if(mPowerMinutes == 0 && mPowerSeconds == 0)
 			{
 				//更新剩餘芭蕉秒回時間 如果計時已經歸0則需要重新取回計時
+				CancelInvoke("RunPowerTime");
 				InvokeRepeating("RunPowerTime", 0, 1f);
 				mTimeCoolDown = true;
 			}
