@@ -40,6 +40,18 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Alice (on DEVICE-a) with mail from Bob (on DEVICE-b) of these kinds and texts.</summary>
+        static (Player, Player) MailFromBob(ServerRun server, string device, params (int Kind, string Text)[] mails)
+        {
+            Player a = Account(server, device + "-a", "Alice");
+            Player b = Account(server, device + "-b", "Bob");
+            lock (server.Server.State)
+            {
+                foreach (var m in mails) server.Server.State.SendMail(a, b, m.Kind, m.Text, null, 7, 0);
+            }
+            return (a, b);
+        }
+
         static void AreFriends(ServerRun server, Player a, Player b, bool expected)
         {
             lock (server.Server.State)
@@ -129,6 +141,16 @@ namespace Game.Tests
             Assert.Empty(a.Mails);
             AreFriends(server, a, b, false);
             Assert.Equal(30u, a.VM);
+        }
+
+        [Fact]
+        public void AMailOfAnUnknownKindLeavesTheNextMailsButtonsItsOwn()
+        {
+            using var server = new ServerRun();
+            var (a, b) = MailFromBob(server, "dev-kind", (9, "News"), (2, "Let's be friends!"));
+            string output = new PlayerRun(server.Port, "dev-kind-a").Play(Cmds("tap UI008/B05", "wait 1", "tap UI017/P01/G001/B05", "wait 3"));
+            Assert.Contains("+ UI017/P01/G001/L03 \"Let's be friends!\"", output);
+            AreFriends(server, a, b, true);
         }
 
         [Fact]

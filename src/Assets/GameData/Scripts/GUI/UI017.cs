@@ -334,7 +334,7 @@ public class UI017 : BaseUI
 				SetMailItemPic(index, 78);
 				break;
 			default:
-				return;
+				break;
 		}
 		if (data.Kind != 1)
 		{
@@ -432,6 +432,10 @@ public class UI017 : BaseUI
 		{
 			AddMail(i, mailList[i]);
 		}
+		for (int i = count; i < mMailList.Count; i++)
+		{
+			mMailList[i].SetActive(false);
+		}
 	}
 
 	/// <summary>
@@ -452,6 +456,8 @@ public class UI017 : BaseUI
 			mLabelList[i].DateLab.text = mLabelList[i + 1].DateLab.text;
 			mLabelList[i].NameLab.text = mLabelList[i + 1].NameLab.text;
 			mSpriteList[i].HeadPic.spriteName = mSpriteList[i + 1].HeadPic.spriteName;
+			mSpriteList[i].HeadTexture.mainTexture = mSpriteList[i + 1].HeadTexture.mainTexture;
+			mSpriteList[i].ItemPic.atlas = mSpriteList[i + 1].ItemPic.atlas;
 			mSpriteList[i].ItemPic.spriteName = mSpriteList[i + 1].ItemPic.spriteName;
 			mSpriteList[i].ItemPic.MakePixelPerfect();
 		}
