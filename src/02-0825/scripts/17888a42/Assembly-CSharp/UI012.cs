@@ -59,6 +59,7 @@ public class UI012 : BaseUI {
 		}
 		else
 		{
+			mMoney = 0;
 			GTextConst.Inst.LabelText("UI012/B04/L01", (uint)eTextConst.DAILY_B, string.Empty);
             MoneyObjVisible(false);
 		}

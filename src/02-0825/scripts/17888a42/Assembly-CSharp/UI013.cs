@@ -88,7 +88,7 @@ public class UI013 : BaseUI
 			AnimalBoard.Inst.StageControlEnable(false);
 			SetMoneyLabel();
 			//ショップ以外から開始された時はスライドタブは隠す
-			bool visible = !MonoSingleton<UIManager>.Inst.IsUIVisible((int)eUI.SHOP);
+			bool visible = MonoSingleton<UIManager>.Inst.IsUIVisible((int)eUI.SHOP);
 			for(int i=0; i<TABNUM; ++i)
 			{
 				if (mTabBtnAy[i] != null)
