@@ -58,7 +58,9 @@ public class UI030 : BaseUI {
 	}
 
 	private void DoColse() {
-		mWebView.Hide();
+		if (mWebView != null) {
+			mWebView.Hide();
+		}
 		MonoSingleton<UIManager>.Inst.CloseUI(30);
 	}
 

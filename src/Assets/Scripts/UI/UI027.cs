@@ -211,7 +211,7 @@ public class UI027 : BaseUI
     }
     private void RunScore()
     {
-        if (mScoreTime >= RUN_SCORE_TIME || mNowScore > mScore)
+        if (mScoreTime >= RUN_SCORE_TIME || mNowScore + mShiftScore > mScore)
         {
             base.CancelInvoke("RunScore");
             mNowScore = mScore;

@@ -70,7 +70,7 @@ public class UI067 : BaseUI
                 label.text = Singleton<GTextConst>.Inst[256u]; //돌캐릭터
                 break;
             case 61: //퍼즐월드
-                label.text = Singleton<GTextConst>.Inst[242u];
+                label.text = Singleton<GTextConst>.Inst[257u]; //퍼즐월드
                 break;
             default:
                 break;

@@ -69,7 +69,7 @@ public class UI071 : BaseUI
     /// </summary>
     private void DoWrite()
     {
-        string mailTo = "mailto:" + mAddress + "?subject=" + mSubject + "&body=" + mContent;
+        string mailTo = "mailto:" + mAddress + "?subject=" + System.Uri.EscapeDataString(mSubject) + "&body=" + System.Uri.EscapeDataString(mContent);
         Application.OpenURL(mailTo);
     }
 
