@@ -65,7 +65,12 @@ public static class Program
                     Run(0.5f);
                     break;
                 case "wait":
-                    Run(parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1f);
+                    float seconds = 1f;
+                    if (parts.Length > 1 && !float.TryParse(parts[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out seconds))
+                    {
+                        goto default;
+                    }
+                    Run(seconds);
                     break;
                 case "pause":
                     EngineLoop.SendApplicationPause(true);
