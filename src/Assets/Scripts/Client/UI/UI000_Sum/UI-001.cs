@@ -351,7 +351,7 @@ public class UI001 : BaseUI {
                 break;
             case eItemType.RandomThrow:
 
-                if (MonoSingleton<RoundManager>.Inst.IsFeverTime) { return; }
+                if (MonoSingleton<RoundManager>.Inst.IsFeverTime) { MonoSingleton<CubeManager>.Inst.IsUseItem = false; return; }
 
                 MonoSingleton<CubeManager>.Inst.IsUseItem = true;
                 MonoSingleton<CubeManager>.Inst.ResetFirstThrowCube();
