@@ -45,6 +45,16 @@ namespace Game.Tests
             Assert.Equal("Bob", server.Server.State.ByDevice["device-back"].Name);
         }
 
+        [Fact]
+        public void ANameHoldingAServerWordIsKept()
+        {
+            using var server = new ServerRun();
+            var player = new PlayerRun(server.Port, "device-word");
+            string output = player.Play(NewPlayer.Concat(new[] { "type UI004/S04/L01 Transformer", "tap UI004/B01", "wait 3", "show", "quit" }).ToArray());
+            Assert.Contains("UI008/P01/P001/G0001/L01 \"1\"", output.Substring(output.LastIndexOf("> show")));
+            Assert.Equal("Transformer", server.Server.State.ByDevice["device-word"].Name);
+        }
+
         [Theory]
         [InlineData("Tap here to type a name")]
         [InlineData("admin")]

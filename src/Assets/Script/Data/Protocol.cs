@@ -163,23 +163,23 @@ public class Protocol : MonoSingleton<Protocol>
                 UIManager.Inst.CloseUI((int)eUIKind.Waiting);
             }
             
-            if (www.text.Contains("err:"))
+            if (www.text.StartsWith("err:"))
             {
                 D.Log(www.text.Substring(5, www.text.Length - 5));
             }
-            else if (www.text.Contains("msg:"))
+            else if (www.text.StartsWith("msg:"))
             {
                 GMessage.Inst.ShowCentralMsg(uint.Parse(www.text.Substring(5, www.text.Length - 5)));
             }
-            else if (www.text.Contains("CreateRole"))
+            else if (www.text == "CreateRole")
             {
                 SendCreate();
             }
-            else if (www.text.Contains("Transform"))
+            else if (www.text == "Transform")
             {
                 HandleTransform();
             }
-            else if (www.text.Contains("GameDataError"))
+            else if (www.text == "GameDataError")
             {
                 GPlayer.Inst.IsDataError = true;
                 GameDataManager.Inst.Save();
@@ -611,8 +611,8 @@ public class Protocol : MonoSingleton<Protocol>
         mPostDic.Add("PD", JsonConvert.SerializeObject(pd));
         mPostDic.Add("ScoreList", JsonConvert.SerializeObject(scoreAry));
         mPostDic.Add("TM", GPlayer.Inst.TempMoney.ToString());
-        POST(PostUrl("UpdateData"), mPostDic, WaitUpdateDataRequest,true,true);
-        GPlayer.Inst.IsUpdataToServer = false;
+        if (POST(PostUrl("UpdateData"), mPostDic, WaitUpdateDataRequest,true,true) != null)
+            GPlayer.Inst.IsUpdataToServer = false;
     }
 
     IEnumerator WaitUpdateDataRequest(WWW www)
