@@ -85,7 +85,7 @@ public class EffectManager : MonoSingleton<EffectManager>
 		}
 
 		if(mUsingList[_UsingIndex].Particle.playOnAwake) mUsingList[_UsingIndex].Particle.gameObject.SetActive(true);
-		else mUsingList[_UsingIndex].Particle.Play();
+		else { mUsingList[_UsingIndex].Particle.gameObject.SetActive(true); mUsingList[_UsingIndex].Particle.Play(); }
 
 		sUsingData _Data = mUsingList[_UsingIndex];
 		_Data._Event = evt;
@@ -204,7 +204,7 @@ public class EffectManager : MonoSingleton<EffectManager>
 
 	public void SetEffectPosition(string fileName, Vector3 position)
 	{
-		int _Index = FindUsingEffect(fileName, false);
+		int _Index = FindUsingEffect(fileName, true);
 		if(_Index != -1)
 		{
 			mUsingList[_Index].Particle.gameObject.transform.localPosition = position;
