@@ -244,10 +244,12 @@ public class SoundManager : MonoSingleton<SoundManager>
 		if (enable)
 		{
 			mBGM.volume = 0.5f;
+			mSecondBGM.volume = 0.5f;
 		}
 		else
 		{
 			mBGM.volume = 0;
+			mSecondBGM.volume = 0;
 		}
 	}
 
