@@ -82,6 +82,7 @@ public class FBManager : Singleton<FBManager>
 		{
 			mFriendSyncCount--;
 			D.Err("FriendsPicCallBack Error:{0}",result.Error);
+			if(mFriendSyncCount <= 0) mMyFriendPicCallBack(mMyFriendsPic);
 		}
 		else
 		{
@@ -106,7 +107,7 @@ public class FBManager : Singleton<FBManager>
 	{
 		var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
 		object obj;
-		if (dict.TryGetValue("picture", out obj))
+		if (dict != null && dict.TryGetValue("picture", out obj))
 		{
 			var dict2 = (Dictionary<string, object>)obj;
 			var dict3 = (Dictionary<string, object>)dict2["data"];
@@ -138,6 +139,7 @@ public class FBManager : Singleton<FBManager>
 		WWW www = new WWW(url);
 		yield return www;
 		act(www.texture);
+		www.Dispose();
 	}
 
 	private IEnumerator GetImage(string url, string id, Action<object> act)
@@ -145,6 +147,7 @@ public class FBManager : Singleton<FBManager>
 		WWW www = new WWW(url);
 		yield return www;
 		act(new object[]{id, www.texture});
+		www.Dispose();
 	}
 
 	private void FBLogin(FBResult result)
@@ -156,8 +159,9 @@ public class FBManager : Singleton<FBManager>
 
 	private void UserIDCallBack(FBResult result)
 	{
-		Dictionary<string, object> dict = (Dictionary<string, object>)Json.Deserialize(result.Text);
-		mMyFBID = dict["id"].ToString();
+		Dictionary<string, object> dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
+		object id;
+		if (dict != null && dict.TryGetValue("id", out id)) mMyFBID = id.ToString();
 	}
 
 	private void FriendsCallBack(FBResult result)
@@ -167,7 +171,7 @@ public class FBManager : Singleton<FBManager>
 		object obj;
 		List<object> friendsList = new List<object>();
 		mMyFriendsID.Clear();
-		if (dict.TryGetValue("data", out obj))
+		if (dict != null && dict.TryGetValue("data", out obj))
 		{
 			friendsList = (List<object>)obj;
 			for(int i = 0; i < friendsList.Count; i++)
@@ -186,7 +190,7 @@ public class FBManager : Singleton<FBManager>
 		object obj;
 		List<object> friendsList = new List<object>();
 		mFBFriendsInfo.Clear();
-		if (dict.TryGetValue("data", out obj))
+		if (dict != null && dict.TryGetValue("data", out obj))
 		{
 			friendsList = (List<object>)obj;
 			for(int i = 0; i < friendsList.Count; i++)
@@ -230,6 +234,7 @@ public class FBManager : Singleton<FBManager>
 	public void ReceiveFBList(List<sFriend> data)
 	{
 		FBFriendList = data;
+		mFBFriendIndexToDic.Clear();
 		for(int i = 0; i < FBFriendList.Count; i++)
 		{
 			if(mFBFriendsInfo.ContainsKey(FBFriendList[i].SociaID))
