@@ -120,7 +120,7 @@ public class RMS : Singleton<RMS>
 		yield return CoroutineManager.StartCoroutineEx(LoadEx(name, obj, null, null)).coroutine;
 		
 		TextAsset ta = obj.Obj as TextAsset;
-		rb.data = ta.bytes;
+		rb.data = ta != null ? ta.bytes : null;
 	}
 
 	#region Load func
@@ -236,6 +236,14 @@ public class RMS : Singleton<RMS>
 				// loading ok remove dic list
 				mWWWList.Remove(path);
 				
+				// 讀取失敗
+				if(!string.IsNullOrEmpty(www.error)){
+					ab.ABType = ABLoadType.New;
+					mABList.Remove(path);
+					www.Dispose();
+					yield break;
+				}
+				
 				// set asset bundle
 				ab.Bundle = www.assetBundle;
 				
@@ -248,6 +256,9 @@ public class RMS : Singleton<RMS>
 				
 				// load asset
 				reObj = ab.Bundle.Load(name);
+				
+				// 讀取中加入的事件
+				SendTempData(path);
 				
 				// 如果沒被鎖定，又不是網頁模式
 				if(!ChkLock(path) && !RMSGlobal.ChkWebPlayer()){
@@ -274,7 +285,16 @@ public class RMS : Singleton<RMS>
 					mTempList.Add(new TempData(path, name, endevent));
 				}else{
 					// 等待讀取
-					while(!ab.Bundle){yield return null;}
+					while(ab.ABType == ABLoadType.Loading){yield return null;}
+					
+					// 讀取失敗
+					if(ab.ABType != ABLoadType.Ok){yield break;}
+					
+					// 非網頁模式已卸除ab：重新讀取
+					if(!ab.Bundle){
+						yield return CoroutineManager.StartCoroutineEx(LoadEx(name, obj, endevent, errorevent)).coroutine;
+						yield break;
+					}
 					
 					// ok and load
 					reObj = ab.Bundle.Load(name);
@@ -468,7 +488,7 @@ public class RMS : Singleton<RMS>
 				
 				if(ChkABUse(str)){
 					// check cache use
-					if(RMSGlobal.IsUseAstCache){
+					if(RMSGlobal.IsUseAstCache && mABList.ContainsKey(str)){
 						// 加入暫存
 						AddToCache(str);
 					}else{
@@ -577,7 +597,7 @@ public class RMS : Singleton<RMS>
 			}
 			
 			// 排序
-			tempList.Sort();
+			tempList.Sort((a, b) => mABList[a].CacheNum.CompareTo(mABList[b].CacheNum));
 			
 			// 然後一個一個慢慢加計數
 			byte num = 1;

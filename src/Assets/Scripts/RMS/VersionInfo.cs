@@ -34,7 +34,8 @@ public class VersionInfo{
 		bool returnBool = false;
 		int compareVersion = 0;
 		
-		compareVersion = mAndroid[1] * 100 + mAndroid[2];
+		int[] ver = Application.platform == RuntimePlatform.IPhonePlayer ? mIOS : mAndroid;
+		compareVersion = ver[1] * 100 + ver[2];
 		
 		if (version == compareVersion){
 			returnBool = true;
@@ -50,7 +51,7 @@ public class VersionInfo{
 	{
 		int returnNum = 1;
 	
-		returnNum = mAndroid.Length;
+		returnNum = (Application.platform == RuntimePlatform.IPhonePlayer ? mIOS : mAndroid).Length;
 		return returnNum;
 	}
 
