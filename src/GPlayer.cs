@@ -416,6 +416,7 @@ public class GPlayer : Singleton<GPlayer>
     {
         if (mStageScoreDic.ContainsKey(stageNo))
         {
+            mTotalStar -= GData.Inst.GetStageStar((ushort)stageNo, mStageScoreDic[stageNo]);
             mStageScoreDic[stageNo] = score;
         }
         else

@@ -129,6 +129,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AReplayedStageCountsItsStarsOnce()
+        {
+            using var server = new ServerRun();
+            var p = Account(server, "bn-replay", 0);
+            ClearMap1(p, 2000);
+            // stage 1 played again and won with three bears in a line: its two stars become three, 14 in all become 15
+            string output = new PlayerRun(server.Port, "bn-replay").Play(Login, "wait 8", "tap UI008/P01/P001/G0001/B01", "wait 2",
+                "tap UI007/G01/B03", "wait 4", "tap UI001/cube10", "wait 1", "tap UI001/cube14", "wait 1", "tap UI001/cube18", "wait 31",
+                "tap UI027/B01", "wait 3", "tap UI008/P01/P001/G01", "quit");
+            Assert.Contains("UI027/L01 \"Stage Clear!\"", output);
+            Assert.Contains("UI032/B03/L01 \"15/27\"", After(output, "tap UI008/P01/P001/G01"));
+        }
+
+        [Fact]
         public void UnlockRefusedWhenShortOfStarsOrCoins()
         {
             using var server = new ServerRun();
