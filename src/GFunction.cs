@@ -48,7 +48,7 @@ public class GFunction
         {
             randomSum += randomAy[i];
         }
-        int rand = UnityEngine.Random.Range(1, randomSum);
+        int rand = UnityEngine.Random.Range(1, randomSum + 1);
         int tempint2 = 0;
         for (int i = 0; i < randomAy.Length; i++)
         {

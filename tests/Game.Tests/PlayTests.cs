@@ -95,6 +95,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ThrowsDrawEachAnimalOfAnEvenMix()
+        {
+            using var server = new ServerRun();
+            var player = new PlayerRun(server.Port, "play-mix");
+            // stage 1's throws: a bear or an animal of type 2, one each
+            string list = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "StageRandomList.json"));
+            player.Resources["Data/StageRandomList.json"] = list.Replace("\"No\": 1001, \"Animal1\": 10, \"Animal2\": 0,", "\"No\": 1001, \"Animal1\": 1, \"Animal2\": 1,");
+            File.WriteAllText(Path.Combine(player.DataDir, "FHData.dat"), Save);
+            string screen = After(player.Play(Start.Concat(new[] { "show", "quit" }).ToArray()), "show");
+            Assert.Matches("UI001/cube8[2-4]/body \\[cube_01_01\\]", screen);
+            Assert.Matches("UI001/cube8[2-4]/body \\[cube_02_01\\]", screen);
+        }
+
+        [Fact]
         public void TheEvolutionItemTurnsACellAndIsSpent()
         {
             using var server = new ServerRun();
