@@ -98,7 +98,11 @@ public class GTextConst : Singleton<GTextConst>
     /// <returns></returns>
     public bool IsIllegalText(string str)
     {
-        return IllegalList.IndexOf(str) > -1;
+        for (int i = 0; i < IllegalList.Count; i++)
+        {
+            if (str.Contains(IllegalList[i])) return true;
+        }
+        return false;
     }
 
     /// <summary>

@@ -58,6 +58,7 @@ namespace Game.Tests
         [Theory]
         [InlineData("Tap here to type a name")]
         [InlineData("admin")]
+        [InlineData("theadmin")]
         public void NameChecksRefuseAPlaceholderAndAnIllegalWord(string name)
         {
             using var server = new ServerRun();
