@@ -13,7 +13,7 @@ public static class EnumUtil
         Array e = Enum.GetValues(typeof(T));
         foreach (var v in e)
         {
-            if ((int)v == i)
+            if (Convert.ToInt32(v) == i)
                 return (T)v;
         }
         return default(T);
