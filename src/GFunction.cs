@@ -170,8 +170,7 @@ public class GFunction
     /// <returns></returns>
     public static DateTime UTCTransformLocal(DateTime date)
     {
-        int tempint = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).Hours;
-        return date.AddHours(tempint);
+        return DateTime.SpecifyKind(date, DateTimeKind.Utc).ToLocalTime();
     }
 
 

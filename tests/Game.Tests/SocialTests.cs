@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using GameServer;
@@ -319,6 +320,20 @@ namespace Game.Tests
             string screen = output.Substring(output.LastIndexOf("> show"));
             Assert.Contains("UI002/G01/B01/L01", screen);
             Assert.DoesNotContain("UI008/", screen);
+        }
+
+        [Fact]
+        public void TheTransferCodesEndIsShownInTheDevicesOwnZone()
+        {
+            using var server = new ServerRun();
+            Player a = Account(server, "dev-tr-zone", "Alice");
+            var player = new PlayerRun(server.Port, "dev-tr-zone");
+            player.Env["TZ"] = "Asia/Kolkata";
+            string output = player.Play(Cmds("tap UI008/B08", "tap UI019/B11", "tap UI073/B01", "wait 1",
+                "type UI073/S04/L01 secret1", "tap UI073/B01", "wait 1"));
+            // India is five and a half hours ahead of UTC
+            DateTime local = a.TransformUntil.AddMinutes(330);
+            Assert.Contains("+ UI073/L02 \"" + local.ToString("g", CultureInfo.CreateSpecificCulture("ja-JP")) + "\"", output);
         }
 
         [Fact]
