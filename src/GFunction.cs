@@ -80,9 +80,9 @@ public class GFunction
     /// <param name="size"></param>
     public static void CompressFile(string inFile, string outFile, ref long size)
     {
+        Stream inFileStream = new FileStream(inFile, FileMode.Open);
         System.IO.FileStream outFileStream = new FileStream(outFile, FileMode.Create);
         ZOutputStream outZStream = new ZOutputStream(outFileStream, zlibConst.Z_BEST_COMPRESSION);
-        Stream inFileStream = new FileStream(inFile, FileMode.Open);
         try
         {
             CopyStream(inFileStream, outZStream);
@@ -91,6 +91,7 @@ public class GFunction
         catch (Exception ex)
         {
             Console.WriteLine(ex.Message);
+            throw;
         }
         finally
         {
@@ -107,9 +108,9 @@ public class GFunction
     /// <param name="outFile"></param>
     public static void DecompressFile(string inFile, string outFile)
     {
+        Stream inFileStream = new FileStream(inFile, FileMode.Open);
         System.IO.FileStream outFileStream = new FileStream(outFile, FileMode.Create);
         ZOutputStream outZStream = new ZOutputStream(outFileStream);
-        Stream inFileStream = new FileStream(inFile, FileMode.Open);
         try
         {
             CopyStream(inFileStream, outZStream);
@@ -117,6 +118,7 @@ public class GFunction
         catch (Exception ex)
         {
             Console.WriteLine(ex.Message);
+            throw;
         }
         finally
         {
