@@ -768,15 +768,15 @@ public class GPlayer : Singleton<GPlayer>
                     }
                     mAccountDic[data.SociaID].Add(data.ID);
                 }
-                if (isStartFind)
-                {
-                    //如果最後一個
-                    if (mFindList.Count > 0)
-                    {
-                        FBManager.Inst.LoadFriendsPic(mFindList, SetFriendsTexture);
-                        mFindList.Clear();
-                    }
-                }
+            }
+        }
+        if (isStartFind)
+        {
+            //如果最後一個
+            if (mFindList.Count > 0)
+            {
+                FBManager.Inst.LoadFriendsPic(mFindList, SetFriendsTexture);
+                mFindList.Clear();
             }
         }
     }
@@ -985,7 +985,7 @@ public class GPlayer : Singleton<GPlayer>
         if (mUnlockIDList.IndexOf(id) >= 0 || id == string.Empty) return;
         if (mUnlockIDList.Count >= 2)
         {
-            mUnlockIDList.RemoveAt(1);
+            mUnlockIDList.RemoveAt(0);
         }
         mUnlockIDList.Add(id);
     }
@@ -1013,12 +1013,14 @@ public class GPlayer : Singleton<GPlayer>
     {
         for (int i = 0; i < mInvitePowerIDList.Count; i++)
         {
-            mBananaIDList.Add(mInvitePowerIDList[i]);
+            if (mFriendDic.ContainsKey(mInvitePowerIDList[i]))
+            { mBananaIDList.Add(mInvitePowerIDList[i]); }
         }
         mInvitePowerIDList.Clear();
         for (int i = 0; i < mUseUnlockIDList.Count; i++)
         {
-            mCanUnlockIDList.Add(mUseUnlockIDList[i]);
+            if (mFriendDic.ContainsKey(mUseUnlockIDList[i]))
+            { mCanUnlockIDList.Add(mUseUnlockIDList[i]); }
         }
         mUseUnlockIDList.Clear();
     }

@@ -85,7 +85,7 @@ public class GTextConst : Singleton<GTextConst>
             }
             if (StringDic.ContainsKey(No))
             {
-                return string.Format(StringDic[No], args);
+                return string.Format(StringDic[No].Replace("\\n", "\n"), args);
             }
             return templstr;
         }
