@@ -84,8 +84,8 @@ public class EffectManager : MonoSingleton<EffectManager>
 			mUsingList[_UsingIndex].Particle.gameObject.transform.localPosition = position;
 		}
 
-		if(mUsingList[_UsingIndex].Particle.playOnAwake) mUsingList[_UsingIndex].Particle.gameObject.SetActive(true);
-		else { mUsingList[_UsingIndex].Particle.gameObject.SetActive(true); mUsingList[_UsingIndex].Particle.Play(); }
+		mUsingList[_UsingIndex].Particle.gameObject.SetActive(true);
+		if(!mUsingList[_UsingIndex].Particle.playOnAwake) mUsingList[_UsingIndex].Particle.Play();
 
 		sUsingData _Data = mUsingList[_UsingIndex];
 		_Data._Event = evt;
