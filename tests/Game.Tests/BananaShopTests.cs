@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Bananas over time, the banana refill, the map unlock and the shops (issue 7).</summary>
+    /// <summary>Bananas over time, the banana refill, the map unlock and the shops.</summary>
     public class BananaShopTests
     {
         const string Login = "tap UI002/G01/B01";

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The match rules the cascade rests on (issue 5): shapes, bombs, mixes and blocks, each on a board of its own
+    /// <summary>The match rules the cascade rests on: shapes, bombs, mixes and blocks, each on a board of its own
     /// played as stage 1 (its stage001.json, StageRandomList and StageCondition rows written into a copy of the player).</summary>
     public class MatchRuleTests
     {

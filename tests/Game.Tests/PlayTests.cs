@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Stage 1 from the map: start, throws, matches, items, win, loss and pause (issue 5).</summary>
+    /// <summary>Stage 1 from the map: start, throws, matches, items, win, loss and pause.</summary>
     public class PlayTests
     {
         // A local save whose player has a name and has finished the tutorial (NewHandStep 110): the login goes

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 8: options, friends, mail, codes and account transfer, between players on one server.</summary>
+    /// <summary>Options, friends, mail, codes and account transfer, between players on one server.</summary>
     public class SocialTests
     {
         const string Login = "tap UI002/G01/B01";
