@@ -101,7 +101,7 @@ public class UI007 : BaseUI
             return;
         }
         mTargetStrLab.text = GTextConst.Inst[stageCondition.StringNo];
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < ITEMLABELNUM; i++)
         {
             if (stageCondition.TargetAy[i].Kind > 0)
             {
@@ -119,7 +119,7 @@ public class UI007 : BaseUI
 
     private void ShowItemNum()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < ITEMLABELNUM; i++)
         {
             mItemNumLabelAy[i].text = GPlayer.Inst.ItemNum(ITEMID[i]).ToString();
         }

@@ -31,7 +31,7 @@ public class UI025 : BaseUI
         ComponentUtil.SetButtonClickEvt(this, "B02", "DoClose");
         ComponentUtil.SetButtonClickEvt(this, "B01", "DoContinue");
 
-        sShopType shop = WelbeTec.DesignPattern.Singleton<GData>.Inst.ShopItem(150);
+        sShopType shop = WelbeTec.DesignPattern.Singleton<GData>.Inst.ShopItem((int)PACK_TYPE.BUY_TIME);
         mAgainPrize = shop.DPrize;
     }
 
