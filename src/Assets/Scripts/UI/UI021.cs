@@ -39,13 +39,13 @@ public class UI021 : BaseUI
     {
         if (isShow)
         {
-            WelbeTec.DesignPattern.Singleton<AnimalBoard>.Inst.StageControlEnable(false);
+            Singleton<AnimalBoard>.Inst.StageControlEnable(false);
         }
         else
         {
             if (!mWaitBuyItemMsg)
             {
-                WelbeTec.DesignPattern.Singleton<AnimalBoard>.Inst.StageControlEnable(true);
+                Singleton<AnimalBoard>.Inst.StageControlEnable(true);
             }
             else
             {
@@ -94,7 +94,7 @@ public class UI021 : BaseUI
     private void DoHelp()
     {
         DoClose();
-        MonoSingleton<UIManager>.Inst.OpenUI((ushort)UIManager.UIPanel.UI_HELP, new object[0]);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UIManager.UIPanel.UI_HELP);
     }
 
     /// <summary>
@@ -102,7 +102,7 @@ public class UI021 : BaseUI
     /// </summary>
     private void DoClose()
     {
-        MonoSingleton<UIManager>.Inst.CloseUI((ushort)UIManager.UIPanel.UI_BUY_ITEM);
+        MonoSingleton<UIManager>.Inst.CloseUI((int)UIManager.UIPanel.UI_BUY_ITEM);
         mSuccessEvent = null;
     }
 
@@ -129,13 +129,13 @@ public class UI021 : BaseUI
     {
        
         //判別錢是否足夠
-        if ((long)(mPrize * mItemNum) > WelbeTec.DesignPattern.Singleton<GPlayer>.Inst.Money)
+        if (mPrize * mItemNum > Singleton<GPlayer>.Inst.Money)
         {
-            MonoSingleton<UIManager>.Inst.OpenUI((ushort)UIManager.UIPanel.UI_SHOP, new object[0]);
+            MonoSingleton<UIManager>.Inst.OpenUI((int)UIManager.UIPanel.UI_SHOP);
             DoClose();
 
-            MonoSingleton<UIManager>.Inst.CloseUI((ushort)UIManager.UIPanel.UI_PAUSE);             //暫停介面
-            WelbeTec.DesignPattern.Singleton<GMessage>.Inst.ShowCentralMsg(154);
+            MonoSingleton<UIManager>.Inst.CloseUI((int)UIManager.UIPanel.UI_PAUSE);             //暫停介面
+            Singleton<GMessage>.Inst.ShowCentralMsg(154);
             return;
         }
 
@@ -146,10 +146,10 @@ public class UI021 : BaseUI
         {
             if (GConst.GAME_FIRM == eFirm.PeldaTro)
             {
-                sShopType shopInfo = WelbeTec.DesignPattern.Singleton<GData>.Inst.ShopItem(mPos);
+                sShopType shopInfo = Singleton<GData>.Inst.ShopItem(mPos);
                 if (shopInfo.ItemID == 3013)  //要秀出體力數值
                 {
-                    WelbeTec.DesignPattern.Singleton<GPlayer>.Inst.AddPower((byte)(mItemNum*shopInfo.Num),false);
+                    Singleton<GPlayer>.Inst.AddPower((byte)(mItemNum*shopInfo.Num),false);
                     if (mSuccessEvent != null)
                     {
                         mSuccessEvent();
@@ -157,17 +157,17 @@ public class UI021 : BaseUI
                 }
                 else
                 {
-                    WelbeTec.DesignPattern.Singleton<GPlayer>.Inst.AddItem((ushort)shopInfo.ItemID, mItemNum * shopInfo.Num);
+                    Singleton<GPlayer>.Inst.AddItem(shopInfo.ItemID, mItemNum * shopInfo.Num);
                 }                
 
-                WelbeTec.DesignPattern.Singleton<GPlayer>.Inst.DecMoney((uint)(mPrize * mItemNum));
+                Singleton<GPlayer>.Inst.DecMoney((uint)(mPrize * mItemNum));
 
-                WelbeTec.DesignPattern.Singleton<GMessage>.Inst.ShowCentralMsg(214, new System.Action(DoStageControlEvet),true);
+                Singleton<GMessage>.Inst.ShowCentralMsg(214, new System.Action(DoStageControlEvet),true);
                 Singleton<GameDataManager>.Inst.Save();
             }
             else
             {
-                WelbeTec.DesignPattern.Singleton<GMessage>.Inst.ShowMessageBox(WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[194]);
+                Singleton<GMessage>.Inst.ShowMessageBox(Singleton<GTextConst>.Inst[194]);
             }
         }
         else if (mSuccessEvent != null)
@@ -176,7 +176,7 @@ public class UI021 : BaseUI
         }
 
         //關閉介面
-        MonoSingleton<UIManager>.Inst.CloseUI((ushort)UIManager.UIPanel.UI_BUY_ITEM);
+        MonoSingleton<UIManager>.Inst.CloseUI((int)UIManager.UIPanel.UI_BUY_ITEM);
     }
 
     /// <summary>
@@ -184,9 +184,9 @@ public class UI021 : BaseUI
     /// </summary>
     private void DoStageControlEvet()
     {
-        if (MonoSingleton<UIManager>.Inst.IsUIVisible((ushort)UIManager.UIPanel.UI_INFO))   //是否顯示 info 介面
+        if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UIManager.UIPanel.UI_INFO))   //是否顯示 info 介面
         {
-            WelbeTec.DesignPattern.Singleton<AnimalBoard>.Inst.StageControlEnable(true);   //可以繼續下個動畫   
+            Singleton<AnimalBoard>.Inst.StageControlEnable(true);   //可以繼續下個動畫   
         }
     }
     #endregion
@@ -196,8 +196,8 @@ public class UI021 : BaseUI
     {
         mSuccessEvent = evt;
 
-        sShopType shop = WelbeTec.DesignPattern.Singleton<GData>.Inst.ShopItem(pos);
-        sItemType item = WelbeTec.DesignPattern.Singleton<GData>.Inst.Item((ushort)shop.ItemID);
+        sShopType shop = Singleton<GData>.Inst.ShopItem(pos);
+        sItemType item = Singleton<GData>.Inst.Item(shop.ItemID);
 
         mPos = pos;
         MonoSingleton<UIManager>.Inst.SetItemSprite(mItemSprite,shop.ItemID);
@@ -213,11 +213,11 @@ public class UI021 : BaseUI
         }
         SetPrizeLabel(mPrize);
 
-        string itemName = WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[item.NameID];
+        string itemName = Singleton<GTextConst>.Inst[item.NameID];
         mMaxBuyNum = shop.Limited;
         if (mMaxBuyNum > 0)
         {
-            mNameLabel.text = WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[156, itemName, mMaxBuyNum];
+            mNameLabel.text = Singleton<GTextConst>.Inst[156, itemName, mMaxBuyNum];
             mLimitObj.SetActive(true);
         }
         else

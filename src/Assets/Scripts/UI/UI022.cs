@@ -23,16 +23,16 @@ public class UI022 : BaseUI
         var fbInviteBtn = ComponentUtil.AddComponent<UIBtnMsg>(GetPath("Table/S05/Tween/S01/B01"));
         fbInviteBtn.SetOnClickFunction(base.gameObject, "DoInviteFBFriends");
 
-        WelbeTec.DesignPattern.Singleton<GTextConst>.Inst.LabelText("UI022/Table/S03/Tween/L02", 98);
-        WelbeTec.DesignPattern.Singleton<GTextConst>.Inst.LabelText("UI022/Table/S03/L01", 92);
-        mCodeLabel = WelbeTec.DesignPattern.Singleton<GTextConst>.Inst.LabelText("UI022/Table/S03/Tween/S33/L01", 94);
-        WelbeTec.DesignPattern.Singleton<GTextConst>.Inst.LabelText("UI022/Table/S03/Tween/S32/B03/L01", 95);
-        WelbeTec.DesignPattern.Singleton<GTextConst>.Inst.LabelText("UI022/Table/S03/Tween/S32/L02", 160);
-        WelbeTec.DesignPattern.Singleton<GTextConst>.Inst.LabelText("UI022/Table/S03/Tween/B02/L01", 42);
-        WelbeTec.DesignPattern.Singleton<GTextConst>.Inst.LabelText("UI022/Table/S04/L01", 96);
-        WelbeTec.DesignPattern.Singleton<GTextConst>.Inst.LabelText("UI022/S02/L01", 12);
-        WelbeTec.DesignPattern.Singleton<GTextConst>.Inst.LabelText(GetPath("Table/S05/L01"), 323);
-        WelbeTec.DesignPattern.Singleton<GTextConst>.Inst.LabelText(GetPath("Table/S05/Tween/S01/B01/L01"), 42);
+        Singleton<GTextConst>.Inst.LabelText("UI022/Table/S03/Tween/L02", 98);
+        Singleton<GTextConst>.Inst.LabelText("UI022/Table/S03/L01", 92);
+        mCodeLabel = Singleton<GTextConst>.Inst.LabelText("UI022/Table/S03/Tween/S33/L01", 94);
+        Singleton<GTextConst>.Inst.LabelText("UI022/Table/S03/Tween/S32/B03/L01", 95);
+        Singleton<GTextConst>.Inst.LabelText("UI022/Table/S03/Tween/S32/L02", 160);
+        Singleton<GTextConst>.Inst.LabelText("UI022/Table/S03/Tween/B02/L01", 42);
+        Singleton<GTextConst>.Inst.LabelText("UI022/Table/S04/L01", 96);
+        Singleton<GTextConst>.Inst.LabelText("UI022/S02/L01", 12);
+        Singleton<GTextConst>.Inst.LabelText(GetPath("Table/S05/L01"), 323);
+        Singleton<GTextConst>.Inst.LabelText(GetPath("Table/S05/Tween/S01/B01/L01"), 42);
 
         GameObject go = tweenObj;
         go.SetActive(false);
@@ -66,7 +66,7 @@ public class UI022 : BaseUI
         }
 
         mHeroCodeLab = ComponentUtil.GetComponent<UILabel>("UI022/Table/S03/Tween/L03");
-        HeroCode = WelbeTec.DesignPattern.Singleton<GPlayer>.Inst.ID;
+        HeroCode = Singleton<GPlayer>.Inst.ID;
 
     }
 
@@ -102,7 +102,7 @@ public class UI022 : BaseUI
     /// </summary>
     private void DoClose()
     {
-        MonoSingleton<UIManager>.Inst.CloseUI((ushort)UIManager.UIPanel.UI_INVITE);
+        MonoSingleton<UIManager>.Inst.CloseUI((int)UIManager.UIPanel.UI_INVITE);
     }
 
     /// <summary>
@@ -124,7 +124,7 @@ public class UI022 : BaseUI
         mCodeLabel.text = string.Empty;
         mAddFriendBtn.SetActive(false);
 
-        if (mHeroInfo.ID == WelbeTec.DesignPattern.Singleton<GPlayer>.Inst.Data.ID)
+        if (mHeroInfo.ID == Singleton<GPlayer>.Inst.Data.ID)
         {
             //傳訊息通知玩家
             MonoSingleton<UIManager>.Inst.OpenUI010(171, false);
@@ -137,7 +137,7 @@ public class UI022 : BaseUI
 
     private void DoInviteFBFriends()
     {
-        WelbeTec.DesignPattern.Singleton<FBManager>.Inst.DoInviteFriends();
+        Singleton<FBManager>.Inst.DoInviteFriends();
     }
 
     #endregion

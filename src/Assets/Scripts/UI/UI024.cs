@@ -17,7 +17,7 @@ public class UI024 : BaseUI
     #region 按鈕功能
     private void DoClose()
     {
-        MonoSingleton<UIManager>.Inst.CloseUI((ushort)UIManager.UIPanel.UI_TV);
+        MonoSingleton<UIManager>.Inst.CloseUI((int)UIManager.UIPanel.UI_TV);
     }
     #endregion
 }

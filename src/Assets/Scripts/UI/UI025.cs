@@ -31,7 +31,7 @@ public class UI025 : BaseUI
         ComponentUtil.SetButtonClickEvt(this, "B02", "DoClose");
         ComponentUtil.SetButtonClickEvt(this, "B01", "DoContinue");
 
-        sShopType shop = WelbeTec.DesignPattern.Singleton<GData>.Inst.ShopItem((int)PACK_TYPE.BUY_TIME);
+        sShopType shop = Singleton<GData>.Inst.ShopItem((int)PACK_TYPE.BUY_TIME);
         mAgainPrize = shop.DPrize;
     }
 
@@ -39,10 +39,10 @@ public class UI025 : BaseUI
     {
         if (isShow)
         {
-            WelbeTec.DesignPattern.Singleton<AnimalBoard>.Inst.StageControlEnable(false);
+            Singleton<AnimalBoard>.Inst.StageControlEnable(false);
 
             //繼續按鈕
-            if (WelbeTec.DesignPattern.Singleton<GPlayer>.Inst.ItemNum((ushort)ITEM_ID.INFINITE) > 0)
+            if (Singleton<GPlayer>.Inst.ItemNum((ushort)ITEM_ID.INFINITE) > 0)
             {
                 SetBtnLabel(77, string.Empty);
                 MoneyObjVisible(false);
@@ -55,7 +55,7 @@ public class UI025 : BaseUI
         }
         else
         {
-            WelbeTec.DesignPattern.Singleton<AnimalBoard>.Inst.StageControlEnable(true);
+            Singleton<AnimalBoard>.Inst.StageControlEnable(true);
         }
     }
     #endregion
@@ -63,7 +63,7 @@ public class UI025 : BaseUI
     #region Local function
     private void SetBtnLabel(ushort textno, params object[] args)
     {
-        mBtnLab.text = WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[textno, args];
+        mBtnLab.text = Singleton<GTextConst>.Inst[textno, args];
     }
 
     /// <summary>
@@ -92,7 +92,7 @@ public class UI025 : BaseUI
     public void DoClose()
     {
         MonoSingleton<CubeManager>.Inst.Destroy();
-        MonoSingleton<UIManager>.Inst.CloseUI((ushort)UIManager.UIPanel.UI_BUY_TIME);
+        MonoSingleton<UIManager>.Inst.CloseUI((int)UIManager.UIPanel.UI_BUY_TIME);
         base.CancelInvoke("RunTime");
 
         //開啟說明介面
@@ -107,44 +107,44 @@ public class UI025 : BaseUI
         //暫停計時
         base.CancelInvoke("RunTime");
 
-        if (WelbeTec.DesignPattern.Singleton<GPlayer>.Inst.ItemNum((ushort)ITEM_ID.INFINITE) > 0)
+        if (Singleton<GPlayer>.Inst.ItemNum((ushort)ITEM_ID.INFINITE) > 0)
         {
             MonoSingleton<CubeManager>.Inst.IsBonusTime = false;
             MonoSingleton<CubeManager>.Inst.IsTimeOut = false;
             MonoSingleton<RoundManager>.Inst.AddRemainValue();
-            var comp = MonoSingleton<UIManager>.Inst.GetUIComponent((ushort)UIManager.UIPanel.UI_INFO);
+            var comp = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UIManager.UIPanel.UI_INFO);
             if (comp != null)
             {
                 (comp as UI001).HandleItemUseEnd((ushort)ITEM_ID.INFINITE);
             }
 
-            MonoSingleton<UIManager>.Inst.CloseUI((ushort)UIManager.UIPanel.UI_BUY_TIME);
+            MonoSingleton<UIManager>.Inst.CloseUI((int)UIManager.UIPanel.UI_BUY_TIME);
         }
         else
         {
             if (MonoSingleton<Protocol>.Inst.IsNetConnect == false)
             {
-                WelbeTec.DesignPattern.Singleton<GMessage>.Inst.ShowMessageBox(WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[194]);
+                Singleton<GMessage>.Inst.ShowMessageBox(Singleton<GTextConst>.Inst[194]);
                 return;
             }
 
             //先判斷錢數是否足夠
-            if (WelbeTec.DesignPattern.Singleton<GPlayer>.Inst.DecMoney(mAgainPrize))
+            if (Singleton<GPlayer>.Inst.DecMoney(mAgainPrize))
             {
                 MonoSingleton<Protocol>.Inst.SendDecMoney(mAgainPrize, (byte)PACK_TYPE.BUY_TIME);
                 MonoSingleton<CubeManager>.Inst.IsBonusTime = false;
                 MonoSingleton<CubeManager>.Inst.IsTimeOut = false;
                 MonoSingleton<RoundManager>.Inst.AddRemainValue();
 
-                MonoSingleton<UIManager>.Inst.CloseUI((ushort)UIManager.UIPanel.UI_BUY_TIME);
+                MonoSingleton<UIManager>.Inst.CloseUI((int)UIManager.UIPanel.UI_BUY_TIME);
             }
             else
             {
                 //導向購物中心
-                MonoSingleton<UIManager>.Inst.OpenUI((ushort)UIManager.UIPanel.UI_SHOP, new object[0]);
+                MonoSingleton<UIManager>.Inst.OpenUI((int)UIManager.UIPanel.UI_SHOP);
 
                 //重啟計時
-                MonoSingleton<UIManager>.Inst.SetUIColseEvt((ushort)UIManager.UIPanel.UI_SHOP, RestartTime);
+                MonoSingleton<UIManager>.Inst.SetUIColseEvt((int)UIManager.UIPanel.UI_SHOP, RestartTime);
             }
         }
     }
@@ -154,7 +154,7 @@ public class UI025 : BaseUI
     public void SetStageNo(ushort stageNo)
     {
         mStageNo = stageNo;
-        mStageLab.text = WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[14, stageNo];
+        mStageLab.text = Singleton<GTextConst>.Inst[14, stageNo];
 
         //計時初始化
         mTime = MAXTIMENUM * 15;    //time*15 = 秒數

@@ -12,10 +12,10 @@ public class UI026 : BaseUI
     protected override void OnLoadComplete()
     {
         UILabel label = ComponentUtil.GetComponent<UILabel>("UI026/B01/L01");
-        label.text = WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[78];
+        label.text = Singleton<GTextConst>.Inst[78];
 
         label = ComponentUtil.GetComponent<UILabel>("UI026/S03/L01");
-        label.text = WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[79];
+        label.text = Singleton<GTextConst>.Inst[79];
 
         mStageLab = ComponentUtil.GetComponent<UILabel>("UI026/S02/L01");
 
@@ -28,12 +28,12 @@ public class UI026 : BaseUI
     {
         if (isShow)
         {
-            WelbeTec.DesignPattern.Singleton<AnimalBoard>.Inst.StageControlEnable(false);
+            Singleton<AnimalBoard>.Inst.StageControlEnable(false);
             MonoSingleton<SoundManager>.Inst.PlayDefeat();  //播放聲音
         }
         else
         {
-            WelbeTec.DesignPattern.Singleton<AnimalBoard>.Inst.StageControlEnable(true);
+            Singleton<AnimalBoard>.Inst.StageControlEnable(true);
         }
     }
     #endregion
@@ -45,24 +45,24 @@ public class UI026 : BaseUI
     public void DoClose()
     {
         MonoSingleton<CubeManager>.Inst.Destroy();
-        MonoSingleton<UIManager>.Inst.CloseUI((ushort)UIManager.UIPanel.UI_FAIL);
-        MonoSingleton<UIManager>.Inst.CloseUI((ushort)UIManager.UIPanel.UI_INFO);
-        MonoSingleton<UIManager>.Inst.OpenUI((ushort)UIManager.UIPanel.UI_STAGE,new object[0]);
+        MonoSingleton<UIManager>.Inst.CloseUI((int)UIManager.UIPanel.UI_FAIL);
+        MonoSingleton<UIManager>.Inst.CloseUI((int)UIManager.UIPanel.UI_INFO);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UIManager.UIPanel.UI_STAGE);
     }
 
     public void DoAgain()
     {
-        if (WelbeTec.DesignPattern.Singleton<GPlayer>.Inst.DecPower())
+        if (Singleton<GPlayer>.Inst.DecPower())
         {
-            MonoSingleton<Protocol>.Inst.SendStartStage(WelbeTec.DesignPattern.Singleton<AnimalBoard>.Inst.NowStageNo);
+            MonoSingleton<Protocol>.Inst.SendStartStage(Singleton<AnimalBoard>.Inst.NowStageNo);
 
-            MonoSingleton<UIManager>.Inst.CloseUI((ushort)UIManager.UIPanel.UI_FAIL);
+            MonoSingleton<UIManager>.Inst.CloseUI((int)UIManager.UIPanel.UI_FAIL);
 
             MonoSingleton<CubeManager>.Inst.Destroy();            //因為要直接call  start ok走流程 , 介面上的cube必須清空 不等price , info被close後才呼叫
 
             MonoSingleton<UIManager>.Inst.ReStartGame();
 
-            if(WelbeTec.DesignPattern.Singleton<AnimalBoard>.Inst.IsBossStage)
+            if(Singleton<AnimalBoard>.Inst.IsBossStage)
             {
                 MonoSingleton<SoundManager>.Inst.PlayBGM((ushort)SoundManager.eMUSIC.BOSS  ); //BOSS
             }
@@ -82,7 +82,7 @@ public class UI026 : BaseUI
     /// <param name="stageNo"></param>
     public void SetStageNo(ushort stageNo)
     {
-        mStageLab.text = WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[14, stageNo];
+        mStageLab.text = Singleton<GTextConst>.Inst[14, stageNo];
     }
     #endregion
 

@@ -12,13 +12,13 @@ public class UI027 : BaseUI
 
     protected override void OnLoadComplete()
     {
-        WelbeTec.DesignPattern.Singleton<GTextConst>.Inst.LabelText("UI027/B02/L01", 99);
+        Singleton<GTextConst>.Inst.LabelText("UI027/B02/L01", 99);
 
         UILabel titleLabel = ComponentUtil.GetComponent<UILabel>("UI027/L01");
-        titleLabel.text = WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[137];
+        titleLabel.text = Singleton<GTextConst>.Inst[137];
 
         mFirstPrizeLab = ComponentUtil.GetComponent<UILabel>("UI027/L03");
-        mFirstPrizeLab.text = WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[291];
+        mFirstPrizeLab.text = Singleton<GTextConst>.Inst[291];
         mFirstPrizeLab.gameObject.SetActive(false);
 
         mStageLab = ComponentUtil.GetComponent<UILabel>("UI027/S02/L01");
@@ -79,7 +79,7 @@ public class UI027 : BaseUI
     {
         gameObject.SetActive(false);
 
-        MonoSingleton<UIManager>.Inst.CloseUI((ushort)UIManager.UIPanel.UI_INFO);
+        MonoSingleton<UIManager>.Inst.CloseUI((int)UIManager.UIPanel.UI_INFO);
         MonoSingleton<UIManager>.Inst.UI008HandleStageEnd(mStageNo,mScore,false);
 
         MonoSingleton<UIManager>.Inst.IsStagePerfectPrize = false;
@@ -92,7 +92,7 @@ public class UI027 : BaseUI
     {
         gameObject.SetActive(false);
 
-        MonoSingleton<UIManager>.Inst.CloseUI((ushort)UIManager.UIPanel.UI_INFO);
+        MonoSingleton<UIManager>.Inst.CloseUI((int)UIManager.UIPanel.UI_INFO);
         MonoSingleton<UIManager>.Inst.UI008HandleStageEnd(mStageNo, mScore, true);
 
         MonoSingleton<UIManager>.Inst.IsStagePerfectPrize = false;
@@ -108,7 +108,7 @@ public class UI027 : BaseUI
     public void SetScore(ushort stageNo, string value)
     {
         mStageNo = stageNo;
-        mStageLab.text = WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[14, stageNo];
+        mStageLab.text = Singleton<GTextConst>.Inst[14, stageNo];
         mScoreLab.text = "0";
 
         mScore = uint.Parse(value);
@@ -116,7 +116,7 @@ public class UI027 : BaseUI
         mShiftScore = mScore / 20;
         mScoreTime = 0;
 
-        mMaxStar = WelbeTec.DesignPattern.Singleton<GData>.Inst.GetStageStar(stageNo,mScore);
+        mMaxStar = Singleton<GData>.Inst.GetStageStar(stageNo,mScore);
 
         for (int i = 0; i < mStarSprAy.Length; i++)
         {
@@ -156,7 +156,7 @@ public class UI027 : BaseUI
         }
 
         //資料
-        sItem[] itemAy = WelbeTec.DesignPattern.Singleton<GData>.Inst.GetStagePrize(mStageNo);
+        sItem[] itemAy = Singleton<GData>.Inst.GetStagePrize(mStageNo);
 
         if (itemAy == null)
         {

@@ -30,7 +30,7 @@ public class UI029 : BaseUI
     {
         base.CancelInvoke("DoClose");
         gameObject.SetActive(false);
-        MonoSingleton<UIManager>.Inst.OpenUI((ushort)UIManager.UIPanel.UI_STAGE_INFO,new object[0]);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UIManager.UIPanel.UI_STAGE_INFO);
     }
     #endregion
 

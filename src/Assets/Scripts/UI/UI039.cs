@@ -31,22 +31,22 @@ public class UI039 : BaseUI {
 	private void InitMode() {
 		mModeAy[0].SizeX = 2000;
 		mModeAy[0].SizeY = 2000;
-		mModeAy[0].PosX = (float)273 + 27f;
+		mModeAy[0].PosX = 273f + 27f;
 		mModeAy[0].PosY = 0f;
 
 		mModeAy[1].SizeX = 1600;
 		mModeAy[1].SizeY = 4400;
-		mModeAy[1].PosX = (float)-227f + 14f;
+		mModeAy[1].PosX = -227f + 14f;
 		mModeAy[1].PosY = -145f;
 
 		mModeAy[2].SizeX = 4000;
 		mModeAy[2].SizeY = 4500;
-		mModeAy[2].PosX = (float)-202f + 14f;
+		mModeAy[2].PosX = -202f + 14f;
 		mModeAy[2].PosY = -164f;
 
 		mModeAy[3].SizeX = 1000;
 		mModeAy[3].SizeY = 1600;
-		mModeAy[3].PosX = (float)-152f + 14f;
+		mModeAy[3].PosX = -152f + 14f;
 		mModeAy[3].PosY = -174f;
 
 		mModeAy[4].SizeX = 2800;
@@ -56,12 +56,12 @@ public class UI039 : BaseUI {
 
 		mModeAy[5].SizeX = 1000;
 		mModeAy[5].SizeY = 1600;
-		mModeAy[5].PosX = (float)-94f + 14f;
+		mModeAy[5].PosX = -94f + 14f;
 		mModeAy[5].PosY = -174f;
 
 		mModeAy[6].SizeX = 3200;
 		mModeAy[6].SizeY = 1800;
-		mModeAy[6].PosX = (float)-134f + 14f;
+		mModeAy[6].PosX = -134f + 14f;
 		mModeAy[6].PosY = -196f;
 
 		mModeAy[7].SizeX = 1200;
@@ -71,7 +71,7 @@ public class UI039 : BaseUI {
 
 		mModeAy[8].SizeX = 1600;
 		mModeAy[8].SizeY = 2200;
-		mModeAy[8].PosX = (float)201f - 14f;
+		mModeAy[8].PosX = 201f - 14f;
 		mModeAy[8].PosY = 50f;
 
 		mModeAy[9].SizeX = 4200;
@@ -86,17 +86,17 @@ public class UI039 : BaseUI {
 
 		mModeAy[11].SizeX = 1000;
 		mModeAy[11].SizeY = 5500;
-		mModeAy[11].PosX = (float)-93f + 14f;
+		mModeAy[11].PosX = -93f + 14f;
 		mModeAy[11].PosY = -600f;
 
 		mModeAy[12].SizeX = 1000;
 		mModeAy[12].SizeY = 3700;
-		mModeAy[12].PosX = (float)86f + 14f;
+		mModeAy[12].PosX = 86f + 14f;
 		mModeAy[12].PosY = -495f;
 
 		mModeAy[13].SizeX = 1000;
 		mModeAy[13].SizeY = 5500;
-		mModeAy[13].PosX = (float)86f + 14f;
+		mModeAy[13].PosX = 86f + 14f;
 		mModeAy[13].PosY = -660f;
 
 		mModeAy[14].SizeX = 3200;

@@ -13,7 +13,7 @@ public class UI072 : BaseUI
 
         Singleton<GTextConst>.Inst.LabelText(ResName + "/S04/L01", 276);
 
-        Singleton<GTextConst>.Inst.LabelText(ResName + "/B02/L01", 075);
+        Singleton<GTextConst>.Inst.LabelText(ResName + "/B02/L01", 75);
 
 
         ComponentUtil.SetButtonClickEvt(this, "B01", "DoColse");
