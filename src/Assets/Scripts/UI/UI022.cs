@@ -34,8 +34,7 @@ public class UI022 : BaseUI
         Singleton<GTextConst>.Inst.LabelText(GetPath("Table/S05/L01"), 323);
         Singleton<GTextConst>.Inst.LabelText(GetPath("Table/S05/Tween/S01/B01/L01"), 42);
 
-        GameObject go = tweenObj;
-        go.SetActive(false);
+        tweenObj.SetActive(false);
 
         mHeroInfoObj = GameObjectUtil.FindChildGameObjectByName(this.gameObject, "S32");
         if (mHeroInfoObj != null)

@@ -40,12 +40,12 @@ public class UI027 : BaseUI
 
 
         mGrid = ComponentUtil.GetComponent<UIGrid>("UI027/G01");
-        var go2 = GameObjectUtil.FindChildGameObjectByName(base.gameObject, "G01");
-        if (go2)
+        var gridObj = GameObjectUtil.FindChildGameObjectByName(base.gameObject, "G01");
+        if (gridObj)
         {
             for (int i = 0; i < mPrizeObj.Length; i++)
             {
-                mPrizeObj[i].Obj = GameObjectUtil.FindChildGameObjectByName(go2, string.Format("S{0:00}",i+1) );
+                mPrizeObj[i].Obj = GameObjectUtil.FindChildGameObjectByName(gridObj, string.Format("S{0:00}",i+1) );
                 if (mPrizeObj[i].Obj)
                 {
                     mPrizeObj[i].Sprite = ComponentUtil.GetComponent<UISprite>(string.Format("UI027/G01/S{0:00}",i+1));

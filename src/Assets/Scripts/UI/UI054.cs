@@ -13,7 +13,7 @@ public class UI054 : BaseUI
 
         ComponentUtil.SetButtonClickEvt(this, "B01", "DoColse");
 
-        int index = Singleton<GPlayer>.Inst.HeadKind;
+        int headKind = Singleton<GPlayer>.Inst.HeadKind;
 
         for (int i = 1; i <= 9; i++)
         {
@@ -23,11 +23,11 @@ public class UI054 : BaseUI
                 UIBtnMsg btnMsg = go.AddComponent<UIBtnMsg>();
                 btnMsg.SetOnClickFunction(gameObject, "DoClick", i);
 
-                if (index == i)
+                if (headKind == i)
                 {
-                    UIToggle ut = go.GetComponent<UIToggle>();
-                    if (ut != null)
-                        ut.value = true;
+                    UIToggle toggle = go.GetComponent<UIToggle>();
+                    if (toggle != null)
+                        toggle.value = true;
                 }
             }
         }
@@ -40,10 +40,10 @@ public class UI054 : BaseUI
 
     private void DoClick(GameObject button)
     {
-        int i = button.GetComponent<UIBtnMsg>().Index;
-        Singleton<GPlayer>.Inst.HeadKind = i;
+        int headKind = button.GetComponent<UIBtnMsg>().Index;
+        Singleton<GPlayer>.Inst.HeadKind = headKind;
 
-        MonoSingleton<Protocol>.Inst.SendSetHeadPic(i);
+        MonoSingleton<Protocol>.Inst.SendSetHeadPic(headKind);
         //선택 했으니깐 보내삼
 
         if (HeadPicChangeEvt != null)

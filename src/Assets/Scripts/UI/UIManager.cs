@@ -40,10 +40,10 @@ public class UIManager : MonoSingleton<UIManager>
         this.mDefaultLayer = LayerMask.NameToLayer("Default");
         this.mNewHandLayer = LayerMask.NameToLayer("NewHand");
         
-        GameObject uiRoot = GameObject.Find("UI Root/Camera");
-        if (uiRoot)
+        GameObject uiCameraObj = GameObject.Find("UI Root/Camera");
+        if (uiCameraObj)
         {
-            this.mUIRootCamera = uiRoot.GetComponent<UICamera>();
+            this.mUIRootCamera = uiCameraObj.GetComponent<UICamera>();
         }
         //加载图集
         this.LoadAtlas("Atlas");
