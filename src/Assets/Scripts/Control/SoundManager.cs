@@ -52,9 +52,9 @@ public class SoundManager : MonoSingleton<SoundManager>
 		mBGM.loop = true;
 		mBGM.volume = 0.5f;
 
-		GameObject mSecondBGMObj = new GameObject("BGM2");
-		mSecondBGMObj.transform.parent = gameObject.transform;
-		mSecondBGM = mSecondBGMObj.AddComponent<AudioSource>();
+		GameObject secondBGMObj = new GameObject("BGM2");
+		secondBGMObj.transform.parent = gameObject.transform;
+		mSecondBGM = secondBGMObj.AddComponent<AudioSource>();
 		mSecondBGM.loop = true;
 		mSecondBGM.volume = 0.5f;
 
@@ -72,8 +72,7 @@ public class SoundManager : MonoSingleton<SoundManager>
 	}
 	private void Update()
 	{
-		int num = mUsingList.Count;
-		if (num == 0 && mBGM.loop)
+		if (mUsingList.Count == 0 && mBGM.loop)
 		{
 			return;
 		}
@@ -205,7 +204,7 @@ public class SoundManager : MonoSingleton<SoundManager>
 	{
 		StopNowBGM();
 		PlayNoLoopBGM(6);
-		PlayBGM(3);
+		PlayBGM((int)eMUSIC.BOSS);
 	}
 
 	/// <summary>

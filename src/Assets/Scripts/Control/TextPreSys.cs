@@ -22,8 +22,8 @@ public class TextPreSys : Singleton<TextPreSys>
             allWord += kvp.Key;
         }
 		GameObject go = Resources.Load("Font/NotoSansHans-Bold") as GameObject;
-        UIFont flose = go.GetComponent<UIFont>();    
-        flose.dynamicFont.RequestCharactersInTexture(allWord);    
+        UIFont font = go.GetComponent<UIFont>();    
+        font.dynamicFont.RequestCharactersInTexture(allWord);    
         D.Log ("Total Use Word : {0}",allWord.Length);		
 	}
 	
