@@ -95,9 +95,9 @@ public class FBManager : Singleton<FBManager>
 			}
 			if (dict.TryGetValue("picture", out obj))
 			{
-				var dict2 = (Dictionary<string, object>)obj;
-				var dict3 = (Dictionary<string, object>)dict2["data"];
-				string pictureUrl = (string)dict3["url"];
+				var picture = (Dictionary<string, object>)obj;
+				var pictureData = (Dictionary<string, object>)picture["data"];
+				string pictureUrl = (string)pictureData["url"];
 				CoroutineManager.StartCoroutineEx(GetImage(pictureUrl, id, SetFriendPic));
 			}
 		}
@@ -109,9 +109,9 @@ public class FBManager : Singleton<FBManager>
 		object obj;
 		if (dict != null && dict.TryGetValue("picture", out obj))
 		{
-			var dict2 = (Dictionary<string, object>)obj;
-			var dict3 = (Dictionary<string, object>)dict2["data"];
-			string pictureUrl = (string)dict3["url"];
+			var picture = (Dictionary<string, object>)obj;
+			var pictureData = (Dictionary<string, object>)picture["data"];
+			string pictureUrl = (string)pictureData["url"];
 			CoroutineManager.StartCoroutineEx(GetImage(pictureUrl, SetUserPic));
 		}
 	}
@@ -120,8 +120,8 @@ public class FBManager : Singleton<FBManager>
 	{
 		object[] _Data = (object[])data;
 		string _ID = (string)_Data[0];
-		Texture _Texture = (Texture2D)_Data[1];
-		if(!mMyFriendsPic.ContainsKey(_ID)) mMyFriendsPic.Add(_ID, (Texture2D)_Texture);
+		Texture2D _Texture = (Texture2D)_Data[1];
+		if(!mMyFriendsPic.ContainsKey(_ID)) mMyFriendsPic.Add(_ID, _Texture);
 		mFriendSyncCount--;
 		if(mFriendSyncCount <= 0)
 		{
@@ -166,8 +166,7 @@ public class FBManager : Singleton<FBManager>
 
 	private void FriendsCallBack(FBResult result)
 	{
-		string request = result.Text;
-		var dict = Json.Deserialize(request) as Dictionary<string, object>;
+		var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
 		object obj;
 		List<object> friendsList = new List<object>();
 		mMyFriendsID.Clear();
@@ -178,15 +177,14 @@ public class FBManager : Singleton<FBManager>
 			{
 				Dictionary<string, object> friend = (Dictionary<string, object>)friendsList[i];
 				mMyFriendsID.Add((string)friend["id"]);
-				D.Log("FB friends id:{0}", (string)friend["id"]);
+				D.Log("FB friends id:{0}", friend["id"]);
 			}
 		}
 	}
 
 	private void FriendsInfoCallBack(FBResult result)
 	{
-		string request = result.Text;
-		var dict = Json.Deserialize(request) as Dictionary<string, object>;
+		var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
 		object obj;
 		List<object> friendsList = new List<object>();
 		mFBFriendsInfo.Clear();
@@ -216,10 +214,10 @@ public class FBManager : Singleton<FBManager>
 	{
 		object[] _Data = (object[])data;
 		string _ID = (string)_Data[0];
-		Texture _Texture = (Texture2D)_Data[1];
+		Texture2D _Texture = (Texture2D)_Data[1];
 		if(!mFBFriendsInfo.ContainsKey(_ID)) return;
 		sFacebookFriend _FBFriend = mFBFriendsInfo[_ID];
-		_FBFriend.Picture = (Texture2D)_Texture;
+		_FBFriend.Picture = _Texture;
 		mFBFriendsInfo[_ID] = _FBFriend;
 	}
 
