@@ -270,23 +270,23 @@ public class Protocol : MonoSingleton<Protocol>
                             GPlayer.Inst.TodayDate = result.Today;
                         }
 
-                        bool ui8tf = false;
+                        bool isMainOpen = false;
                         Component ui = UIManager.Inst.GetUIComponent((int)eUIKind.Main);
                         if (ui != null)
                         {
-                            ui8tf = true;
+                            isMainOpen = true;
                         }
                         if (result.AddFriendAy.Length > 0)
                         {
-                            bool tf = false;
+                            bool isLast = false;
                             for (int i = 0; i < result.AddFriendAy.Length; i++)
                             {
                                 if (i == result.AddFriendAy.Length - 1)
                                 {
-                                    tf = true;
+                                    isLast = true;
                                 }
-                                GPlayer.Inst.SetFriend(result.AddFriendAy[i], tf);
-                                if (ui8tf)
+                                GPlayer.Inst.SetFriend(result.AddFriendAy[i], isLast);
+                                if (isMainOpen)
                                 {
                                     (ui as UI008).AddViewFriendsBox(result.AddFriendAy[i]);
                                 }
@@ -307,7 +307,7 @@ public class Protocol : MonoSingleton<Protocol>
                             }
                         }
                         #endregion
-                        if (ui8tf)
+                        if (isMainOpen)
                         {
                             (ui as UI008).SetMailNum(result.NewMailNum);
                         }
@@ -374,8 +374,7 @@ public class Protocol : MonoSingleton<Protocol>
     public WWW SendLogin()
     {
         mPostDic.Clear();
-        WWW www = POST(PostUrl("deviceLogin"), mPostDic, WaitLoginRequest);
-        return www;
+        return POST(PostUrl("deviceLogin"), mPostDic, WaitLoginRequest);
     }
 
     IEnumerator WaitLoginRequest(WWW www)
@@ -435,8 +434,7 @@ public class Protocol : MonoSingleton<Protocol>
     {
         mPostDic.Clear();
         mPostDic.Add("Name", name);
-        WWW www = POST(PostUrl("SetPlayerName"), mPostDic, WaitSetPlayerNameRequest,false,true);
-        return www;
+        return POST(PostUrl("SetPlayerName"), mPostDic, WaitSetPlayerNameRequest,false,true);
     }
 
     IEnumerator WaitSetPlayerNameRequest(WWW www)
@@ -1095,11 +1093,11 @@ public class Protocol : MonoSingleton<Protocol>
         switch (kind)
         {
             case 2://接受代用人Mail
-                sAddFriendResult res2 = JsonConvert.DeserializeObject<sAddFriendResult>(info);             
-                GPlayer.Inst.SetFriend(res2.FriendInfo, true);
+                sAddFriendResult addFriendResult = JsonConvert.DeserializeObject<sAddFriendResult>(info);             
+                GPlayer.Inst.SetFriend(addFriendResult.FriendInfo, true);
                 if (p != null)
                 {
-                    (p as UI017).DelMail(res2.MailID);
+                    (p as UI017).DelMail(addFriendResult.MailID);
                 }
                 break;
             case 3://删除代用人Mail

@@ -106,7 +106,7 @@ public class EffectManager : MonoSingleton<EffectManager>
 	{
 		if(father == null) return;
 
-		ParticleSystem _Particle = new ParticleSystem();
+		ParticleSystem _Particle;
 		GameObject _Obj = (GameObject)GameObject.Instantiate(GetEffect(fileName));
 		_Obj.name = fileName;
 		_Obj.transform.parent = father.transform;

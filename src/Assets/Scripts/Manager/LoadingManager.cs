@@ -13,9 +13,9 @@ public class LoadingManager : Singleton<LoadingManager>
 
 	public void StartLoading()
 	{
-		if(MonoSingleton<UIManager>.Inst.IsUIVisible(2))
+		if(MonoSingleton<UIManager>.Inst.IsUIVisible((int)eUIKind.SNS))
 		{
-			MonoSingleton<UIManager>.Inst.CloseUI(2);
+			MonoSingleton<UIManager>.Inst.CloseUI((int)eUIKind.SNS);
 		}
 		MonoSingleton<UIManager>.Inst.OpenUI(3);
 	}

@@ -689,15 +689,15 @@ public class RMS : Singleton<RMS>
 		}
 		
 		// get path
-		string abame = FindABName(name);
+		string abName = FindABName(name);
 		
 		// if  ab not contains key
-		if(!mABList.ContainsKey(abame)){
+		if(!mABList.ContainsKey(abName)){
 			return false;
 		}
 		
 		// loading ok
-		return mABList[abame].ABType == ABLoadType.Ok;
+		return mABList[abName].ABType == ABLoadType.Ok;
 	}
 	
 	/// <summary>
