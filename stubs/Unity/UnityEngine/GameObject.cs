@@ -17,11 +17,11 @@ namespace UnityEngine
         public string tag = "Untagged";
 
         /// A new object is a root of the scene.
-        public GameObject(string name) : this(name, true, true)
+        public GameObject(string name) : this(name, true)
         {
         }
 
-        internal GameObject(string name, bool inScene, bool register)
+        internal GameObject(string name, bool inScene)
         {
             SetNameInternal(name);
             mInScene = inScene;
@@ -265,7 +265,6 @@ namespace UnityEngine
         {
             MethodInfo m;
             if (sCache.TryGetValue((type, name), out m)) return m;
-            m = null;
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 foreach (MethodInfo mi in t.GetMethods(Flags))

@@ -100,7 +100,7 @@ namespace UnityEngine
         static GameObject CloneObject(Transform src, Transform parent, Dictionary<Object, Object> map, List<Component> copies)
         {
             GameObject s = src.gameObject;
-            GameObject g = new GameObject(s.name, true, false);
+            GameObject g = new GameObject(s.name, true);
             g.mActiveSelf = s.mActiveSelf;
             g.mLayer = s.mLayer;
             g.tag = s.tag;

@@ -64,7 +64,7 @@ namespace UnityEngine
                     }
                     else
                     {
-                        o = new GameObject(LastPart(path), false, false);
+                        o = new GameObject(LastPart(path), false);
                     }
                 }
             }
@@ -158,7 +158,7 @@ namespace UnityEngine
 
         internal static GameObject Load(string file, string name)
         {
-            GameObject root = new GameObject(name, false, false);
+            GameObject root = new GameObject(name, false);
             List<Assign> assigns = new List<Assign>();
             string[] lines = File.ReadAllLines(file);
             for (int n = 0; n < lines.Length; n++)
@@ -248,7 +248,7 @@ namespace UnityEngine
                 Transform next = t.Find(part);
                 if (next == null)
                 {
-                    GameObject g = new GameObject(part, false, false);
+                    GameObject g = new GameObject(part, false);
                     g.transform.AttachInternal(t);
                     next = g.transform;
                 }
