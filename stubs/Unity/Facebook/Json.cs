@@ -24,8 +24,7 @@ namespace Facebook.MiniJSON
                 {
                     reader.DateParseHandling = DateParseHandling.None;
                     reader.FloatParseHandling = FloatParseHandling.Double;
-                    JToken token = JToken.ReadFrom(reader);
-                    return ToPlain(token);
+                    return ToPlain(JToken.ReadFrom(reader));
                 }
             }
             catch (JsonException)

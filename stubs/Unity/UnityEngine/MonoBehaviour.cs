@@ -158,14 +158,13 @@ namespace UnityEngine
         internal bool IsReady()
         {
             if (mDone) return false;
-            object w = mWait;
-            if (w == null) return Time.frameCount > mYieldFrame;
-            if (w is WaitForSeconds) return Time.frameCount > mYieldFrame && Time.time >= mResumeTime;
-            Coroutine c = w as Coroutine;
+            if (mWait == null) return Time.frameCount > mYieldFrame;
+            if (mWait is WaitForSeconds) return Time.frameCount > mYieldFrame && Time.time >= mResumeTime;
+            Coroutine c = mWait as Coroutine;
             if (c != null) return c.mDone;
-            WWW www = w as WWW;
+            WWW www = mWait as WWW;
             if (www != null) return www.isDone;
-            AsyncOperation op = w as AsyncOperation;
+            AsyncOperation op = mWait as AsyncOperation;
             if (op != null) return op.isDone && Time.frameCount > mYieldFrame;
             return Time.frameCount > mYieldFrame;
         }
