@@ -426,40 +426,40 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     private void InitCubeAy()
     {
-        byte b = 0;
-        Dictionary<byte, List<byte>> diic = new Dictionary<byte, List<byte>>();
+        byte cubeNo = 0;
+        Dictionary<byte, List<byte>> searchOrderDic = new Dictionary<byte, List<byte>>();
         for (int i = 0; i < 9; i++)
         {
             for (int j = 0; j < 9; j++)
             {
-                this.mAnimalObjAy[j, i] = new AnimalCube(new Vector2((float)j, (float)i));
-                this.mAnimalObjAy[j, i].CubeNo = b++;
-                sStageFloorAttributeType sstageFloorAttributeType = this.mFloorAttributes[j][i];
-                if (sstageFloorAttributeType.v2 > 0)
+                this.mAnimalObjAy[j, i] = new AnimalCube(new Vector2(j, i));
+                this.mAnimalObjAy[j, i].CubeNo = cubeNo++;
+                sStageFloorAttributeType floorAttributes = this.mFloorAttributes[j][i];
+                if (floorAttributes.v2 > 0)
                 {
-                    if (!diic.ContainsKey(sstageFloorAttributeType.v11))
+                    if (!searchOrderDic.ContainsKey(floorAttributes.v11))
                     {
-                        diic.Add(sstageFloorAttributeType.v11, new List<byte>());
+                        searchOrderDic.Add(floorAttributes.v11, new List<byte>());
                     }
-                    diic[sstageFloorAttributeType.v11].Add(this.mAnimalObjAy[j, i].CubeNo);
+                    searchOrderDic[floorAttributes.v11].Add(this.mAnimalObjAy[j, i].CubeNo);
                 }
             }
         }
-        List<byte> list = new List<byte>();
-        byte[] array = new byte[diic.Count];
-        diic.Keys.CopyTo(array, 0);
-        Array.Sort<byte>(array);
-        Array.Reverse(array);
-        for (int k = 0; k < array.Length; k++)
+        List<byte> cubeNoList = new List<byte>();
+        byte[] searchOrders = new byte[searchOrderDic.Count];
+        searchOrderDic.Keys.CopyTo(searchOrders, 0);
+        Array.Sort<byte>(searchOrders);
+        Array.Reverse(searchOrders);
+        for (int k = 0; k < searchOrders.Length; k++)
         {
-            diic[array[k]].Reverse();
-            list.AddRange(diic[array[k]]);
+            searchOrderDic[searchOrders[k]].Reverse();
+            cubeNoList.AddRange(searchOrderDic[searchOrders[k]]);
         }
         this.mSearchCubeOrderList.Clear();
-        for (int l = 0; l < list.Count; l++)
+        for (int l = 0; l < cubeNoList.Count; l++)
         {
-            Vector2 item = new Vector2((float)((int)(list[l] % 9)), (float)((int)(list[l] / 9)));
-            this.mSearchCubeOrderList.Add(item);
+            Vector2 pos = new Vector2(cubeNoList[l] % 9, cubeNoList[l] / 9);
+            this.mSearchCubeOrderList.Add(pos);
         }
         for (int m = 0; m < 9; m++)
         {
@@ -472,16 +472,16 @@ public class CubeManager : MonoSingleton<CubeManager>
                 this.mAnimalObjAy[n, m].CheckCanJumpTheQueue();
             }
         }
-        List<int> list2 = new List<int>();
-        int num = (int)(b / 2);
-        for (int num2 = 0; num2 < num; num2++)
+        List<int> objIndexList = new List<int>();
+        int halfCount = cubeNo / 2;
+        for (int i = 0; i < halfCount; i++)
         {
-            int item2 = MonoSingleton<CubeManager>.Inst.ResetAnimalObj();
-            list2.Add(item2);
+            int objIndex = MonoSingleton<CubeManager>.Inst.ResetAnimalObj();
+            objIndexList.Add(objIndex);
         }
-        for (int num3 = 0; num3 < num; num3++)
+        for (int i = 0; i < halfCount; i++)
         {
-            this.DestroyAnimalObj(list2[num3]);
+            this.DestroyAnimalObj(objIndexList[i]);
         }
     }
 
@@ -535,7 +535,7 @@ public class CubeManager : MonoSingleton<CubeManager>
                 this.mFloorAttributes[j][k] = stageFloorAttributes[k + 1][j];
                 if (this.mFloorAttributes[j][k].v1 == 1)
                 {
-                    this.mFallCube.Add(new Vector2((float)j, (float)k));
+                    this.mFallCube.Add(new Vector2(j, k));
                 }
             }
         }
@@ -566,9 +566,9 @@ public class CubeManager : MonoSingleton<CubeManager>
                 this.mAnimalObjAy[j, i].DestroyFloorObj();
             }
         }
-        for (int k = this.mThrowObjAy.Count, l = 0; l < k; l++)
+        for (int count = this.mThrowObjAy.Count, i = 0; i < count; i++)
         {
-            this.mThrowObjAy[l].Destroy();
+            this.mThrowObjAy[i].Destroy();
         }
         this.CleanAnimalPool();
         this.mThrowObjAy.Clear();
@@ -583,18 +583,18 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     protected override void OnDestroyInst()
     {
-        int[] array = new int[this.mAnimalObjDic.Count];
-        this.mAnimalObjDic.Keys.CopyTo(array, 0);
-        for (int i = 0; i < array.Length; i++)
+        int[] objIndexes = new int[this.mAnimalObjDic.Count];
+        this.mAnimalObjDic.Keys.CopyTo(objIndexes, 0);
+        for (int i = 0; i < objIndexes.Length; i++)
         {
-            GameObject gameObject = this.mAnimalObjDic[array[i]];
-            UnityEngine.Object.Destroy(gameObject);
-            this.mAnimalObjDic.Remove(array[i]);
+            GameObject animalObj = this.mAnimalObjDic[objIndexes[i]];
+            UnityEngine.Object.Destroy(animalObj);
+            this.mAnimalObjDic.Remove(objIndexes[i]);
         }
-        for (int j = this.mPortalEffect.Count, k = 0; k < j; k++)
+        for (int count = this.mPortalEffect.Count, i = 0; i < count; i++)
         {
-            GameObject gameObject2 = this.mPortalEffect[0].gameObject;
-            UnityEngine.Object.Destroy(gameObject2);
+            GameObject portalEffect = this.mPortalEffect[0].gameObject;
+            UnityEngine.Object.Destroy(portalEffect);
             this.mPortalEffect.RemoveAt(0);
         }
     }
@@ -627,15 +627,15 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public void AddPeaPortal(int no, Vector3 pos)
     {
-        GameObject gameObject = UnityEngine.Object.Instantiate(this.OrgFloor) as GameObject;
-        gameObject.name = string.Format("PeaPortal_{0}", no);
-        gameObject.transform.parent = this.mUI001.transform;
-        gameObject.transform.localScale = Vector3.one;
-        gameObject.transform.localPosition = pos;
-        UISprite component = gameObject.GetComponent<UISprite>();
-        component.spriteName = "floor214";
-        component.SetDimensions(60, 30);
-        this.mPortalEffect.Add(gameObject);
+        GameObject peaPortal = UnityEngine.Object.Instantiate(this.OrgFloor) as GameObject;
+        peaPortal.name = string.Format("PeaPortal_{0}", no);
+        peaPortal.transform.parent = this.mUI001.transform;
+        peaPortal.transform.localScale = Vector3.one;
+        peaPortal.transform.localPosition = pos;
+        UISprite sprite = peaPortal.GetComponent<UISprite>();
+        sprite.spriteName = "floor214";
+        sprite.SetDimensions(60, 30);
+        this.mPortalEffect.Add(peaPortal);
     }
 
     public void AddPortalEffect(int no, Vector3 pos)
@@ -707,12 +707,12 @@ public class CubeManager : MonoSingleton<CubeManager>
         {
             effName = "E019c";
         }
-        GameObject gameObject = UnityEngine.Object.Instantiate(MonoSingleton<EffectManager>.Inst.GetEffect(effName)) as GameObject;
-        gameObject.name = effName;
-        gameObject.transform.parent = this.mUI001.transform;
-        gameObject.transform.localScale = Vector3.one;
-        gameObject.transform.localPosition = pos;
-        this.mPortalEffect.Add(gameObject);
+        GameObject effect = UnityEngine.Object.Instantiate(MonoSingleton<EffectManager>.Inst.GetEffect(effName)) as GameObject;
+        effect.name = effName;
+        effect.transform.parent = this.mUI001.transform;
+        effect.transform.localScale = Vector3.one;
+        effect.transform.localPosition = pos;
+        this.mPortalEffect.Add(effect);
     }
 
     private void CleanPortalEffect()
@@ -721,10 +721,10 @@ public class CubeManager : MonoSingleton<CubeManager>
         {
             return;
         }
-        for (int i = this.mPortalEffect.Count, j = 0; j < i; j++)
+        for (int count = this.mPortalEffect.Count, i = 0; i < count; i++)
         {
-            GameObject obj = this.mPortalEffect[j];
-            UnityEngine.Object.Destroy(obj);
+            GameObject effect = this.mPortalEffect[i];
+            UnityEngine.Object.Destroy(effect);
         }
         this.mPortalEffect.Clear();
     }
@@ -739,62 +739,62 @@ public class CubeManager : MonoSingleton<CubeManager>
         {
             return;
         }
-        for (int i = this.mPortalEffect.Count, j = 0; j < i; j++)
+        for (int count = this.mPortalEffect.Count, i = 0; i < count; i++)
         {
-            this.mPortalEffect[j].SetActive(enable);
+            this.mPortalEffect[i].SetActive(enable);
         }
     }
 
     private void CheckSpecialConflict()
     {
-        Vector2[] array = new Vector2[this.mSpecialTypeConflict.Count];
-        this.mSpecialTypeConflict.Keys.CopyTo(array, 0);
-        for (int i = 0; i < array.Length; i++)
+        Vector2[] positions = new Vector2[this.mSpecialTypeConflict.Count];
+        this.mSpecialTypeConflict.Keys.CopyTo(positions, 0);
+        for (int i = 0; i < positions.Length; i++)
         {
-            AnimalCube animalCube = this.GetAnimalCube((int)array[i].x, (int)array[i].y);
+            AnimalCube animalCube = this.GetAnimalCube((int)positions[i].x, (int)positions[i].y);
             if (animalCube.Group != 0)
             {
                 continue;
             }
-            if (this.mSpecialTypeConflict[array[i]].Count == 1)
+            if (this.mSpecialTypeConflict[positions[i]].Count == 1)
             {
-                int[] array2 = new int[this.mSpecialTypeConflict[array[i]].Keys.Count];
-                this.mSpecialTypeConflict[array[i]].Keys.CopyTo(array2, 0);
-                animalCube.Group = this.mSpecialTypeConflict[array[i]][array2[0]];
+                int[] groups = new int[this.mSpecialTypeConflict[positions[i]].Keys.Count];
+                this.mSpecialTypeConflict[positions[i]].Keys.CopyTo(groups, 0);
+                animalCube.Group = this.mSpecialTypeConflict[positions[i]][groups[0]];
             }
             else
             {
-                int[] array3 = new int[this.mSpecialTypeConflict[array[i]].Count];
-                this.mSpecialTypeConflict[array[i]].Keys.CopyTo(array3, 0);
+                int[] groups = new int[this.mSpecialTypeConflict[positions[i]].Count];
+                this.mSpecialTypeConflict[positions[i]].Keys.CopyTo(groups, 0);
 
-                Dictionary<int, int> dictionary = new Dictionary<int, int>();
-                Dictionary<int, List<AnimalCube>> dictionary2 = new Dictionary<int, List<AnimalCube>>();
-                for (int j = 0; j < array3.Length; j++)
+                Dictionary<int, int> groupMixNo = new Dictionary<int, int>();
+                Dictionary<int, List<AnimalCube>> groupSpecialList = new Dictionary<int, List<AnimalCube>>();
+                for (int j = 0; j < groups.Length; j++)
                 {
-                    int num = array3[j];
+                    int group = groups[j];
 
-                    List<AnimalCube> item;
-                    int groupMaxMix = this.GetGroupMaxMix(num, animalCube, out item);
+                    List<AnimalCube> specialList;
+                    int groupMaxMix = this.GetGroupMaxMix(group, animalCube, out specialList);
 
-                    dictionary2.Add(num, item);
-                    dictionary.Add(num, groupMaxMix);
+                    groupSpecialList.Add(group, specialList);
+                    groupMixNo.Add(group, groupMaxMix);
                 }
-                int[] array4 = new int[dictionary.Keys.Count];
-                dictionary.Keys.CopyTo(array4, 0);
-                int num2 = 100;
-                int num3 = array4[0];
-                for (int k = 0; k < array4.Length; k++)
+                int[] groupKeys = new int[groupMixNo.Keys.Count];
+                groupMixNo.Keys.CopyTo(groupKeys, 0);
+                int minMixNo = 100;
+                int minGroup = groupKeys[0];
+                for (int k = 0; k < groupKeys.Length; k++)
                 {
-                    if (dictionary[array4[k]] != -1 && dictionary[array4[k]] < num2)
+                    if (groupMixNo[groupKeys[k]] != -1 && groupMixNo[groupKeys[k]] < minMixNo)
                     {
-                        num2 = dictionary[array4[k]];
-                        num3 = array4[k];
+                        minMixNo = groupMixNo[groupKeys[k]];
+                        minGroup = groupKeys[k];
                     }
                 }
-                for (int l = 0; l < dictionary2[num3].Count; l++)
+                for (int l = 0; l < groupSpecialList[minGroup].Count; l++)
                 {
-                    AnimalCube animalCube2 = this.GetAnimalCube((int)dictionary2[num3][l].CubePosition.x, (int)dictionary2[num3][l].CubePosition.y);
-                    animalCube2.Group = num3;
+                    AnimalCube specialCube = this.GetAnimalCube((int)groupSpecialList[minGroup][l].CubePosition.x, (int)groupSpecialList[minGroup][l].CubePosition.y);
+                    specialCube.Group = minGroup;
                 }
             }
         }
@@ -802,167 +802,166 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     private int GetGroupMaxMix(int groupno, AnimalCube monkeycube, out List<AnimalCube> specialList)
     {
-        List<AnimalCube> list = new List<AnimalCube>();
-        List<AnimalCube> list2 = new List<AnimalCube>();
-        Dictionary<eEvolutionType, int> dictionary = new Dictionary<eEvolutionType, int>();
-        Dictionary<eEvolutionType, int> dictionary2 = new Dictionary<eEvolutionType, int>();
+        List<AnimalCube> verticalSpecialList = new List<AnimalCube>();
+        List<AnimalCube> horizontalSpecialList = new List<AnimalCube>();
+        Dictionary<eEvolutionType, int> verticalEvolutionCount = new Dictionary<eEvolutionType, int>();
+        Dictionary<eEvolutionType, int> horizontalEvolutionCount = new Dictionary<eEvolutionType, int>();
         if (monkeycube.IsEvolutionTypeEqual(eEvolutionType.Monkey))
         {
-            dictionary.Add(eEvolutionType.Monkey, 1);
-            dictionary2.Add(eEvolutionType.Monkey, 1);
+            verticalEvolutionCount.Add(eEvolutionType.Monkey, 1);
+            horizontalEvolutionCount.Add(eEvolutionType.Monkey, 1);
         }
         else
         {
-            dictionary.Add(eEvolutionType.None, 1);
-            dictionary2.Add(eEvolutionType.None, 1);
+            verticalEvolutionCount.Add(eEvolutionType.None, 1);
+            horizontalEvolutionCount.Add(eEvolutionType.None, 1);
         }
-        list.Add(monkeycube);
-        list2.Add(monkeycube);
-        int num = 1;
-        int num2 = num;
-        int num3 = num;
-        int num4 = num;
-        int num5 = num;
-        int num6 = num;
-        int num8 = num;
+        verticalSpecialList.Add(monkeycube);
+        horizontalSpecialList.Add(monkeycube);
+        int horizontalCount = 1;
+        int verticalCount = 1;
+        int stopLeftIndex = 1;
+        int stopDownIndex = 1;
+        int stopUpIndex = 1;
+        int stopRightIndex = 1;
         for (int i = 1; i < 9; i++)
         {
-            if (num6 == 1)
+            if (stopUpIndex == 1)
             {
-                num6 = monkeycube.FindSameGroup(eDirection.Up, i, groupno, false);
-                if (num6 == 1)
+                stopUpIndex = monkeycube.FindSameGroup(eDirection.Up, i, groupno, false);
+                if (stopUpIndex == 1)
                 {
-                    num3++;
-                    AnimalCube animalCube = this.GetAnimalCube((int)monkeycube.CubePosition.x, (int)monkeycube.CubePosition.y - i);
-                    if (animalCube.IsEnableSpecialType())
+                    verticalCount++;
+                    AnimalCube upCube = this.GetAnimalCube((int)monkeycube.CubePosition.x, (int)monkeycube.CubePosition.y - i);
+                    if (upCube.IsEnableSpecialType())
                     {
-                        list.Add(animalCube);
+                        verticalSpecialList.Add(upCube);
                     }
-                    eEvolutionType evolutionType = animalCube.GetEvolutionType();
-                    if (!dictionary.ContainsKey(evolutionType))
+                    eEvolutionType upEvolution = upCube.GetEvolutionType();
+                    if (!verticalEvolutionCount.ContainsKey(upEvolution))
                     {
-                        dictionary.Add(evolutionType, 1);
+                        verticalEvolutionCount.Add(upEvolution, 1);
                     }
                     else
                     {
-                        dictionary[evolutionType]++;
+                        verticalEvolutionCount[upEvolution]++;
                     }
                 }
             }
-            if (num5 == 1)
+            if (stopDownIndex == 1)
             {
-                num5 = monkeycube.FindSameGroup(eDirection.Down, i, groupno, false);
-                if (num5 == 1)
+                stopDownIndex = monkeycube.FindSameGroup(eDirection.Down, i, groupno, false);
+                if (stopDownIndex == 1)
                 {
-                    num3++;
-                    AnimalCube animalCube2 = this.GetAnimalCube((int)monkeycube.CubePosition.x, (int)monkeycube.CubePosition.y + i);
-                    if (animalCube2.IsEnableSpecialType())
+                    verticalCount++;
+                    AnimalCube downCube = this.GetAnimalCube((int)monkeycube.CubePosition.x, (int)monkeycube.CubePosition.y + i);
+                    if (downCube.IsEnableSpecialType())
                     {
-                        list.Add(animalCube2);
+                        verticalSpecialList.Add(downCube);
                     }
-                    eEvolutionType evolutionType2 = animalCube2.GetEvolutionType();
-                    if (!dictionary.ContainsKey(evolutionType2))
+                    eEvolutionType downEvolution = downCube.GetEvolutionType();
+                    if (!verticalEvolutionCount.ContainsKey(downEvolution))
                     {
-                        dictionary.Add(evolutionType2, 1);
+                        verticalEvolutionCount.Add(downEvolution, 1);
                     }
                     else
                     {
-                        dictionary[evolutionType2]++;
+                        verticalEvolutionCount[downEvolution]++;
                     }
                 }
             }
-            if (num4 == 1)
+            if (stopLeftIndex == 1)
             {
-                num4 = monkeycube.FindSameGroup(eDirection.Left, i, groupno, false);
-                if (num4 == 1)
+                stopLeftIndex = monkeycube.FindSameGroup(eDirection.Left, i, groupno, false);
+                if (stopLeftIndex == 1)
                 {
-                    num2++;
-                    AnimalCube animalCube3 = this.GetAnimalCube((int)monkeycube.CubePosition.x - i, (int)monkeycube.CubePosition.y);
-                    if (animalCube3.IsEnableSpecialType())
+                    horizontalCount++;
+                    AnimalCube leftCube = this.GetAnimalCube((int)monkeycube.CubePosition.x - i, (int)monkeycube.CubePosition.y);
+                    if (leftCube.IsEnableSpecialType())
                     {
-                        list2.Add(animalCube3);
+                        horizontalSpecialList.Add(leftCube);
                     }
-                    eEvolutionType evolutionType3 = animalCube3.GetEvolutionType();
-                    if (!dictionary2.ContainsKey(evolutionType3))
+                    eEvolutionType leftEvolution = leftCube.GetEvolutionType();
+                    if (!horizontalEvolutionCount.ContainsKey(leftEvolution))
                     {
-                        dictionary2.Add(evolutionType3, 1);
+                        horizontalEvolutionCount.Add(leftEvolution, 1);
                     }
                     else
                     {
-                        dictionary2[evolutionType3]++;
+                        horizontalEvolutionCount[leftEvolution]++;
                     }
                 }
             }
-            if (num8 == 1)
+            if (stopRightIndex == 1)
             {
-                num8 = monkeycube.FindSameGroup(eDirection.Right, i, groupno, false);
-                if (num8 == 1)
+                stopRightIndex = monkeycube.FindSameGroup(eDirection.Right, i, groupno, false);
+                if (stopRightIndex == 1)
                 {
-                    num2++;
-                    AnimalCube animalCube4 = this.GetAnimalCube((int)monkeycube.CubePosition.x + i, (int)monkeycube.CubePosition.y);
-                    if (animalCube4.IsEnableSpecialType())
+                    horizontalCount++;
+                    AnimalCube rightCube = this.GetAnimalCube((int)monkeycube.CubePosition.x + i, (int)monkeycube.CubePosition.y);
+                    if (rightCube.IsEnableSpecialType())
                     {
-                        list2.Add(animalCube4);
+                        horizontalSpecialList.Add(rightCube);
                     }
-                    eEvolutionType evolutionType4 = animalCube4.GetEvolutionType();
-                    if (!dictionary2.ContainsKey(evolutionType4))
+                    eEvolutionType rightEvolution = rightCube.GetEvolutionType();
+                    if (!horizontalEvolutionCount.ContainsKey(rightEvolution))
                     {
-                        dictionary2.Add(evolutionType4, 1);
+                        horizontalEvolutionCount.Add(rightEvolution, 1);
                     }
                     else
                     {
-                        dictionary2[evolutionType4]++;
+                        horizontalEvolutionCount[rightEvolution]++;
                     }
                 }
             }
-            if (num6 != 1 && num5 != 1 && num4 != 1 && num8 != 1)
+            if (stopUpIndex != 1 && stopDownIndex != 1 && stopLeftIndex != 1 && stopRightIndex != 1)
             {
                 break;
             }
         }
-        int num7 = -1;
-        int result = -1;
-        specialList = list;
-        if (num3 >= 3)
+        int mixNo = -1;
+        int verticalMixNo = -1;
+        specialList = verticalSpecialList;
+        if (verticalCount >= 3)
         {
-            result = GData.Inst.CompareMixList(dictionary);
-            if (result == -1)
+            verticalMixNo = GData.Inst.CompareMixList(verticalEvolutionCount);
+            if (verticalMixNo == -1)
             {
-                result = GData.Inst.CompareEvolutionList(dictionary);
+                verticalMixNo = GData.Inst.CompareEvolutionList(verticalEvolutionCount);
             }
         }
-        if (num2 >= 3)
+        if (horizontalCount >= 3)
         {
-            num7 = GData.Inst.CompareMixList(dictionary2);
-            if (num7 == -1)
+            mixNo = GData.Inst.CompareMixList(horizontalEvolutionCount);
+            if (mixNo == -1)
             {
-                num7 = GData.Inst.CompareEvolutionList(dictionary2);
+                mixNo = GData.Inst.CompareEvolutionList(horizontalEvolutionCount);
             }
-            if (num7 == -1)
+            if (mixNo == -1)
             {
-                num7 = result;
+                mixNo = verticalMixNo;
             }
-            else if (result != -1)
+            else if (verticalMixNo != -1)
             {
-                if (num7 < result)
+                if (mixNo < verticalMixNo)
                 {
-                    specialList = list2;
+                    specialList = horizontalSpecialList;
                 }
-                if (result < num7)
+                if (verticalMixNo < mixNo)
                 {
-                    num7 = result;
+                    mixNo = verticalMixNo;
                 }
             }
             else
             {
-                specialList = list2;
+                specialList = horizontalSpecialList;
             }
         }
-        else if (num3 >= 3)
+        else if (verticalCount >= 3)
         {
-            num7 = result;
+            mixNo = verticalMixNo;
         }
-        return num7;
+        return mixNo;
     }
 
     public void NotifyCube()
@@ -981,8 +980,8 @@ public class CubeManager : MonoSingleton<CubeManager>
             this.NotifyCount = this.mSearchCubeOrderList.Count;
             for (int i = 0; i < this.mSearchCubeOrderList.Count; i++)
             {
-                Vector2 vector = this.mSearchCubeOrderList[i];
-                this.mAnimalObjAy[(int)vector.x, (int)vector.y].ChangeStatus();
+                Vector2 pos = this.mSearchCubeOrderList[i];
+                this.mAnimalObjAy[(int)pos.x, (int)pos.y].ChangeStatus();
             }
         }
         else if (this.NowStatus == eStatus.Full)
@@ -1016,7 +1015,7 @@ public class CubeManager : MonoSingleton<CubeManager>
                 {
                     if (!this.mAnimalObjAy[m, l].IsEmptyFloor() && this.mAnimalObjAy[m, l].IsSpecialBlock())
                     {
-                        this.mSpecialBlockList.Add(new Vector2((float)m, (float)l));
+                        this.mSpecialBlockList.Add(new Vector2(m, l));
                     }
                 }
             }
@@ -1029,9 +1028,9 @@ public class CubeManager : MonoSingleton<CubeManager>
             {
                 for (int n = 0; n < this.mSpecialBlockList.Count; n++)
                 {
-                    int x2 = (int)this.mSpecialBlockList[n].x;
-                    int y2 = (int)this.mSpecialBlockList[n].y;
-                    this.mAnimalObjAy[x2, y2].ChangeStatus();
+                    int x = (int)this.mSpecialBlockList[n].x;
+                    int y = (int)this.mSpecialBlockList[n].y;
+                    this.mAnimalObjAy[x, y].ChangeStatus();
                 }
             }
         }
@@ -1041,11 +1040,11 @@ public class CubeManager : MonoSingleton<CubeManager>
             {
                 this.CheckSpecialConflict();
             }
-            int[] array = new int[this.mGroupPath.Keys.Count];
-            this.mGroupPath.Keys.CopyTo(array, 0);
-            for (int num = 0; num < array.Length; num++)
+            int[] groups = new int[this.mGroupPath.Keys.Count];
+            this.mGroupPath.Keys.CopyTo(groups, 0);
+            for (int i = 0; i < groups.Length; i++)
             {
-                this.mGroup = array[num];
+                this.mGroup = groups[i];
                 this.GroupPathFilter();
             }
             this.NotifyCount = 0;
@@ -1053,11 +1052,11 @@ public class CubeManager : MonoSingleton<CubeManager>
         }
         else
         {
-            for (int num2 = 0; num2 < 9; num2++)
+            for (int i = 0; i < 9; i++)
             {
-                for (int num3 = 0; num3 < 9; num3++)
+                for (int j = 0; j < 9; j++)
                 {
-                    this.mAnimalObjAy[num3, num2].ChangeStatus();
+                    this.mAnimalObjAy[j, i].ChangeStatus();
                     if (this.IsHaveInternalShow)
                     {
                         yield return new WaitForSeconds(this.InternalShowTime);
@@ -1130,7 +1129,7 @@ public class CubeManager : MonoSingleton<CubeManager>
                 }
                 else
                 {
-                    tempBonusList.Add(new Vector2((float)i, (float)j));
+                    tempBonusList.Add(new Vector2(i, j));
                 }
             }
         }
@@ -1154,11 +1153,11 @@ public class CubeManager : MonoSingleton<CubeManager>
         this.mBonusStar.Clear();
         for (int i = 0; i < this.mBonusList.Count; i++)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate(MonoSingleton<EffectManager>.Inst.GetEffect("E023")) as GameObject;
-            gameObject.transform.parent = this.mUI001.transform;
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.transform.localPosition = new Vector3(215f, 390f);
-            this.mBonusStar.Add(gameObject);
+            GameObject star = UnityEngine.Object.Instantiate(MonoSingleton<EffectManager>.Inst.GetEffect("E023")) as GameObject;
+            star.transform.parent = this.mUI001.transform;
+            star.transform.localScale = Vector3.one;
+            star.transform.localPosition = new Vector3(215f, 390f);
+            this.mBonusStar.Add(star);
         }
         this.mBonusCount = this.mBonusStar.Count;
         for (int i = 0; i < this.mBonusStar.Count; i++)
@@ -1193,9 +1192,7 @@ public class CubeManager : MonoSingleton<CubeManager>
         int x = (int)this.mBonusList[index].x;
         int y = (int)this.mBonusList[index].y;
         AnimalCube animalCube = this.mAnimalObjAy[x, y];
-        int num = UnityEngine.Random.Range(0, 2);
-        bool flag = num == 0;
-        if (flag)
+        if (UnityEngine.Random.Range(0, 2) == 0)
         {
             animalCube.SetEvolutionType(eEvolutionType.Horizontal);
         }
@@ -1243,10 +1240,10 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     private void DestroyBonusStar()
     {
-        for (int i = this.mBonusStar.Count, j = 0; j < i; j++)
+        for (int count = this.mBonusStar.Count, i = 0; i < count; i++)
         {
-            GameObject gameObject = this.mBonusStar[0];
-            UnityEngine.Object.Destroy(gameObject);
+            GameObject star = this.mBonusStar[0];
+            UnityEngine.Object.Destroy(star);
             this.mBonusStar.RemoveAt(0);
         }
     }
@@ -1280,9 +1277,9 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public bool IsCanBeThrow(Vector2 pos)
     {
-        int p = this.CheckCubeIndex((int)Math.Truncate((double)(pos.x + 0.5f)));
-        int p2 = this.CheckCubeIndex((int)Math.Truncate((double)(pos.y + 0.5f)));
-        AnimalCube animalCube = this.mAnimalObjAy[p, p2];
+        int x = this.CheckCubeIndex((int)Math.Truncate(pos.x + 0.5f));
+        int y = this.CheckCubeIndex((int)Math.Truncate(pos.y + 0.5f));
+        AnimalCube animalCube = this.mAnimalObjAy[x, y];
         if (animalCube.IsEvolutionTypeEqual(eEvolutionType.Monkey))
         {
             animalCube.IsMonkeyEnable = !animalCube.IsMonkeyEnable;
@@ -1326,12 +1323,12 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public bool IsPeaType(Vector2 pos)
     {
-        return this.mAnimalObjAy[(int)Math.Truncate((double)(pos.x + 0.5f)), (int)Math.Truncate((double)(pos.y + 0.5f))].IsPeaType();
+        return this.mAnimalObjAy[(int)Math.Truncate(pos.x + 0.5f), (int)Math.Truncate(pos.y + 0.5f)].IsPeaType();
     }
 
     public void ItemEvolution(Vector2 pos)
     {
-        AnimalCube animalCube = this.mAnimalObjAy[(int)Math.Truncate((double)(pos.x + 0.5f)), (int)Math.Truncate((double)(pos.y + 0.5f))];
+        AnimalCube animalCube = this.mAnimalObjAy[(int)Math.Truncate(pos.x + 0.5f), (int)Math.Truncate(pos.y + 0.5f)];
         animalCube.ItemEvolution();
         MonoSingleton<SoundManager>.Inst.PlayAudio(23);
         this.IsUseItem = false;
@@ -1339,7 +1336,7 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public void ItemLion(Vector2 pos)
     {
-        AnimalCube animalCube = this.mAnimalObjAy[(int)Math.Truncate((double)(pos.x + 0.5f)), (int)Math.Truncate((double)(pos.y + 0.5f))];
+        AnimalCube animalCube = this.mAnimalObjAy[(int)Math.Truncate(pos.x + 0.5f), (int)Math.Truncate(pos.y + 0.5f)];
         animalCube.SetEvolutionType(eEvolutionType.None);
         animalCube.SetAnimalType(eAnimalType.Lion);
         animalCube.SetMixSprite();
@@ -1351,7 +1348,7 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public void ChangCube(Vector2 pos)
     {
-        AnimalCube animalCube = this.mAnimalObjAy[(int)Math.Truncate((double)(pos.x + 0.5f)), (int)Math.Truncate((double)(pos.y + 0.5f))];
+        AnimalCube animalCube = this.mAnimalObjAy[(int)Math.Truncate(pos.x + 0.5f), (int)Math.Truncate(pos.y + 0.5f)];
         this.AddPriorityCube(animalCube.GetObjIndex(), MonoSingleton<RoundManager>.Inst.ThrowCount);
         this.mThrowObjAy[0].AnimalObj.GetComponent<Animator>().enabled = false;
         BaseCube[] args = new BaseCube[]
@@ -1418,9 +1415,9 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public void ThrowComplete(object args)
     {
-        BaseCube[] array = args as BaseCube[];
-        ThrowCube throwCube = array[0] as ThrowCube;
-        AnimalCube animalCube = array[1] as AnimalCube;
+        BaseCube[] cubes = args as BaseCube[];
+        ThrowCube throwCube = cubes[0] as ThrowCube;
+        AnimalCube animalCube = cubes[1] as AnimalCube;
         throwCube.AnimalObj.GetComponent<Animator>().enabled = true;
         animalCube.SetAttribute(throwCube.GetAnimalType(), throwCube.GetEvolutionType());
         if (throwCube.GetEvolutionType() != eEvolutionType.None)
@@ -1460,11 +1457,11 @@ public class CubeManager : MonoSingleton<CubeManager>
     public void ThrowCube()
     {
         AnimalTransformer.Inst.ChangeDepth(this.mThrowObjAy[0].AnimalObj, this.mThrowObjAy[0].GetAnimalType(), false);
-        ThrowCube item = this.mThrowObjAy[0];
-        item.SetAnimalVisible(false);
-        item.SetAnimalPosition(GConst.THROWPOSITION[2]);
+        ThrowCube throwCube = this.mThrowObjAy[0];
+        throwCube.SetAnimalVisible(false);
+        throwCube.SetAnimalPosition(GConst.THROWPOSITION[2]);
         this.mThrowObjAy.RemoveAt(0);
-        this.mThrowObjAy.Add(item);
+        this.mThrowObjAy.Add(throwCube);
     }
 
     private void MoveThrowObj(int index)
@@ -1549,13 +1546,13 @@ public class CubeManager : MonoSingleton<CubeManager>
         }
         else
         {
-            byte[] array = new byte[stageRandom.Animal.Length + 1];
-            stageRandom.Animal.CopyTo(array, 0);
-            array[stageRandom.Animal.Length] = stageRandom.Rate;
-            enumValueWithRandom = GFunction.GetRandomIndex(array) + 1;
+            byte[] rates = new byte[stageRandom.Animal.Length + 1];
+            stageRandom.Animal.CopyTo(rates, 0);
+            rates[stageRandom.Animal.Length] = stageRandom.Rate;
+            enumValueWithRandom = GFunction.GetRandomIndex(rates) + 1;
             if (enumValueWithRandom == stageRandom.Animal.Length + 1)
             {
-                enumValueWithRandom = (int)stageRandom.SpecialObjectNo;
+                enumValueWithRandom = stageRandom.SpecialObjectNo;
             }
         }
         return EnumUtil.IntToEnum<eAnimalType>(enumValueWithRandom);
@@ -1572,9 +1569,9 @@ public class CubeManager : MonoSingleton<CubeManager>
     public eEvolutionType GetRandomEvolutionType(ushort randomNo)
     {
         sStageRandomList stageRandom = GData.Inst.GetStageRandom(randomNo);
-        int num = GFunction.GetRandomIndex(stageRandom.Status);
+        int statusIndex = GFunction.GetRandomIndex(stageRandom.Status);
         eEvolutionType result = eEvolutionType.None;
-        switch (num)
+        switch (statusIndex)
         {
             case 1:
                 result = eEvolutionType.Square;
@@ -1594,20 +1591,20 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public eAnimalType GetNewHandThrowAnimalType()
     {
-        sNewHandThrowList snewHandThrowList = new sNewHandThrowList(true);
-        if (GData.Inst.GetNewHandThrowList(AnimalBoard.Inst.NowStageNo, MonoSingleton<RoundManager>.Inst.RoundCount, ref snewHandThrowList))
+        sNewHandThrowList throwList = new sNewHandThrowList(true);
+        if (GData.Inst.GetNewHandThrowList(AnimalBoard.Inst.NowStageNo, MonoSingleton<RoundManager>.Inst.RoundCount, ref throwList))
         {
-            return EnumUtil.IntToEnum<eAnimalType>(snewHandThrowList.Kind[(int)(this.NewHandThrowCount++)]);
+            return EnumUtil.IntToEnum<eAnimalType>(throwList.Kind[this.NewHandThrowCount++]);
         }
         return this.GetRandomAnimalType((ushort)(1000 + AnimalBoard.Inst.NowStageNo));
     }
 
     public eAnimalType GetNewHandFallAnimalType(byte columnNo, byte fullCount, byte randomNo)
     {
-        sNewHandFallList snewHandFallList = new sNewHandFallList(true);
-        if (GData.Inst.GetNewHandFallList(AnimalBoard.Inst.NowStageNo, MonoSingleton<RoundManager>.Inst.RoundCount, ref snewHandFallList))
+        sNewHandFallList fallList = new sNewHandFallList(true);
+        if (GData.Inst.GetNewHandFallList(AnimalBoard.Inst.NowStageNo, MonoSingleton<RoundManager>.Inst.RoundCount, ref fallList))
         {
-            return EnumUtil.IntToEnum<eAnimalType>(snewHandFallList.Column[(int)columnNo].FallAy[(int)fullCount]);
+            return EnumUtil.IntToEnum<eAnimalType>(fallList.Column[columnNo].FallAy[fullCount]);
         }
         return this.GetRandomAnimalType(randomNo);
     }
@@ -1625,7 +1622,7 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public void GetScore(ushort score)
     {
-        this.Score += (uint)score;
+        this.Score += score;
     }
 
     public void ShowScore(ushort score, Vector2 pos)
@@ -1671,16 +1668,16 @@ public class CubeManager : MonoSingleton<CubeManager>
         {
             return;
         }
-        int num = this.MAXPeaInBoard - this.PeaInBoardCount;
-        if (num + this.PeaInBoardCount > peaValue)
+        int peaCount = this.MAXPeaInBoard - this.PeaInBoardCount;
+        if (peaCount + this.PeaInBoardCount > peaValue)
         {
-            num = peaValue - this.PeaInBoardCount;
+            peaCount = peaValue - this.PeaInBoardCount;
         }
-        if (num <= 0)
+        if (peaCount <= 0)
         {
             return;
         }
-        if (this.mAnimalPool.Count <= num)
+        if (this.mAnimalPool.Count <= peaCount)
         {
             for (int i = 0; i < this.mAnimalPool.Count; i++)
             {
@@ -1688,19 +1685,18 @@ public class CubeManager : MonoSingleton<CubeManager>
             }
             return;
         }
-        Dictionary<int, int> dictionary = new Dictionary<int, int>();
+        Dictionary<int, int> indexDic = new Dictionary<int, int>();
         for (int j = 0; j < this.mAnimalPool.Count; j++)
         {
-            dictionary.Add(j, j);
+            indexDic.Add(j, j);
         }
-        for (int k = 0; k < num; k++)
+        for (int k = 0; k < peaCount; k++)
         {
-            int[] array = new int[dictionary.Count];
-            dictionary.Keys.CopyTo(array, 0);
-            int num2 = array.Length;
-            int num3 = UnityEngine.Random.Range(0, num2);
-            this.mAnimalPool[array[num3]] = eAnimalType.Pea;
-            dictionary.Remove(array[num3]);
+            int[] indexes = new int[indexDic.Count];
+            indexDic.Keys.CopyTo(indexes, 0);
+            int index = UnityEngine.Random.Range(0, indexes.Length);
+            this.mAnimalPool[indexes[index]] = eAnimalType.Pea;
+            indexDic.Remove(indexes[index]);
         }
     }
 
@@ -1719,13 +1715,11 @@ public class CubeManager : MonoSingleton<CubeManager>
         {
             return;
         }
-        int num = UnityEngine.Random.Range(0, 3);
-        if (num != 0)
+        if (UnityEngine.Random.Range(0, 3) != 0)
         {
             return;
         }
-        int count = this.mAnimalPool.Count;
-        int index = UnityEngine.Random.Range(0, count);
+        int index = UnityEngine.Random.Range(0, this.mAnimalPool.Count);
         this.mAnimalPool[index] = eAnimalType.Pea;
     }
 
@@ -1744,11 +1738,11 @@ public class CubeManager : MonoSingleton<CubeManager>
         this.mAnimalObjCount++;
         if (!this.mAnimalObjDic.ContainsKey(this.mAnimalObjCount))
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate(this.OrgAnimalCube) as GameObject;
-            gameObject.transform.parent = this.UI001Obj.transform;
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.name = string.Format("cube{0}", this.mAnimalObjCount);
-            this.mAnimalObjDic.Add(this.mAnimalObjCount, gameObject);
+            GameObject animalObj = UnityEngine.Object.Instantiate(this.OrgAnimalCube) as GameObject;
+            animalObj.transform.parent = this.UI001Obj.transform;
+            animalObj.transform.localScale = Vector3.one;
+            animalObj.name = string.Format("cube{0}", this.mAnimalObjCount);
+            this.mAnimalObjDic.Add(this.mAnimalObjCount, animalObj);
         }
         return this.mAnimalObjCount;
     }
@@ -1789,11 +1783,11 @@ public class CubeManager : MonoSingleton<CubeManager>
         this.mFloorObjCount++;
         if (!this.mFloorObjDic.ContainsKey(this.mFloorObjCount))
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate(this.OrgFloor) as GameObject;
-            gameObject.transform.parent = this.UI001Obj.transform;
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.name = string.Format("floor{0}", this.mFloorObjCount);
-            this.mFloorObjDic.Add(this.mFloorObjCount, gameObject);
+            GameObject floorObj = UnityEngine.Object.Instantiate(this.OrgFloor) as GameObject;
+            floorObj.transform.parent = this.UI001Obj.transform;
+            floorObj.transform.localScale = Vector3.one;
+            floorObj.name = string.Format("floor{0}", this.mFloorObjCount);
+            this.mFloorObjDic.Add(this.mFloorObjCount, floorObj);
         }
         return this.mFloorObjCount;
     }
@@ -1882,7 +1876,7 @@ public class CubeManager : MonoSingleton<CubeManager>
             this.mGroupPath.Remove(this.mGroup);
             return;
         }
-        List<int> list = new List<int>();
+        List<int> removeIndexList = new List<int>();
         for (int i = 0; i < this.mGroupPath[this.mGroup].Count; i++)
         {
             if (this.mGroupPath[this.mGroup][i].IsEnableSpecialType())
@@ -1894,16 +1888,16 @@ public class CubeManager : MonoSingleton<CubeManager>
                 }
                 else
                 {
-                    list.Add(i);
+                    removeIndexList.Add(i);
                 }
             }
         }
-        if (list.Count > 0)
+        if (removeIndexList.Count > 0)
         {
-            list.Reverse();
-            for (int j = 0; j < list.Count; j++)
+            removeIndexList.Reverse();
+            for (int j = 0; j < removeIndexList.Count; j++)
             {
-                this.mGroupPath[this.mGroup].RemoveAt(list[j]);
+                this.mGroupPath[this.mGroup].RemoveAt(removeIndexList[j]);
             }
             for (int k = 0; k < this.mGroupPath[this.mGroup].Count; k++)
             {
@@ -1925,21 +1919,21 @@ public class CubeManager : MonoSingleton<CubeManager>
         }
         else
         {
-            for (int n = 0; n < this.mGroupPath[this.mGroup].Count; n++)
+            for (int i = 0; i < this.mGroupPath[this.mGroup].Count; i++)
             {
-                this.mGroupPath[this.mGroup][n].Evolution1();
+                this.mGroupPath[this.mGroup][i].Evolution1();
             }
-            for (int num = 0; num < this.mGroupPath[this.mGroup].Count; num++)
+            for (int i = 0; i < this.mGroupPath[this.mGroup].Count; i++)
             {
-                this.mGroupPath[this.mGroup][num].Evolution2();
+                this.mGroupPath[this.mGroup][i].Evolution2();
             }
-            for (int num2 = 0; num2 < this.mGroupPath[this.mGroup].Count; num2++)
+            for (int i = 0; i < this.mGroupPath[this.mGroup].Count; i++)
             {
-                this.mGroupPath[this.mGroup][num2].Evolution3();
+                this.mGroupPath[this.mGroup][i].Evolution3();
             }
-            for (int num3 = 0; num3 < this.mGroupPath[this.mGroup].Count; num3++)
+            for (int i = 0; i < this.mGroupPath[this.mGroup].Count; i++)
             {
-                this.mGroupPath[this.mGroup][num3].Evolution4();
+                this.mGroupPath[this.mGroup][i].Evolution4();
             }
         }
         if (evolutionCount == this.EvolutionCount)
@@ -1979,7 +1973,7 @@ public class CubeManager : MonoSingleton<CubeManager>
         {
             this.ShowTime = 0.25f;
         }
-        Vector2 vector = Vector2.zero;
+        Vector2 mainPos = Vector2.zero;
         for (int i = 0; i < groupIndex.Count; i++)
         {
             AnimalCube animalCube = this.GetAnimalCube((int)groupIndex[i].x, (int)groupIndex[i].y);
@@ -1990,8 +1984,8 @@ public class CubeManager : MonoSingleton<CubeManager>
             {
                 animalCube.MixType = EnumUtil.IntToEnum<eMixType>(mixIndex + 1);
                 animalCube.IsMainEvolution = true;
-                vector.x = (-240f + 60f * animalCube.CubePosition.x) / 480f;
-                vector.y = (180f - 60f * animalCube.CubePosition.y) / 480f;
+                mainPos.x = (-240f + 60f * animalCube.CubePosition.x) / 480f;
+                mainPos.y = (180f - 60f * animalCube.CubePosition.y) / 480f;
                 this.EvolutionCount++;
                 if (aniType != eAnimalType.None)
                 {
@@ -2018,7 +2012,7 @@ public class CubeManager : MonoSingleton<CubeManager>
             }
             if (i != 0)
             {
-                animalCube.MixAnimation(vector.x, vector.y, 0.2f);
+                animalCube.MixAnimation(mainPos.x, mainPos.y, 0.2f);
             }
         }
     }
@@ -2026,35 +2020,35 @@ public class CubeManager : MonoSingleton<CubeManager>
     public void AllAnimalEvolution(eAnimalType aniType, eMixType mixType)
     {
         eEvolutionType evolutionType = eEvolutionType.None;
-        eMixType mixType2 = eMixType.none;
+        eMixType allMixType = eMixType.none;
         switch (mixType)
         {
             case eMixType.Mix2:
-                mixType2 = eMixType.Mix13;
+                allMixType = eMixType.Mix13;
                 break;
             case eMixType.Mix3:
-                mixType2 = eMixType.Mix14;
+                allMixType = eMixType.Mix14;
                 break;
             case eMixType.Mix4:
-                mixType2 = eMixType.Mix15;
+                allMixType = eMixType.Mix15;
                 break;
             case eMixType.Mix5:
-                mixType2 = eMixType.Mix16;
+                allMixType = eMixType.Mix16;
                 break;
             case eMixType.Mix6:
-                mixType2 = eMixType.Mix17;
+                allMixType = eMixType.Mix17;
                 break;
             case eMixType.Mix7:
-                mixType2 = eMixType.Mix18;
+                allMixType = eMixType.Mix18;
                 break;
             case eMixType.Mix8:
-                mixType2 = eMixType.Mix19;
+                allMixType = eMixType.Mix19;
                 break;
             case eMixType.Mix9:
                 evolutionType = eEvolutionType.Square;
                 break;
             case eMixType.Mix10:
-                mixType2 = eMixType.Mix20;
+                allMixType = eMixType.Mix20;
                 break;
             case eMixType.Mix11:
                 evolutionType = eEvolutionType.Vertical;
@@ -2115,9 +2109,9 @@ public class CubeManager : MonoSingleton<CubeManager>
                                         this.mAnimalObjAy[j, i].IsMainEvolution = true;
                                         MonoSingleton<CubeManager>.Inst.EvolutionCount++;
                                     }
-                                    if (mixType2 != eMixType.none)
+                                    if (allMixType != eMixType.none)
                                     {
-                                        this.mAnimalObjAy[j, i].MixType = mixType2;
+                                        this.mAnimalObjAy[j, i].MixType = allMixType;
                                         if (this.mAnimalObjAy[j, i].GetAnimatorEnable())
                                         {
                                             this.mAnimalObjAy[j, i].SetMixSprite();
@@ -2257,8 +2251,8 @@ public class CubeManager : MonoSingleton<CubeManager>
         AnimalCube animalCube = (AnimalCube)args;
         if (animalCube.TempAnimalObj != null)
         {
-            Portalable component = animalCube.TempAnimalObj.GetComponent<Portalable>();
-            UnityEngine.Object.Destroy(component);
+            Portalable portalable = animalCube.TempAnimalObj.GetComponent<Portalable>();
+            UnityEngine.Object.Destroy(portalable);
             animalCube.TempAnimalObj.transform.localScale = new Vector3(1f, 1f, 1f);
         }
         this.DestroyAnimalObj(animalCube.TempObjIndex);
@@ -2269,16 +2263,16 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     private void PortalFallEnterComplete(object args)
     {
-        int[] array = (int[])args;
-        int num = array[0];
-        GameObject animalObj = this.GetAnimalObj(num);
+        int[] objs = (int[])args;
+        int objIndex = objs[0];
+        GameObject animalObj = this.GetAnimalObj(objIndex);
         if (animalObj != null)
         {
-            Portalable component = animalObj.GetComponent<Portalable>();
-            UnityEngine.Object.Destroy(component);
+            Portalable portalable = animalObj.GetComponent<Portalable>();
+            UnityEngine.Object.Destroy(portalable);
             animalObj.transform.localScale = new Vector3(1f, 1f, 1f);
         }
-        this.DestroyAnimalObj(num);
+        this.DestroyAnimalObj(objIndex);
     }
 
     private void PortalFallExitComplete(object args)
@@ -2355,8 +2349,8 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public void CheckIsFullComplete()
     {
-        int num = GameObjectUtil.iTweenCountByName("Shake");
-        if (num != 0)
+        int shakeCount = GameObjectUtil.iTweenCountByName("Shake");
+        if (shakeCount != 0)
         {
             CoroutineManager.StartCoroutineEx(this.WaitShakeComplete());
             return;
