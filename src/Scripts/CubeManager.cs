@@ -1089,7 +1089,7 @@ public class CubeManager : MonoSingleton<CubeManager>
     public IEnumerator DoShowBonusTime()
     {
         MonoSingleton<EffectManager>.Inst.SetEffect("E007", this.UI001Obj, Vector3.zero, null);
-        MonoSingleton<SoundManager>.Inst.PlayAudio(26);
+        MonoSingleton<SoundManager>.Inst.PlayAudio(BONUS_SOUND);
         yield return new WaitForSeconds(2.5f);
         yield return CoroutineManager.StartCoroutineEx(this.DoBonusTimeBomb());
         yield break;
@@ -1230,11 +1230,11 @@ public class CubeManager : MonoSingleton<CubeManager>
     {
         if (enable)
         {
-            this.mBonusAnimation.CrossFade("UI001_bonus", 0f);
+            this.mBonusAnimation.CrossFade(BONUS_ACTION, 0f);
         }
         else
         {
-            this.mBonusAnimation.CrossFade("UI001", 0f);
+            this.mBonusAnimation.CrossFade(BONUS_IDLE, 0f);
         }
     }
 
@@ -1330,7 +1330,7 @@ public class CubeManager : MonoSingleton<CubeManager>
     {
         AnimalCube animalCube = this.mAnimalObjAy[(int)Math.Truncate(pos.x + 0.5f), (int)Math.Truncate(pos.y + 0.5f)];
         animalCube.ItemEvolution();
-        MonoSingleton<SoundManager>.Inst.PlayAudio(23);
+        MonoSingleton<SoundManager>.Inst.PlayAudio(ITEM_UPGRADE);
         this.IsUseItem = false;
     }
 
@@ -1342,7 +1342,7 @@ public class CubeManager : MonoSingleton<CubeManager>
         animalCube.SetMixSprite();
         UI001 ui = MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001) as UI001;
         ui.HandleItemUseEnd(4);
-        MonoSingleton<SoundManager>.Inst.PlayAudio(25);
+        MonoSingleton<SoundManager>.Inst.PlayAudio(ITEM_LION);
         this.IsUseItem = false;
     }
 
@@ -1380,7 +1380,7 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     private void PlayChangeEffect(Vector3 pos)
     {
-        MonoSingleton<SoundManager>.Inst.PlayAudio(10);
+        MonoSingleton<SoundManager>.Inst.PlayAudio(NORMALSOUND);
         MonoSingleton<EffectManager>.Inst.SetEffect("E039", this.UI001Obj, pos, null);
     }
 
@@ -1392,22 +1392,22 @@ public class CubeManager : MonoSingleton<CubeManager>
         {
             case 1:
                 MonoSingleton<EffectManager>.Inst.SetEffect("E001", this.UI001Obj, Vector3.zero, null);
-                MonoSingleton<SoundManager>.Inst.PlayAudio(17);
+                MonoSingleton<SoundManager>.Inst.PlayAudio(COMBO_GOOD);
                 break;
             case 2:
                 MonoSingleton<EffectManager>.Inst.SetEffect("E003", this.UI001Obj, Vector3.zero, null);
-                MonoSingleton<SoundManager>.Inst.PlayAudio(19);
+                MonoSingleton<SoundManager>.Inst.PlayAudio(COMBO_AWESOME);
                 break;
             case 3:
                 MonoSingleton<EffectManager>.Inst.SetEffect("E004", this.UI001Obj, Vector3.zero, null);
-                MonoSingleton<SoundManager>.Inst.PlayAudio(20);
+                MonoSingleton<SoundManager>.Inst.PlayAudio(COMBO_EXCELLENT);
                 break;
             case 4:
                 MonoSingleton<EffectManager>.Inst.SetEffect("E005", this.UI001Obj, Vector3.zero, null);
-                MonoSingleton<SoundManager>.Inst.PlayAudio(21);
+                MonoSingleton<SoundManager>.Inst.PlayAudio(COMBO_AMAZING);
                 break;
             default:
-                MonoSingleton<SoundManager>.Inst.PlayAudio(22);
+                MonoSingleton<SoundManager>.Inst.PlayAudio(COMBO_UNBELIEVABLE);
                 MonoSingleton<RoundManager>.Inst.StartFeverTime();
                 break;
         }

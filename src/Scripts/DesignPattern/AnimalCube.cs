@@ -2800,42 +2800,42 @@ public class AnimalCube : BaseCube
                     {
                         effectName = "E012";
                         MonoSingleton<EffectManager>.Inst.SetEffect(effectName, MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * mCubePosition.x, 180.0f - 60.0f * mCubePosition.y));
-                        MonoSingleton<SoundManager>.Inst.PlayAudio(12);
+                        MonoSingleton<SoundManager>.Inst.PlayAudio(DOUBLETHREESOUND);
                         break;
                     }
                 case eMixType.Mix11:
                     {
                         effectName = "E011";
                         MonoSingleton<EffectManager>.Inst.SetEffect(effectName, MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * mCubePosition.x, 180.0f - 60.0f * mCubePosition.y));
-                        MonoSingleton<SoundManager>.Inst.PlayAudio(11);
+                        MonoSingleton<SoundManager>.Inst.PlayAudio(FOURSOUND);
                         break;
                     }
                 case eMixType.Mix12:
                     {
                         effectName = "E010";
                         MonoSingleton<EffectManager>.Inst.SetEffect(effectName, MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * mCubePosition.x, 180.0f - 60.0f * mCubePosition.y));
-                        MonoSingleton<SoundManager>.Inst.PlayAudio(11);
+                        MonoSingleton<SoundManager>.Inst.PlayAudio(FOURSOUND);
                         break;
                     }
                 case eMixType.Mix2:
                 case eMixType.Mix13:
                     {
                         MixBomb(5, mCubePosition, true, true);
-                        MonoSingleton<SoundManager>.Inst.PlayAudio(11);
+                        MonoSingleton<SoundManager>.Inst.PlayAudio(FOURSOUND);
                         break;
                     }
                 case eMixType.Mix3:
                 case eMixType.Mix14:
                     {
                         MixBomb(5, mCubePosition, false, true);
-                        MonoSingleton<SoundManager>.Inst.PlayAudio(11);
+                        MonoSingleton<SoundManager>.Inst.PlayAudio(FOURSOUND);
                         break;
                     }
                 case eMixType.Mix4:
                 case eMixType.Mix15:
                     {
                         MixBomb(5, mCubePosition, true, false);
-                        MonoSingleton<SoundManager>.Inst.PlayAudio(11);
+                        MonoSingleton<SoundManager>.Inst.PlayAudio(FOURSOUND);
                         break;
                     }
                 case eMixType.Mix5:
@@ -2843,35 +2843,35 @@ public class AnimalCube : BaseCube
                     {
                         effectName = "E013";
                         MonoSingleton<EffectManager>.Inst.SetEffect(effectName, MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * mCubePosition.x, 180.0f - 60.0f * mCubePosition.y));
-                        MonoSingleton<SoundManager>.Inst.PlayAudio(12);
+                        MonoSingleton<SoundManager>.Inst.PlayAudio(DOUBLETHREESOUND);
                         break;
                     }
                 case eMixType.Mix6:
                 case eMixType.Mix17:
                     {
                         MixBomb(3, mCubePosition, true, true);
-                        MonoSingleton<SoundManager>.Inst.PlayAudio(11);
+                        MonoSingleton<SoundManager>.Inst.PlayAudio(FOURSOUND);
                         break;
                     }
                 case eMixType.Mix7:
                 case eMixType.Mix18:
                     {
                         MixBomb(3, mCubePosition, false, true);
-                        MonoSingleton<SoundManager>.Inst.PlayAudio(11);
+                        MonoSingleton<SoundManager>.Inst.PlayAudio(FOURSOUND);
                         break;
                     }
                 case eMixType.Mix8:
                 case eMixType.Mix19:
                     {
                         MixBomb(3, mCubePosition, true, false);
-                        MonoSingleton<SoundManager>.Inst.PlayAudio(11);
+                        MonoSingleton<SoundManager>.Inst.PlayAudio(FOURSOUND);
                         break;
                     }
                 case eMixType.Mix10:
                 case eMixType.Mix20:
                     {
                         MixBomb(1, mCubePosition, true, true);
-                        MonoSingleton<SoundManager>.Inst.PlayAudio(11);
+                        MonoSingleton<SoundManager>.Inst.PlayAudio(FOURSOUND);
                         break;
                     }
             }
@@ -2885,7 +2885,7 @@ public class AnimalCube : BaseCube
                         if (IsMainEvolution)
                         {
                             effectName = "E010";
-                            MonoSingleton<SoundManager>.Inst.PlayAudio(11);
+                            MonoSingleton<SoundManager>.Inst.PlayAudio(FOURSOUND);
                         }
                         break;
                     }
@@ -2894,7 +2894,7 @@ public class AnimalCube : BaseCube
                         if (IsMainEvolution)
                         {
                             effectName = "E011";
-                            MonoSingleton<SoundManager>.Inst.PlayAudio(11);
+                            MonoSingleton<SoundManager>.Inst.PlayAudio(FOURSOUND);
                         }
                         break;
                     }
@@ -2903,14 +2903,14 @@ public class AnimalCube : BaseCube
                         if (IsMainEvolution)
                         {
                             effectName = "E012";
-                            MonoSingleton<SoundManager>.Inst.PlayAudio(12);
+                            MonoSingleton<SoundManager>.Inst.PlayAudio(DOUBLETHREESOUND);
                         }
                         break;
                     }
                 default:
                     {
                         effectName = "E008";
-                        MonoSingleton<SoundManager>.Inst.PlayAudio(10);
+                        MonoSingleton<SoundManager>.Inst.PlayAudio(NORMALSOUND);
                         break;
                     }
             }
