@@ -57,14 +57,14 @@ public class AnimalBoard : Singleton<AnimalBoard>
     public void StageControlEnable(bool enable)
     {
         mIsStageControlEnable = enable;
-        if (!MonoSingleton<UIManager>.Inst.IsUIVisible(1))
+        if (!MonoSingleton<UIManager>.Inst.IsUIVisible(UIType.UI001))
         {
             return;
         }
         MonoSingleton<CubeManager>.Inst.PortalEffectEnable(enable);
         if (enable)
         {
-            UI001 ui = MonoSingleton<UIManager>.Inst.GetUIComponent(1) as UI001;
+            UI001 ui = MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001) as UI001;
             ui.DoPauseCountDown(false);
         }
     }

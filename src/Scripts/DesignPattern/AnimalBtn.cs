@@ -61,7 +61,7 @@ public class AnimalBtn : MonoBehaviour
 
     private void ResetItemBtn()
     {
-        UI001 ui = MonoSingleton<UIManager>.Inst.GetUIComponent(1) as UI001;
+        UI001 ui = MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001) as UI001;
         ui.ResetItemBtnStatus();
     }
 }

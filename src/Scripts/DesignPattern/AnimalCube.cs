@@ -522,7 +522,7 @@ public class AnimalCube : BaseCube
 
     private void UpdateScore()
     {
-        UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+        UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
         i001.SetScoreLabel(MonoSingleton<CubeManager>.Inst.Score);
     }
 
@@ -585,7 +585,7 @@ public class AnimalCube : BaseCube
         IsMainEvolution = true;
         SetSprite();
         MonoSingleton<SoundManager>.Inst.PlayAudio(35);
-        UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+        UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
         i001.HandleItemUseEnd(1);
     }
 
@@ -597,7 +597,7 @@ public class AnimalCube : BaseCube
             AddScore(eEvolutionType.Monkey, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
         }
         if (CompareShape(eShape.Vertical_Five))
@@ -606,7 +606,7 @@ public class AnimalCube : BaseCube
             AddScore(eEvolutionType.Monkey, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
         }
     }
@@ -619,7 +619,7 @@ public class AnimalCube : BaseCube
             AddScore(eEvolutionType.Horizontal, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
         }
         if (CompareShape(eShape.Vertical_Four))
@@ -628,7 +628,7 @@ public class AnimalCube : BaseCube
             AddScore(eEvolutionType.Vertical, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
         }
     }
@@ -641,7 +641,7 @@ public class AnimalCube : BaseCube
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
         }
         if (CompareShape(eShape.MU))
@@ -650,7 +650,7 @@ public class AnimalCube : BaseCube
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
         }
         if (CompareShape(eShape.RU))
@@ -659,7 +659,7 @@ public class AnimalCube : BaseCube
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
         }
         if (CompareShape(eShape.LM))
@@ -668,7 +668,7 @@ public class AnimalCube : BaseCube
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
         }
         if (CompareShape(eShape.MM))
@@ -677,7 +677,7 @@ public class AnimalCube : BaseCube
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
         }
         if (CompareShape(eShape.RM))
@@ -686,7 +686,7 @@ public class AnimalCube : BaseCube
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
         }
         if (CompareShape(eShape.LD))
@@ -695,7 +695,7 @@ public class AnimalCube : BaseCube
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
         }
         if (CompareShape(eShape.MD))
@@ -704,7 +704,7 @@ public class AnimalCube : BaseCube
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
         }
         if (CompareShape(eShape.RD))
@@ -713,7 +713,7 @@ public class AnimalCube : BaseCube
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
         }
     }
@@ -724,7 +724,7 @@ public class AnimalCube : BaseCube
         {
             SetShapAttribute(eShape.Horizontal_Three);
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
             AddScore(eEvolutionType.Three, eMixType.none, eScoreType.BombScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount += 1;
@@ -733,7 +733,7 @@ public class AnimalCube : BaseCube
         {
             SetShapAttribute(eShape.Vertical_Three);
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
             AddScore(eEvolutionType.Three, eMixType.none, eScoreType.BombScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount += 1;
@@ -963,7 +963,7 @@ public class AnimalCube : BaseCube
         if (mixIndex != -1)
         {
             MonoSingleton<CubeManager>.Inst.ComboCount++;
-            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+            UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
 
             SetMixStraight(isHorizontal, mixIndex);
@@ -2281,7 +2281,7 @@ public class AnimalCube : BaseCube
             return;
         }
         MonoSingleton<CubeManager>.Inst.ComboCount++;
-        UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+        UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
         i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
         AddScore(EvolutionType, MixType, eScoreType.BombScore);
         PlayBombEffect();
@@ -2988,7 +2988,7 @@ public class AnimalCube : BaseCube
         {
             if (EvolutionType == eEvolutionType.Monkey)
             {
-                MonoSingleton<RoundManager>.Inst.CheckAchieveTarget(8, true);
+                MonoSingleton<RoundManager>.Inst.CheckAchieveTarget((ushort)eAnimalType.Monkey, true);
             }
             else
             {
