@@ -49,11 +49,11 @@ public class GFunction
             randomSum += randomAy[i];
         }
         int rand = UnityEngine.Random.Range(1, randomSum + 1);
-        int tempint2 = 0;
+        int weightSum = 0;
         for (int i = 0; i < randomAy.Length; i++)
         {
-            tempint2 += randomAy[i];
-            if (randomAy[i] > 0 && tempint2 >= rand)
+            weightSum += randomAy[i];
+            if (randomAy[i] > 0 && weightSum >= rand)
             {
                 return i;
             }

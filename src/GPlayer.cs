@@ -228,8 +228,8 @@ public class GPlayer : Singleton<GPlayer>
     {
         get
         {
-            TimeSpan maptime = TimeZoneInfo.ConvertTimeToUtc(mPlayer.PowerFullTime) - TimeZoneInfo.ConvertTimeToUtc(DateTime.Now);
-            return maptime.Seconds;
+            TimeSpan timeToFull = TimeZoneInfo.ConvertTimeToUtc(mPlayer.PowerFullTime) - TimeZoneInfo.ConvertTimeToUtc(DateTime.Now);
+            return timeToFull.Seconds;
         }
     }
     /// <summary>
@@ -239,8 +239,8 @@ public class GPlayer : Singleton<GPlayer>
     {
         get
         {
-            TimeSpan maptime = TimeZoneInfo.ConvertTimeToUtc(mPlayer.PowerFullTime) - TimeZoneInfo.ConvertTimeToUtc(DateTime.Now);
-            return maptime.Hours * 60 + maptime.Minutes;
+            TimeSpan timeToFull = TimeZoneInfo.ConvertTimeToUtc(mPlayer.PowerFullTime) - TimeZoneInfo.ConvertTimeToUtc(DateTime.Now);
+            return timeToFull.Hours * 60 + timeToFull.Minutes;
         }
     }
 
@@ -325,11 +325,11 @@ public class GPlayer : Singleton<GPlayer>
         }
         else
         {
-            uint tempvalue = value - mPlayer.VMoney;
+            uint restValue = value - mPlayer.VMoney;
             mPlayer.VMoney = 0;
-            if (mPlayer.Money > tempvalue)
+            if (mPlayer.Money > restValue)
             {
-                mPlayer.Money -= tempvalue;
+                mPlayer.Money -= restValue;
             }
             else
             {
@@ -498,15 +498,15 @@ public class GPlayer : Singleton<GPlayer>
     public void AddGift(int id, int num)
     {
         if (id < 1000 || id > 2000) return;
-        sItemType TItem = GData.Inst.Item((ushort)id);
-        if (TItem.ID == 0) return;
+        sItemType giftItem = GData.Inst.Item((ushort)id);
+        if (giftItem.ID == 0) return;
         for (int i = 0; i < 5; i++)
         {
-            int tid = TItem.ArgAy[i * 2];
-            int tnum = num * TItem.ArgAy[i * 2 + 1];
-            if (tid > 0)
+            int itemId = giftItem.ArgAy[i * 2];
+            int itemNum = num * giftItem.ArgAy[i * 2 + 1];
+            if (itemId > 0)
             {
-                AddItem(tid, tnum);
+                AddItem(itemId, itemNum);
             }
         }
     }
@@ -643,10 +643,10 @@ public class GPlayer : Singleton<GPlayer>
         {
             if (!autoAdd)
             {
-                Component com = MonoSingleton<UIManager>.Inst.GetUIComponent(8);
-                if (com != null)
+                Component map = MonoSingleton<UIManager>.Inst.GetUIComponent(8);
+                if (map != null)
                 {
-                    (com as UI008).IsTimeCooldown = false;
+                    (map as UI008).IsTimeCooldown = false;
                 }
             }
             mPlayer.PowerFullTime = TimeZoneInfo.ConvertTimeToUtc(DateTime.Now);
@@ -703,8 +703,8 @@ public class GPlayer : Singleton<GPlayer>
             }
             else
             {
-                TimeSpan maptime = TimeZoneInfo.ConvertTimeToUtc(mPlayer.PowerFullTime) - TimeZoneInfo.ConvertTimeToUtc(DateTime.Now);
-                byte tempbyte = (byte)(5 - (maptime.TotalMinutes / 30));
+                TimeSpan timeToFull = TimeZoneInfo.ConvertTimeToUtc(mPlayer.PowerFullTime) - TimeZoneInfo.ConvertTimeToUtc(DateTime.Now);
+                byte tempbyte = (byte)(5 - (timeToFull.TotalMinutes / 30));
                 if (tempbyte > mPlayer.Power)
                 {
                     tempbyte -= mPlayer.Power;
@@ -729,13 +729,13 @@ public class GPlayer : Singleton<GPlayer>
     public void SetAllFriends(List<sFriend> list)
     {
         if (list.Count == 0) return;
-        int tempint = list.Count;
-        bool isOk = false;
-        for (int i = 0; i < tempint; i++)
+        int count = list.Count;
+        bool isLast = false;
+        for (int i = 0; i < count; i++)
         {
-            if (i == tempint - 1)
-            { isOk = true; }
-            SetFriend(list[i], isOk);
+            if (i == count - 1)
+            { isLast = true; }
+            SetFriend(list[i], isLast);
         }
     }
     /// <summary>
@@ -783,9 +783,9 @@ public class GPlayer : Singleton<GPlayer>
 
     private void SetFriendsTexture(object obj)
     {
-        Dictionary<string, Texture2D> obtdic = (Dictionary<string, Texture2D>)obj;
-        if (obtdic.Count == 0) return;
-        foreach (KeyValuePair<string, Texture2D> pair in obtdic)
+        Dictionary<string, Texture2D> pictures = (Dictionary<string, Texture2D>)obj;
+        if (pictures.Count == 0) return;
+        foreach (KeyValuePair<string, Texture2D> pair in pictures)
         {
             if (mAccountDic.ContainsKey(pair.Key))
             {
@@ -802,12 +802,12 @@ public class GPlayer : Singleton<GPlayer>
         }
     }
 
-    public bool SetFriendTexture(string id, Texture2D tt)
+    public bool SetFriendTexture(string id, Texture2D texture)
     {
         if (mFriendDic.ContainsKey(id))
         {
             sFriend data = mFriendDic[id];
-            data.Texture = tt;
+            data.Texture = texture;
             mFriendDic[id] = data;
             return true;
         }

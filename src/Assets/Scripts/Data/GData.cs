@@ -32,7 +32,7 @@ public class GData : Singleton<GData>
     List<Dictionary<eEvolutionType, byte>> mMixList = new List<Dictionary<eEvolutionType, byte>>();
     Dictionary<ushort, List<ushort>> mAnimalScoreList = new Dictionary<ushort, List<ushort>>();
 
-    UInt16 mTempStageCount;
+    UInt16 mLoadingStageNo;
     #endregion
 
     #region Load 함수들
@@ -324,8 +324,8 @@ public class GData : Singleton<GData>
 
         for (int i = 0; i < StageList.Count; i++)
         {
-            mTempStageCount = stageay[i];
-            yield return CoroutineManager.StartCoroutineEx(Load_Data<sStageFloorAttributeType[][]>(string.Format("stage{0:000}", mTempStageCount), false, LoadStage)).coroutine;
+            mLoadingStageNo = stageay[i];
+            yield return CoroutineManager.StartCoroutineEx(Load_Data<sStageFloorAttributeType[][]>(string.Format("stage{0:000}", mLoadingStageNo), false, LoadStage)).coroutine;
         }
 
         Singleton<LoadingManager>.Inst.ScenesLoading(++loadingcount, all);
@@ -514,8 +514,8 @@ public class GData : Singleton<GData>
         if (data.Length <= 0)
             return;
 
-        if (!mStageFloorAttributesList.ContainsKey(mTempStageCount))
-            mStageFloorAttributesList.Add(mTempStageCount, data);
+        if (!mStageFloorAttributesList.ContainsKey(mLoadingStageNo))
+            mStageFloorAttributesList.Add(mLoadingStageNo, data);
     }
     #endregion
 
@@ -847,8 +847,8 @@ public class GData : Singleton<GData>
         if (bodyNo == 0)
             return string.Empty;
 
-        int num = kind / 9 + 1;
-        return string.Format("cube_{0:00}_{1:00}", num, bodyNo);
+        int animalNo = kind / 9 + 1;
+        return string.Format("cube_{0:00}_{1:00}", animalNo, bodyNo);
     }
     /// <summary>
     /// 변신했을 시 떨어질 열의 정보를 문자열로 변환한다.

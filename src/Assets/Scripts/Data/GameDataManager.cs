@@ -45,7 +45,7 @@ public class sGameTempData
 public class GameDataManager : Singleton<GameDataManager>
 {
     private string dataFileName = "FHData.dat";
-    private string tDataFileName = "FHTData.dat";
+    private string tempDataFileName = "FHTData.dat";
     private XmlSaver xs = new XmlSaver();
 
     public sGameData GameData = new sGameData();
@@ -82,7 +82,7 @@ public class GameDataManager : Singleton<GameDataManager>
     public void SaveTemp()
     {
         SetTempData();
-        string path = GetDataPath() + "/" + tDataFileName;
+        string path = GetDataPath() + "/" + tempDataFileName;
 
         string data = xs.SerializeObject(GameTempData, typeof(sGameTempData));
         xs.CreateXML(path, data);
@@ -151,7 +151,7 @@ public class GameDataManager : Singleton<GameDataManager>
                 }
 
                 #region 讀取暫存、離線資料
-                path = GetDataPath() + "/" + tDataFileName;
+                path = GetDataPath() + "/" + tempDataFileName;
                 if (xs.hasFile(path))
                 {
                     data = xs.LoadXML(path);
@@ -252,9 +252,9 @@ public class GameDataManager : Singleton<GameDataManager>
         GameData.IsBuyDayMoney = GPlayer.Inst.IsBuyDayMoney;
         GameData.IsUnlimited = GPlayer.Inst.IsUnlimited;
 
-        int num = GPlayer.Inst.StageScoreNum;
-        GameData.ScoreAy = new uint[num];
-        for (int i = 1; i <= num; i++)
+        int stageCount = GPlayer.Inst.StageScoreNum;
+        GameData.ScoreAy = new uint[stageCount];
+        for (int i = 1; i <= stageCount; i++)
         {
             GameData.ScoreAy[i - 1] = GPlayer.Inst.GetStageScore(i);
         }
