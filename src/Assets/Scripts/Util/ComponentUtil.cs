@@ -12,7 +12,7 @@ public class ComponentUtil
         if (go == null)
         {
             D.Log("Can not find " + gameObjectName);
-            return (T)null;
+            return null;
         }
 
         T component = go.GetComponent<T>();
@@ -33,7 +33,7 @@ public class ComponentUtil
         if (go == null)
         {
             D.Log("Can not find " + gameObjectName);
-            return (T)null;
+            return null;
         }
         return go.AddComponent<T>();
     }
@@ -48,7 +48,7 @@ public class ComponentUtil
         {
             return hit.collider.gameObject.GetComponent<T>();
         }
-        return (T)null;
+        return null;
     }
 
     /// <summary>
