@@ -404,8 +404,8 @@ public class GPlayer : Singleton<GPlayer>
     public void PowerFull()
     {
         if (IsUnlimited) return;
-        if (mPlayer.Power >= 5) return;
-        AddPower((byte)(5 - Power), false);
+        if (mPlayer.Power >= GConst.MAXPOWERVALUE) return;
+        AddPower((byte)(GConst.MAXPOWERVALUE - Power), false);
     }
     /// <summary>
     /// 記錄關卡分數
@@ -639,11 +639,11 @@ public class GPlayer : Singleton<GPlayer>
             mPlayer.Power += value;
         }
 
-        if (mPlayer.Power >= 5)
+        if (mPlayer.Power >= GConst.MAXPOWERVALUE)
         {
             if (!autoAdd)
             {
-                Component map = MonoSingleton<UIManager>.Inst.GetUIComponent(8);
+                Component map = MonoSingleton<UIManager>.Inst.GetUIComponent((int)eUIKind.Main);
                 if (map != null)
                 {
                     (map as UI008).IsTimeCooldown = false;
@@ -653,7 +653,7 @@ public class GPlayer : Singleton<GPlayer>
         }
         else if (!autoAdd)
         {
-            TimeSpan ts = new TimeSpan(0, 30 * value, 0);
+            TimeSpan ts = new TimeSpan(0, GConst.MAXPOWERCOOLDOWN * value, 0);
             mPlayer.PowerFullTime = mPlayer.PowerFullTime - ts;
         }
         if (PowerChangeEvt != null && !autoAdd)
@@ -671,15 +671,15 @@ public class GPlayer : Singleton<GPlayer>
             return false;
         }
         mPlayer.Power--;
-        if (mPlayer.Power < 5)
+        if (mPlayer.Power < GConst.MAXPOWERVALUE)
         {
             if (TimeZoneInfo.ConvertTimeToUtc(mPlayer.PowerFullTime) < TimeZoneInfo.ConvertTimeToUtc(DateTime.Now))
             {
-                mPlayer.PowerFullTime = TimeZoneInfo.ConvertTimeToUtc(DateTime.Now.AddMinutes(30));
+                mPlayer.PowerFullTime = TimeZoneInfo.ConvertTimeToUtc(DateTime.Now.AddMinutes(GConst.MAXPOWERCOOLDOWN));
             }
             else
             {
-                mPlayer.PowerFullTime = TimeZoneInfo.ConvertTimeToUtc(mPlayer.PowerFullTime).AddMinutes(30);
+                mPlayer.PowerFullTime = TimeZoneInfo.ConvertTimeToUtc(mPlayer.PowerFullTime).AddMinutes(GConst.MAXPOWERCOOLDOWN);
             }
 
         }
@@ -694,17 +694,17 @@ public class GPlayer : Singleton<GPlayer>
     public void AdjPower()
     {
         //連線後  重新設置離線時體力
-        if (mPlayer.Power < 5)
+        if (mPlayer.Power < GConst.MAXPOWERVALUE)
         {
             if (TimeZoneInfo.ConvertTimeToUtc(mPlayer.PowerFullTime) < TimeZoneInfo.ConvertTimeToUtc(DateTime.Now))
             {
-                byte tempbyte = (byte)(5 - mPlayer.Power);
+                byte tempbyte = (byte)(GConst.MAXPOWERVALUE - mPlayer.Power);
                 AddPower(tempbyte, true);
             }
             else
             {
                 TimeSpan timeToFull = TimeZoneInfo.ConvertTimeToUtc(mPlayer.PowerFullTime) - TimeZoneInfo.ConvertTimeToUtc(DateTime.Now);
-                byte tempbyte = (byte)(5 - (timeToFull.TotalMinutes / 30));
+                byte tempbyte = (byte)(GConst.MAXPOWERVALUE - (timeToFull.TotalMinutes / GConst.MAXPOWERCOOLDOWN));
                 if (tempbyte > mPlayer.Power)
                 {
                     tempbyte -= mPlayer.Power;

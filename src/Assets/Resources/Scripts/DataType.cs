@@ -9,9 +9,9 @@ public struct sAnimalBodyInfo
 
     public sAnimalBodyInfo(bool flag)
     {
-        Normal = new sBodyInfo[9];
-        Red = new sBodyInfo[9];
-        Yellow = new sBodyInfo[9];
+        Normal = new sBodyInfo[GConst.ANIMALBODYNUMBER];
+        Red = new sBodyInfo[GConst.ANIMALBODYNUMBER];
+        Yellow = new sBodyInfo[GConst.ANIMALBODYNUMBER];
     }
 }
 
@@ -30,7 +30,7 @@ public struct sStageCondition
 		Condition.Kind	= data.ConditionKind;
 		Condition.Value	= data.ConditionValue;
 
-		TargetAy		= new sStageTarget[4];
+		TargetAy		= new sStageTarget[GConst.MAXSTAGETARGETNUM];
 		TargetAy[0].Kind= data.TargetKind1;
 		TargetAy[1].Kind= data.TargetKind2;
 		TargetAy[2].Kind= data.TargetKind3;
@@ -112,7 +112,7 @@ public struct sNewHandThrowList
 	{
 		StageNo = 0;
 		Round = 0;
-		Kind = new byte[3];
+		Kind = new byte[GConst.THROWOBJNUM];
 	}
 }
 
@@ -122,7 +122,7 @@ public struct sFallColumn
 	
 	public sFallColumn(bool flag)
 	{
-		FallAy = new byte[9];
+		FallAy = new byte[GConst.BOARDSIZE];
 	}
 }
 
@@ -136,8 +136,8 @@ public struct sNewHandFallList
 	{
 		StageNo = 0;
 		Round = 0;
-		Column = new sFallColumn[9];
-		for(int i=0; i<9; ++i)
+		Column = new sFallColumn[GConst.BOARDSIZE];
+		for(int i=0; i<GConst.BOARDSIZE; ++i)
 		{
 			Column[i] = new sFallColumn(true);
 		}
@@ -233,7 +233,7 @@ public struct sPlayer
 		Money = 0;
 		VMoney = 0;
 		NewHandStep = 0;
-        Power = 5;
+        Power = GConst.MAXPOWERVALUE;
         PowerFullTime = DateTime.Now;
 		LockMapNO = 1;
 		DayAwardKind = 1;

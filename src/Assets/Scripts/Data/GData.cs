@@ -112,7 +112,7 @@ public class GData : Singleton<GData>
         sAnimalBodyInfo desc = new sAnimalBodyInfo(true);
         for (int i = 0; i < data.Length; ++i)
         {
-            int idx = i % 9;
+            int idx = i % GConst.ANIMALBODYNUMBER;
 
             desc.Normal[idx].Size = ConvertStrToVector2(data[i].nsize);
             desc.Normal[idx].Pos = ConvertStrToVector2(data[i].nposition);
@@ -126,9 +126,9 @@ public class GData : Singleton<GData>
             desc.Yellow[idx].Pos = ConvertStrToVector2(data[i].yposition);
             desc.Yellow[idx].SpriteName = GetAnimalBodySpriteName(i, data[i].ysprite);
 
-            if (idx == 8)
+            if (idx == GConst.ANIMALBODYNUMBER - 1)
             {
-                AnimalBodyInfoList.Add((i + 1) / 9, desc);
+                AnimalBodyInfoList.Add((i + 1) / GConst.ANIMALBODYNUMBER, desc);
                 desc = new sAnimalBodyInfo(true);
             }
         }
@@ -847,7 +847,7 @@ public class GData : Singleton<GData>
         if (bodyNo == 0)
             return string.Empty;
 
-        int animalNo = kind / 9 + 1;
+        int animalNo = kind / GConst.ANIMALBODYNUMBER + 1;
         return string.Format("cube_{0:00}_{1:00}", animalNo, bodyNo);
     }
     /// <summary>

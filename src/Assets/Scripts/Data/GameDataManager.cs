@@ -199,7 +199,7 @@ public class GameDataManager : Singleton<GameDataManager>
                 sFriend o_Friend = FBManager.Inst.FBFriendList[i];
                 GPlayer.Inst.FBFriendRequest.SetFriend(o_Friend.ID);
             }
-            GPlayer.Inst.FBFriendRequest.LoadRequest("FB_FriendRequest.dat");
+            GPlayer.Inst.FBFriendRequest.LoadRequest(GConst.FILE_FB_FRIEND_REQUEST);
         }
     }
 
