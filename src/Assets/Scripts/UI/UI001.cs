@@ -317,7 +317,7 @@ public class UI001 : BaseUI {
             //不夠，跳轉到商城。
             if (Singleton<GPlayer>.Inst.Money == 0) {   // 沒錢可買道具在就跳轉到錢幣商城   
                 DoPauseCountDown(true);
-                MonoSingleton<UIManager>.Inst.OpenUI(13);
+                MonoSingleton<UIManager>.Inst.OpenUI((int)eUI.BUY_MONEY);
                 return;
             }
             DoPauseCountDown(true);

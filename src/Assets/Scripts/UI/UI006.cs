@@ -380,7 +380,7 @@ public class UI006 : BaseUI {
                 mIsSend = false;
             }
         }
-        UIManager.Inst.CloseUI(6);
+        UIManager.Inst.CloseUI((int)eUI.FIND_SEARCH);
     }
 
     /// <summary>

@@ -633,13 +633,13 @@ public class UI008 : BaseUI
 			Singleton<GMessage>.Inst.ShowCentralMsg(309);
 			return ;		
 		}
-		MonoSingleton<UIManager>.Inst.OpenUI(18);
+		MonoSingleton<UIManager>.Inst.OpenUI((int)eUI.SHOP);
 	}
 	
 	void DoFriend()
 	{
 		if(MonoSingleton<Protocol>.Inst.IsNetConnect){
-            MonoSingleton<UIManager>.Inst.OpenUI(6, eFriendFunction.FriendList);
+            MonoSingleton<UIManager>.Inst.OpenUI((int)eUI.FIND_SEARCH, eFriendFunction.FriendList);
 		}else{
 			Singleton<GMessage>.Inst.ShowMessageBox(Singleton<GTextConst>.Inst[194]);	
 		}			
@@ -656,7 +656,7 @@ public class UI008 : BaseUI
 			Singleton<GMessage>.Inst.ShowCentralMsg(309);
 			return ;		
 		}
-		MonoSingleton<UIManager>.Inst.OpenUI(12); //打開補充芭蕉頁面
+		MonoSingleton<UIManager>.Inst.OpenUI((int)eUI.POWER_FULL); //打開補充芭蕉頁面
 	}
 	
 	void DoBuyMoney()
@@ -665,7 +665,7 @@ public class UI008 : BaseUI
 			Singleton<GMessage>.Inst.ShowCentralMsg(309);
 			return ;		
 		}
-		MonoSingleton<UIManager>.Inst.OpenUI(13); //打開補充食糧_進貨頁面
+		MonoSingleton<UIManager>.Inst.OpenUI((int)eUI.BUY_MONEY); //打開補充食糧_進貨頁面
 	}
 	
 	void DoAd()

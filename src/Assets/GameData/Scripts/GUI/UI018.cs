@@ -158,7 +158,7 @@ public class UI018 : BaseUI
 	/// </summary>
 	private void DoColse()
 	{
-		MonoSingleton<UIManager>.Inst.CloseUI(18);
+		MonoSingleton<UIManager>.Inst.CloseUI((int)eUI.SHOP);
 	}
 
 	/// <summary>
@@ -166,7 +166,7 @@ public class UI018 : BaseUI
 	/// </summary>
 	private void DoBuyMoneyPage()
 	{
-		MonoSingleton<UIManager>.Inst.OpenUI(13);
+		MonoSingleton<UIManager>.Inst.OpenUI((int)eUI.BUY_MONEY);
 		DoColse();
 	}
 
@@ -175,7 +175,7 @@ public class UI018 : BaseUI
 	/// </summary>
 	private void DoAdd()
 	{
-		MonoSingleton<UIManager>.Inst.OpenUI(13);
+		MonoSingleton<UIManager>.Inst.OpenUI((int)eUI.BUY_MONEY);
 	}
 
 	/// <summary>

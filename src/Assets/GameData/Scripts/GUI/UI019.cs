@@ -167,7 +167,7 @@ public class UI019 : BaseUI
 	/// </summary>
 	public void DoGiftCode()
 	{
-		MonoSingleton<UIManager>.Inst.OpenUI(15);
+		MonoSingleton<UIManager>.Inst.OpenUI((int)eUI.BONUS);
 		DoClose();
 	}
 	public void DoTransform()
