@@ -664,7 +664,7 @@ public class UI001 : BaseUI {
             mShowComboList.Add(-1);
         } else {
             mComboAni.CrossFade(ANI_COMBO_OUT, 0f);
-            MonoSingleton<CountDownManager>.Inst.AddCountDownEvent(2f, this.EndCombo);
+            MonoSingleton<CountDownManager>.Inst.AddCountDownEvent(COMBOTIME, this.EndCombo);
         }
     }
 

@@ -10,7 +10,7 @@ public class UI008 : BaseUI
 {
 	ushort mMapNo;
 	
-	UISprite[] mBananaSpr = new UISprite[5];
+	UISprite[] mBananaSpr = new UISprite[GConst.MAXBANANA];
 	UISprite mHeadPic;
 	UILabel mMoneyLab,mTimeLab;
 	UILabel mMailNumLabel; 		//信件數labal物件
@@ -39,7 +39,7 @@ public class UI008 : BaseUI
 	Dictionary<ushort,List<GameObject>> mFriendInfoDic = new Dictionary<ushort, List<GameObject>>();
 	Dictionary<string,UITexture> mFriendTextureDic = new Dictionary<string,UITexture>();
 	
-	float[][][] PathAy = new float[10][][];
+	float[][][] PathAy = new float[GConst.MAXPAGESTAGENUM][][];
 	
 	GameObject mAdBtn;
 	#endregion
@@ -350,7 +350,7 @@ public class UI008 : BaseUI
 		GameObject mapObj = null;
 		for(int i=1;i<=count;i++)
 		{
-			mapNO = (i - 1) / 10 + 1;
+			mapNO = (i - 1) / GConst.MAXPAGESTAGENUM + 1;
 			if(mapNO > mMapList.Count)
 			{
 				objName = string.Format("P{0:000}",mapNO);
@@ -475,7 +475,7 @@ public class UI008 : BaseUI
 			return 1;
 		
 		NO--;
-		return (ushort)(NO/10 + 1);
+		return (ushort)(NO/GConst.MAXPAGESTAGENUM + 1);
 	}
 	
 	//stageNo上限不超過mStagePointList.Count
@@ -504,7 +504,7 @@ public class UI008 : BaseUI
 	//stageNO 從1開始
 	int GetStageIndex(int no)
 	{
-		return (no - 1) % 10;
+		return (no - 1) % GConst.MAXPAGESTAGENUM;
 	}
 	
 	Vector3[] GetBoatMovePoint(int stageNO)
@@ -800,7 +800,7 @@ public class UI008 : BaseUI
 			mCloudList[mapNO -1].SetActive(visible);
 		}	
 		
-		int lastStageNO = mapNO * 10;
+		int lastStageNO = mapNO * GConst.MAXPAGESTAGENUM;
 		if(visible && Singleton<GData>.Inst.GetStageStar((ushort)lastStageNO, Singleton<GPlayer>.Inst.GetStageScore(lastStageNO)) > 0) {			
 			SetCloudEnable(mapNO,true);				
 		}else{
@@ -849,7 +849,7 @@ public class UI008 : BaseUI
 		if(obj == null) {
 			return; 
 		}
-		if(stageNO % 10 > 0)
+		if(stageNO % GConst.MAXPAGESTAGENUM > 0)
 		{
 			UISprite sprite = obj.GetComponent<UISprite>();
 			if(sprite && enable){
@@ -911,7 +911,7 @@ public class UI008 : BaseUI
 	
 	public void SetBanana()
 	{	
-		for(int i=0;i<5;i++)
+		for(int i=0;i<GConst.MAXBANANA;i++)
 		{	
 			if(i < Singleton<GPlayer>.Inst.Power)
 			{
@@ -964,12 +964,12 @@ public class UI008 : BaseUI
 		
 		if(m == 0 && s == 0)
 		{
-			if(Singleton<GPlayer>.Inst.Power >= 5)
+			if(Singleton<GPlayer>.Inst.Power >= GConst.MAXPOWERVALUE)
 			{	
-				if(Singleton<GPlayer>.Inst.Power == 5)
+				if(Singleton<GPlayer>.Inst.Power == GConst.MAXPOWERVALUE)
 					mTimeLab.text = "FULL";
 				else
-					mTimeLab.text = (Singleton<GPlayer>.Inst.Power - 5).ToString();
+					mTimeLab.text = (Singleton<GPlayer>.Inst.Power - GConst.MAXPOWERVALUE).ToString();
 				
 				CancelInvoke("RunPowerTime");
 				mTimeCoolDown = false;
@@ -1015,7 +1015,7 @@ public class UI008 : BaseUI
 				//下一个30分钟发送一個回復的指令
 				if(mPowerSeconds == 0)
 				{
-					if(mPowerMinutes % 30 == 0)
+					if(mPowerMinutes % GConst.MAXPOWERCOOLDOWN == 0)
 					{
 						Singleton<GPlayer>.Inst.AddPower(1,true);
 						SetBanana();

@@ -4,9 +4,9 @@ using WelbeTec.DesignPattern;
 public class UI009 : BaseUI {
 	private UILabel mTargetStrLab;								//目標の達成文字列
 	private UIGrid mTargetGrid;									//目標グリッド
-	private UISprite[] mTargetSprAy = new UISprite[4];			//目標スプライト配列
-	private UILabel[] mTargetLabAy = new UILabel[4];			//目標スプライト数値文字配列
-	private GameObject[] mTargetBoxAy = new GameObject[4];		//目標スプライトボックス配列
+	private UISprite[] mTargetSprAy = new UISprite[GConst.MAXSTAGETARGETNUM];			//目標スプライト配列
+	private UILabel[] mTargetLabAy = new UILabel[GConst.MAXSTAGETARGETNUM];			//目標スプライト数値文字配列
+	private GameObject[] mTargetBoxAy = new GameObject[GConst.MAXSTAGETARGETNUM];		//目標スプライトボックス配列
 
 	// Update is called once per frame
 	void Update () {
@@ -23,7 +23,7 @@ public class UI009 : BaseUI {
 
 		mTargetStrLab = ComponentUtil.GetComponent<UILabel>("UI009/L01");
 		mTargetGrid = ComponentUtil.GetComponent<UIGrid>("UI009/G01");
-		for(int i = 0; i < 4; ++i) {
+		for(int i = 0; i < GConst.MAXSTAGETARGETNUM; ++i) {
 			mTargetSprAy[i] = ComponentUtil.GetComponent<UISprite>(string.Format("UI009/G01/S{0:00}/S01", i+1));
 			mTargetLabAy[i] = ComponentUtil.GetComponent<UILabel>(string.Format("UI009/G01/S{0:00}/L01", i+1));
 			mTargetBoxAy[i] = GameObject.Find(string.Format("UI009/G01/S{0:00}", i+1));
@@ -52,7 +52,7 @@ public class UI009 : BaseUI {
 		}
 		//文字列の設定
 		mTargetStrLab.text = GTextConst.Inst[condition.StringNo];
-		for(int i = 0; i < 4; i++) {
+		for(int i = 0; i < GConst.MAXSTAGETARGETNUM; i++) {
 			//目標情報が設定されているか？
 			if(condition.TargetAy[i].Kind > 0) {
 				//目標表示ボックスを表示する

@@ -48,9 +48,9 @@ public class UI012 : BaseUI {
 	private void SetPriceText()
 	{
 		int lge = 0;
-		if (GPlayer.Inst.Power < 5)
+		if (GPlayer.Inst.Power < GConst.MAXPOWERVALUE)
 		{
-			lge = 5 - GPlayer.Inst.Power;
+			lge = GConst.MAXPOWERVALUE - GPlayer.Inst.Power;
 
 			mMoney = lge * 15;
 
@@ -88,7 +88,7 @@ public class UI012 : BaseUI {
 		{
 			MsgBoxSys.Inst.ShowMessageBox(eMsgBoxKind.DoubleBtn, GTextConst.Inst[(uint)eTextConst.NOT_MONEY_TITLE], GTextConst.Inst[(uint)eTextConst.NOT_MONEY], null, null, DoOpenStore, null, (uint)eTextConst.POWER_MSGBOX_BUTTON_LEFT, (uint)eTextConst.POWER_MSGBOX_BUTTON_RIGHT);
 		}
-		else if (GPlayer.Inst.Power >= 5)
+		else if (GPlayer.Inst.Power >= GConst.MAXPOWERVALUE)
 		{
 			MonoSingleton<UIManager>.Inst.CloseUI((int)eUI.POWER_FULL);
 		}
