@@ -5,8 +5,8 @@ public class NewHandManager : MonoSingleton<NewHandManager> {
     public NewHandManager() {
     }
     private bool CheckStageStart() {
-        UnityEngine.Component a = MonoSingleton<UIManager>.Inst.GetUIComponent(1);
-        if ((UnityEngine.Object)a != (UnityEngine.Object)null && a.gameObject.activeSelf) {
+        UnityEngine.Component stageUI = MonoSingleton<UIManager>.Inst.GetUIComponent(1);
+        if (stageUI != null && stageUI.gameObject.activeSelf) {
             return true;
         }
         return false;
@@ -55,7 +55,7 @@ public class NewHandManager : MonoSingleton<NewHandManager> {
             MonoSingleton<UIManager>.Inst.NewHandMode(4, 2, 3);
             MonoSingleton<UIManager>.Inst.OpenUI(39, new object[]{3});
             MonoSingleton<UIManager>.Inst.OpenUI(58, new object[]{-15d, -320d, 103, false});
-            MonoSingleton<CubeManager>.Inst.NewHandEvent = new OnNewHandEvent(NextStep);
+            MonoSingleton<CubeManager>.Inst.NewHandEvent = NextStep;
             mStep = 7;
             break;
         case 7:
@@ -137,7 +137,7 @@ public class NewHandManager : MonoSingleton<NewHandManager> {
             MonoSingleton<UIManager>.Inst.NewHandMode(4, 3, 2);
             MonoSingleton<UIManager>.Inst.OpenUI(39, new object[]{9});
             MonoSingleton<UIManager>.Inst.OpenUI(43, new object[]{0, -242, 111});
-            MonoSingleton<CubeManager>.Inst.NewHandEvent = new OnNewHandEvent(NextStep);
+            MonoSingleton<CubeManager>.Inst.NewHandEvent = NextStep;
             mStep = 22;
             break;
         case 22:
@@ -220,7 +220,7 @@ public class NewHandManager : MonoSingleton<NewHandManager> {
             MonoSingleton<UIManager>.Inst.NewHandMode(4, 2, 2);
             MonoSingleton<UIManager>.Inst.OpenUI(39, new object[]{14});
             MonoSingleton<UIManager>.Inst.OpenUI(63, new object[]{-20, -243, 189, false});
-            MonoSingleton<CubeManager>.Inst.NewHandEvent = new OnNewHandEvent(NextStep);
+            MonoSingleton<CubeManager>.Inst.NewHandEvent = NextStep;
             mStep = 42;
             break;
         case 42:
@@ -229,7 +229,7 @@ public class NewHandManager : MonoSingleton<NewHandManager> {
             MonoSingleton<UIManager>.Inst.OpenUI(39, new object[]{15});
             MonoSingleton<UIManager>.Inst.OpenUI(40, new object[]{0, -370, 173, false});
             MonoSingleton<UIManager>.Inst.NewHandMode(4, 5, 4);
-            MonoSingleton<CubeManager>.Inst.NewHandEvent = new OnNewHandEvent(NextStep);
+            MonoSingleton<CubeManager>.Inst.NewHandEvent = NextStep;
             mStep = 43;
             break;
         case 43:
@@ -237,7 +237,7 @@ public class NewHandManager : MonoSingleton<NewHandManager> {
             MonoSingleton<UIManager>.Inst.NewHandMode(-5, 5, 4);
             MonoSingleton<UIManager>.Inst.OpenUI(64, new object[]{0, 220, 174, false});
             MonoSingleton<UIManager>.Inst.NewHandMode(4, 5, 3);
-            MonoSingleton<CubeManager>.Inst.NewHandEvent = new OnNewHandEvent(NextStep);
+            MonoSingleton<CubeManager>.Inst.NewHandEvent = NextStep;
             mStep = 44;
             break;
         case 44:
@@ -276,7 +276,7 @@ public class NewHandManager : MonoSingleton<NewHandManager> {
             MonoSingleton<UIManager>.Inst.OpenUI(39, new object[]{16});
             MonoSingleton<UIManager>.Inst.OpenUI(40, new object[]{0, -400, 198, false});
             MonoSingleton<UIManager>.Inst.NewHandMode(4, 3, 5);
-            MonoSingleton<CubeManager>.Inst.NewHandEvent = new OnNewHandEvent(NextStep);
+            MonoSingleton<CubeManager>.Inst.NewHandEvent = NextStep;
             mStep = 62;
             break;
         case 62:
@@ -292,7 +292,7 @@ public class NewHandManager : MonoSingleton<NewHandManager> {
             MonoSingleton<UIManager>.Inst.OpenUI(39, new object[]{16});
             MonoSingleton<UIManager>.Inst.OpenUI(47, new object[]{0, -424, 120});
             MonoSingleton<UIManager>.Inst.NewHandMode(4, 5, 5);
-            MonoSingleton<CubeManager>.Inst.NewHandEvent = new OnNewHandEvent(NextStep);
+            MonoSingleton<CubeManager>.Inst.NewHandEvent = NextStep;
             mStep = 64;
             break;
         case 64:
@@ -417,7 +417,7 @@ public class NewHandManager : MonoSingleton<NewHandManager> {
             MonoSingleton<UIManager>.Inst.OpenUI(39, new object[]{22});
             MonoSingleton<UIManager>.Inst.OpenUI(40, new object[]{0, -250, 177, false});
             MonoSingleton<UIManager>.Inst.NewHandMode(4, 3, 2);
-            MonoSingleton<CubeManager>.Inst.NewHandEvent = new OnNewHandEvent(NextStep);
+            MonoSingleton<CubeManager>.Inst.NewHandEvent = NextStep;
             mStep = 103;
             break;
         case 103:

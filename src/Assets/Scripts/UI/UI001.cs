@@ -54,7 +54,7 @@ public class UI001 : BaseUI {
     private GameObject[] mItemEffect = new GameObject[ITEMBTNNUM];                           // 道具特效動畫物件
     private UILabel[] mItemNumLabelAy = new UILabel[ITEMBTNNUM];                             // 道具數量字串
 
-    private UISprite[] mComboSprAy = new UISprite[(int)MAXCOMBONUM];                         // combo數字
+    private UISprite[] mComboSprAy = new UISprite[MAXCOMBONUM];                         // combo數字
     private List<int> mShowComboList = new List<int>();                                      // 要顯示的內容
 
     private struct sStarPosition {
@@ -127,7 +127,7 @@ public class UI001 : BaseUI {
         mItemBtnAy[2].gameObject.SetActive(false);
 
         mItemGrid.sorting = UIGrid.Sorting.Custom;
-        mItemGrid.onCustomSort = new BetterList<Transform>.CompareFunc(UIGrid.SortByName);
+        mItemGrid.onCustomSort = UIGrid.SortByName;
         mItemGrid.Reposition();
 
         mCountDownGroup = ComponentUtil.GetComponent<UISprite>(string.Format("{0}/S05", ResName));
@@ -139,7 +139,7 @@ public class UI001 : BaseUI {
 
         mComboObj = GameObjectUtil.FindChildGameObjectByName(this.gameObject, "G06");
 
-        for (int i = 0; i < (int)MAXCOMBONUM; i++) {
+        for (int i = 0; i < MAXCOMBONUM; i++) {
             string objName = string.Format("G06/S{0:00}", i + 2);         //1組數字
             mComboSprAy[i] = ComponentUtil.GetComponent<UISprite>(GetPath(objName));
         }
@@ -284,7 +284,7 @@ public class UI001 : BaseUI {
 
     // 設定道具按鈕欄數量
     private void SetItemNumLabel(int index, int num) {
-        if (index < 0 || index >= (int)ITEMBTNNUM || (UnityEngine.Object)mItemNumLabelAy[index] == (UnityEngine.Object)null) return;
+        if (index < 0 || index >= ITEMBTNNUM || mItemNumLabelAy[index] == null) return;
         mItemNumLabelAy[index].text = num.ToString();
     }
 
