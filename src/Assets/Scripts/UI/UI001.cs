@@ -48,7 +48,7 @@ public class UI001 : BaseUI {
     private UnityEngine.GameObject[] mTargetStarAniAy = new UnityEngine.GameObject[MAXSTARNUM]; // 達關條件圖片動畫
     private uint[] mScoreAy = new uint[MAXSTARNUM];
 
-    private sStarPosition[] mStarPositoinAy = new sStarPosition[MAXSTARPOSNUM];              // 進度條上星星的位置。
+    private sStarPosition[] mStarPositionAy = new sStarPosition[MAXSTARPOSNUM];              // 進度條上星星的位置。
     private UIBtnMsg[] mItemBtnAy = new UIBtnMsg[ITEMBTNNUM];                                // 道具按鈕物件
     private GameObject[] mItemBigBubble = new GameObject[ITEMBTNNUM];                        // 道具泡泡狀物件    
     private GameObject[] mItemEffect = new GameObject[ITEMBTNNUM];                           // 道具特效動畫物件
@@ -58,12 +58,12 @@ public class UI001 : BaseUI {
     private List<int> mShowComboList = new List<int>();                                      // 要顯示的內容
 
     private struct sStarPosition {
-        public Vector3 Postion;
+        public Vector3 Position;
         public float Mini;
         public float Max;
 
         public sStarPosition(float x, float y, float mini, float max) {
-            this.Postion = new Vector3(x, y, 0);
+            this.Position = new Vector3(x, y, 0);
             this.Mini = mini;
             this.Max = max;
         }
@@ -83,8 +83,8 @@ public class UI001 : BaseUI {
     }
 
     private void InitData() {
-        GameObject S01 = GameObjectUtil.FindChildGameObjectByName(this.gameObject, "L02");
-        mScoreLabel = S01.GetComponent<UILabel>();
+        GameObject scoreLabelObj = GameObjectUtil.FindChildGameObjectByName(this.gameObject, "L02");
+        mScoreLabel = scoreLabelObj.GetComponent<UILabel>();
         mScoreLabel.text = "0";
 
         //[YUI-001]本關目前得分
@@ -158,11 +158,11 @@ public class UI001 : BaseUI {
         InitAllItemNumLabel();
         SetAllItemNumLabel();
 
-        InitItemQunatity();
+        InitItemQuantity();
     }
 
     // 初始化我們需要道具數量。
-    private void InitItemQunatity() {
+    private void InitItemQuantity() {
         if (mItemQuantity == null) {
             mItemQuantity = new Dictionary<eItemType, int>();
             mItemQuantity.Add(eItemType.Evolution, 0);
@@ -181,46 +181,46 @@ public class UI001 : BaseUI {
 
     // 初始化星星位置列表。
     private void InitStarPositionAy() {
-        mStarPositoinAy[0] = new sStarPosition(-50, 23, 00, 0.025f);
-        mStarPositoinAy[1] = new sStarPosition(-57, 25, 0.025f, 0.050f);
-        mStarPositoinAy[2] = new sStarPosition(-64, 28, 0.05f, 0.075f);
-        mStarPositoinAy[3] = new sStarPosition(-71, 30, 0.075f, 0.100f);
-        mStarPositoinAy[4] = new sStarPosition(-77, 32, 0.100f, 0.125f);
-        mStarPositoinAy[5] = new sStarPosition(-84, 33, 0.125f, 0.150f);
-        mStarPositoinAy[6] = new sStarPosition(-90, 34, 0.150f, 0.175f);
-        mStarPositoinAy[7] = new sStarPosition(-97, 36, 0.175f, 0.200f);
-        mStarPositoinAy[8] = new sStarPosition(-104, 37, 0.200f, 0.225f);
-        mStarPositoinAy[9] = new sStarPosition(-111, 37, 0.225f, 0.250f);
-        mStarPositoinAy[10] = new sStarPosition(-118, 38, 0.250f, 0.275f);
-        mStarPositoinAy[11] = new sStarPosition(-125, 39, 0.275f, 0.300f);
-        mStarPositoinAy[12] = new sStarPosition(-132, 40, 0.300f, 0.325f);
-        mStarPositoinAy[13] = new sStarPosition(-139, 41, 0.325f, 0.350f);
-        mStarPositoinAy[14] = new sStarPosition(-146, 41, 0.350f, 0.375f);
-        mStarPositoinAy[15] = new sStarPosition(-153, 41, 0.375f, 0.400f);
-        mStarPositoinAy[16] = new sStarPosition(-160, 41, 0.400f, 0.425f);
-        mStarPositoinAy[17] = new sStarPosition(-167, 42, 0.425f, 0.450f);
-        mStarPositoinAy[18] = new sStarPosition(-174, 42, 0.450f, 0.475f);
-        mStarPositoinAy[19] = new sStarPosition(-181, 42, 0.475f, 0.500f);
-        mStarPositoinAy[20] = new sStarPosition(-188, 42, 0.500f, 0.525f);
-        mStarPositoinAy[21] = new sStarPosition(-195, 42, 0.525f, 0.550f);
-        mStarPositoinAy[22] = new sStarPosition(-202, 42, 0.550f, 0.575f);
-        mStarPositoinAy[23] = new sStarPosition(-209, 41, 0.575f, 0.600f);
-        mStarPositoinAy[24] = new sStarPosition(-217, 41, 0.600f, 0.625f);
-        mStarPositoinAy[25] = new sStarPosition(-225, 41, 0.625f, 0.650f);
-        mStarPositoinAy[26] = new sStarPosition(-233, 40, 0.650f, 0.675f);
-        mStarPositoinAy[27] = new sStarPosition(-241, 40, 0.675f, 0.700f);
-        mStarPositoinAy[28] = new sStarPosition(-248, 39, 0.700f, 0.725f);
-        mStarPositoinAy[29] = new sStarPosition(-255, 38, 0.725f, 0.750f);
-        mStarPositoinAy[30] = new sStarPosition(-262, 38, 0.750f, 0.775f);
-        mStarPositoinAy[31] = new sStarPosition(-269, 37, 0.775f, 0.800f);
-        mStarPositoinAy[32] = new sStarPosition(-276, 36, 0.800f, 0.825f);
-        mStarPositoinAy[33] = new sStarPosition(-284, 35, 0.825f, 0.850f);
-        mStarPositoinAy[34] = new sStarPosition(-291, 34, 0.850f, 0.875f);
-        mStarPositoinAy[35] = new sStarPosition(-298, 33, 0.875f, 0.900f);
-        mStarPositoinAy[36] = new sStarPosition(-305, 32, 0.900f, 0.925f);
-        mStarPositoinAy[37] = new sStarPosition(-312, 31, 0.925f, 0.950f);
-        mStarPositoinAy[38] = new sStarPosition(-321, 29, 0.950f, 0.975f);
-        mStarPositoinAy[39] = new sStarPosition(-328, 28, 0.975f, 1f);
+        mStarPositionAy[0] = new sStarPosition(-50, 23, 00, 0.025f);
+        mStarPositionAy[1] = new sStarPosition(-57, 25, 0.025f, 0.050f);
+        mStarPositionAy[2] = new sStarPosition(-64, 28, 0.05f, 0.075f);
+        mStarPositionAy[3] = new sStarPosition(-71, 30, 0.075f, 0.100f);
+        mStarPositionAy[4] = new sStarPosition(-77, 32, 0.100f, 0.125f);
+        mStarPositionAy[5] = new sStarPosition(-84, 33, 0.125f, 0.150f);
+        mStarPositionAy[6] = new sStarPosition(-90, 34, 0.150f, 0.175f);
+        mStarPositionAy[7] = new sStarPosition(-97, 36, 0.175f, 0.200f);
+        mStarPositionAy[8] = new sStarPosition(-104, 37, 0.200f, 0.225f);
+        mStarPositionAy[9] = new sStarPosition(-111, 37, 0.225f, 0.250f);
+        mStarPositionAy[10] = new sStarPosition(-118, 38, 0.250f, 0.275f);
+        mStarPositionAy[11] = new sStarPosition(-125, 39, 0.275f, 0.300f);
+        mStarPositionAy[12] = new sStarPosition(-132, 40, 0.300f, 0.325f);
+        mStarPositionAy[13] = new sStarPosition(-139, 41, 0.325f, 0.350f);
+        mStarPositionAy[14] = new sStarPosition(-146, 41, 0.350f, 0.375f);
+        mStarPositionAy[15] = new sStarPosition(-153, 41, 0.375f, 0.400f);
+        mStarPositionAy[16] = new sStarPosition(-160, 41, 0.400f, 0.425f);
+        mStarPositionAy[17] = new sStarPosition(-167, 42, 0.425f, 0.450f);
+        mStarPositionAy[18] = new sStarPosition(-174, 42, 0.450f, 0.475f);
+        mStarPositionAy[19] = new sStarPosition(-181, 42, 0.475f, 0.500f);
+        mStarPositionAy[20] = new sStarPosition(-188, 42, 0.500f, 0.525f);
+        mStarPositionAy[21] = new sStarPosition(-195, 42, 0.525f, 0.550f);
+        mStarPositionAy[22] = new sStarPosition(-202, 42, 0.550f, 0.575f);
+        mStarPositionAy[23] = new sStarPosition(-209, 41, 0.575f, 0.600f);
+        mStarPositionAy[24] = new sStarPosition(-217, 41, 0.600f, 0.625f);
+        mStarPositionAy[25] = new sStarPosition(-225, 41, 0.625f, 0.650f);
+        mStarPositionAy[26] = new sStarPosition(-233, 40, 0.650f, 0.675f);
+        mStarPositionAy[27] = new sStarPosition(-241, 40, 0.675f, 0.700f);
+        mStarPositionAy[28] = new sStarPosition(-248, 39, 0.700f, 0.725f);
+        mStarPositionAy[29] = new sStarPosition(-255, 38, 0.725f, 0.750f);
+        mStarPositionAy[30] = new sStarPosition(-262, 38, 0.750f, 0.775f);
+        mStarPositionAy[31] = new sStarPosition(-269, 37, 0.775f, 0.800f);
+        mStarPositionAy[32] = new sStarPosition(-276, 36, 0.800f, 0.825f);
+        mStarPositionAy[33] = new sStarPosition(-284, 35, 0.825f, 0.850f);
+        mStarPositionAy[34] = new sStarPosition(-291, 34, 0.850f, 0.875f);
+        mStarPositionAy[35] = new sStarPosition(-298, 33, 0.875f, 0.900f);
+        mStarPositionAy[36] = new sStarPosition(-305, 32, 0.900f, 0.925f);
+        mStarPositionAy[37] = new sStarPosition(-312, 31, 0.925f, 0.950f);
+        mStarPositionAy[38] = new sStarPosition(-321, 29, 0.950f, 0.975f);
+        mStarPositionAy[39] = new sStarPosition(-328, 28, 0.975f, 1f);
     }
 
     //// 顯示關卡資訊
@@ -289,18 +289,18 @@ public class UI001 : BaseUI {
     }
 
     private void SetTargetStar() {
-        mTargetStarAy[2].transform.localPosition = mStarPositoinAy[39].Postion;
+        mTargetStarAy[2].transform.localPosition = mStarPositionAy[39].Position;
 
         float tPercent1 = (float)mScoreAy[(int)eScoreIndex.One] / (float)mScoreAy[(int)eScoreIndex.High];
         float tPercent2 = (float)mScoreAy[(int)eScoreIndex.Two] / (float)mScoreAy[(int)eScoreIndex.High];
 
-        for (int i = 0; i < mStarPositoinAy.Length; i++) {
-            if (tPercent1 > mStarPositoinAy[i].Mini && tPercent1 <= mStarPositoinAy[i].Max) {
-                mTargetStarAy[0].transform.localPosition = mStarPositoinAy[i].Postion;
+        for (int i = 0; i < mStarPositionAy.Length; i++) {
+            if (tPercent1 > mStarPositionAy[i].Mini && tPercent1 <= mStarPositionAy[i].Max) {
+                mTargetStarAy[0].transform.localPosition = mStarPositionAy[i].Position;
             }
 
-            if (tPercent2 > mStarPositoinAy[i].Mini && tPercent2 <= mStarPositoinAy[i].Max) {
-                mTargetStarAy[1].transform.localPosition = mStarPositoinAy[i].Postion;
+            if (tPercent2 > mStarPositionAy[i].Mini && tPercent2 <= mStarPositionAy[i].Max) {
+                mTargetStarAy[1].transform.localPosition = mStarPositionAy[i].Position;
             }
         }
     }                            // 設定星星位置
@@ -588,7 +588,7 @@ public class UI001 : BaseUI {
         ShowTargetData();
         SetScoreLabel(0);
         SetThrowCountSprite(0);
-        InitItemQunatity();
+        InitItemQuantity();
         IsCountDownTimeOut = false;
         mIsPause = false;
 

@@ -309,11 +309,11 @@ public class UI006 : BaseUI {
         SetHeadPic(item, data.HeadPic);
 
         //照片
-        GameObject headTxture = GameObjectUtil.FindChildGameObjectByName(item, "T01");
-        if(headTxture != null && !System.String.IsNullOrEmpty(FBManager.Inst.MyFBID))
+        GameObject headTexture = GameObjectUtil.FindChildGameObjectByName(item, "T01");
+        if(headTexture != null && !System.String.IsNullOrEmpty(FBManager.Inst.MyFBID))
         {
             Texture2D tex = Singleton<GPlayer>.Inst.GetFriendTexture(data.ID);
-            MonoSingleton<UIManager>.Inst.SetUITexture(headTxture, tex);
+            MonoSingleton<UIManager>.Inst.SetUITexture(headTexture, tex);
         }
     }
 
@@ -351,9 +351,9 @@ public class UI006 : BaseUI {
         }
         SetName(item, data.Name);
         //照片
-        GameObject headTxture = GameObjectUtil.FindChildGameObjectByName(item, "T01");
-        if(headTxture != null && !System.String.IsNullOrEmpty(FBManager.Inst.MyFBID)){
-            MonoSingleton<UIManager>.Inst.SetUITexture(headTxture, data.Texture);
+        GameObject headTexture = GameObjectUtil.FindChildGameObjectByName(item, "T01");
+        if(headTexture != null && !System.String.IsNullOrEmpty(FBManager.Inst.MyFBID)){
+            MonoSingleton<UIManager>.Inst.SetUITexture(headTexture, data.Texture);
         }
     }
     void SetName(GameObject itemObj, string name) {

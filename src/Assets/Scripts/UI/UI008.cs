@@ -418,7 +418,7 @@ public class UI008 : BaseUI
 			mFirstStageBtn = obj;
 		}
 		byte star = Singleton<GData>.Inst.GetStageStar((ushort)stageNO, Singleton<GPlayer>.Inst.GetStageScore(stageNO));
-		SetSart(stageNO,star);
+		SetStar(stageNO,star);
 		UIEventListener.Get(obj).onClick = DoStageClick;
 		obj = GameObjectUtil.FindChildGameObjectByName(stageObj,"L01");
 		UILabel label = obj.GetComponent<UILabel>();
@@ -512,20 +512,20 @@ public class UI008 : BaseUI
 		int stageIndex = GetStageIndex(stageNO);
 		int nodeLeng = PathAy[stageIndex].Length;
 		ushort mapIndex = (ushort)(stageNOChangeMapNO(mBoatStageNO) - 1);
-		Vector3[] vary = new Vector3[nodeLeng];
+		Vector3[] path = new Vector3[nodeLeng];
 		for(int i=0;i<nodeLeng;i++)
 		{
 			float tmpY = PathAy[stageIndex][i][1] + mScrollViewObj.transform.localPosition.y + mMapList[mapIndex].transform.localPosition.y ;
-			vary[i] = new Vector3(PathAy[stageIndex][i][0]/480f,tmpY/480f);
+			path[i] = new Vector3(PathAy[stageIndex][i][0]/480f,tmpY/480f);
 		}
-		return vary;
+		return path;
 	}
 	
 	Vector3[] GetViewFriendsMovePath(float x,float y,int stageNO,int index,bool isOpen)
 	{
 		int stageIndex = GetStageIndex(stageNO);
 		ushort mapIndex = (ushort)(stageNOChangeMapNO(stageNO) - 1);//地圖索引从0开始		
-		Vector3[] vary = new Vector3[2];
+		Vector3[] path = new Vector3[2];
 		
 		int step;
 		if (isOpen) {
@@ -536,9 +536,9 @@ public class UI008 : BaseUI
 		
 		for (int i=0; i<2; i++) {
 			float tmpY = y + step * i * index + mScrollViewObj.transform.localPosition.y + mMapList[mapIndex].transform.localPosition.y ;
-			vary[i] = new Vector3(x/480f,tmpY/480f);
+			path[i] = new Vector3(x/480f,tmpY/480f);
 		}	
-		return vary;
+		return path;
 	}	
 	
 	void DoLockClick (GameObject button)
@@ -691,7 +691,7 @@ public class UI008 : BaseUI
 		SetViewFriendsMove(opBtnStageNo,mViewFriends);
 	}
 	
-	void SetSart(int stageNO,byte num)
+	void SetStar(int stageNO,byte num)
 	{
 		if(!CheckStageNoRange(stageNO)){
 			return ;
@@ -756,11 +756,11 @@ public class UI008 : BaseUI
 	{
 		ushort mapIndex = (ushort)(stageNOChangeMapNO(mBoatStageNO) - 1);
 
-		float tmp = -(mMapList[mapIndex].transform.localPosition.y + mBoat.transform.localPosition.y);
-		if(tmp > 0.0f){
-			tmp = 0.0f;
+		float scrollY = -(mMapList[mapIndex].transform.localPosition.y + mBoat.transform.localPosition.y);
+		if(scrollY > 0.0f){
+			scrollY = 0.0f;
 		}
-		SetScrollViewY(tmp);
+		SetScrollViewY(scrollY);
 	}
 	
 	bool SetBoat(int stageNO)
@@ -861,9 +861,9 @@ public class UI008 : BaseUI
 				btn.disabledSprite = "icon075";
 			}
 		}	
-		BoxCollider2D ba = obj.GetComponent<BoxCollider2D>();
-		if(ba){
-			ba.enabled = enable;	
+		BoxCollider2D boxCollider = obj.GetComponent<BoxCollider2D>();
+		if(boxCollider){
+			boxCollider.enabled = enable;	
 		}				
 	}	
 	
@@ -1173,10 +1173,10 @@ public class UI008 : BaseUI
 		}
 		ushort mapIndex = (ushort)(stageNOChangeMapNO(nextStageNO) - 1);//地圖索引从0开始
 		int stageIndex = GetStageIndex(nextStageNO);
-		float tmp = -(mMapList[mapIndex].transform.localPosition.y + GConst.MAPBOATPOSITION[stageIndex][1]);
-		if(tmp < 0.0f)
+		float scrollY = -(mMapList[mapIndex].transform.localPosition.y + GConst.MAPBOATPOSITION[stageIndex][1]);
+		if(scrollY < 0.0f)
 		{
-			SetScrollViewMove(tmp);			
+			SetScrollViewMove(scrollY);			
 		}else{
 			SetBoatNextMove(nextStageNO);
 		}		
@@ -1210,7 +1210,7 @@ public class UI008 : BaseUI
 			if(star == 0){
 				return;
 			}
-			SetSart(stageNo,star);
+			SetStar(stageNo,star);
 		}
 		
 		if(stageNo < mBoatStageNO) {

@@ -47,12 +47,12 @@ public class UI012 : BaseUI {
 
 	private void SetPriceText()
 	{
-		int lge = 0;
+		int missingPower = 0;
 		if (GPlayer.Inst.Power < GConst.MAXPOWERVALUE)
 		{
-			lge = GConst.MAXPOWERVALUE - GPlayer.Inst.Power;
+			missingPower = GConst.MAXPOWERVALUE - GPlayer.Inst.Power;
 
-			mMoney = lge * 15;
+			mMoney = missingPower * 15;
 
 			GTextConst.Inst.LabelText("UI012/B04/L01", (uint)eTextConst.DAILY_B, mMoney);
 			MoneyObjVisible(true);

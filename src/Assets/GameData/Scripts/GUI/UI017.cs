@@ -77,38 +77,38 @@ public class UI017 : BaseUI
 		}
 
 		sLabelCom comLabel = new sLabelCom();
-		GameObject labGUI = GameObjectUtil.FindChildGameObjectByName(mailObj, "L01");
-		if (labGUI)
+		GameObject childObj = GameObjectUtil.FindChildGameObjectByName(mailObj, "L01");
+		if (childObj)
 		{
-			comLabel.NameLab = labGUI.GetComponent<UILabel>();
+			comLabel.NameLab = childObj.GetComponent<UILabel>();
 		}
-		labGUI = GameObjectUtil.FindChildGameObjectByName(mailObj, "L02");
-		if (labGUI)
+		childObj = GameObjectUtil.FindChildGameObjectByName(mailObj, "L02");
+		if (childObj)
 		{
-			comLabel.DateLab = labGUI.GetComponent<UILabel>();
+			comLabel.DateLab = childObj.GetComponent<UILabel>();
 		}
-		labGUI = GameObjectUtil.FindChildGameObjectByName(mailObj, "L03");
-		if (labGUI)
+		childObj = GameObjectUtil.FindChildGameObjectByName(mailObj, "L03");
+		if (childObj)
 		{
-			comLabel.ContentLab = labGUI.GetComponent<UILabel>();
+			comLabel.ContentLab = childObj.GetComponent<UILabel>();
 		}
 		mLabelList.Add(comLabel);
 
 		sSpriteCom comSprite = new sSpriteCom();
-		labGUI = GameObjectUtil.FindChildGameObjectByName(mailObj, "S01");
-		if (labGUI)
+		childObj = GameObjectUtil.FindChildGameObjectByName(mailObj, "S01");
+		if (childObj)
 		{
-			comSprite.HeadPic = labGUI.GetComponent<UISprite>();
+			comSprite.HeadPic = childObj.GetComponent<UISprite>();
 		}
-		labGUI = GameObjectUtil.FindChildGameObjectByName(mailObj, "S02");
-		if (labGUI)
+		childObj = GameObjectUtil.FindChildGameObjectByName(mailObj, "S02");
+		if (childObj)
 		{
-			comSprite.ItemPic = labGUI.GetComponent<UISprite>();
+			comSprite.ItemPic = childObj.GetComponent<UISprite>();
 		}
-		labGUI = GameObjectUtil.FindChildGameObjectByName(mailObj, "T01");
-		if (labGUI)
+		childObj = GameObjectUtil.FindChildGameObjectByName(mailObj, "T01");
+		if (childObj)
 		{
-			comSprite.HeadTexture = labGUI.GetComponent<UITexture>();
+			comSprite.HeadTexture = childObj.GetComponent<UITexture>();
 		}
 		mSpriteList.Add(comSprite);
 	}
