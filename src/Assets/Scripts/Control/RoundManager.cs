@@ -301,19 +301,19 @@ public class RoundManager : MonoSingleton<RoundManager>
     public bool IsTargetAchieve()
     {
         bool result = true;
-        ushort[] ay = new ushort[mTarget.Count];
-        mTarget.Keys.CopyTo(ay, 0);
-        for (int i = 0;i < ay.Length;i++)
+        ushort[] targetKinds = new ushort[mTarget.Count];
+        mTarget.Keys.CopyTo(targetKinds, 0);
+        for (int i = 0;i < targetKinds.Length;i++)
         {
-            if (ay[i]==2010 ) { //分數
-                if (mTarget[ay[i]] > MonoSingleton<CubeManager>.Inst.Score)
+            if (targetKinds[i]==2010 ) { //分數
+                if (mTarget[targetKinds[i]] > MonoSingleton<CubeManager>.Inst.Score)
                 {
                     result = false;
                     break;
                 }
             }
             else {
-                if (mTarget[ay[i]] > 0)
+                if (mTarget[targetKinds[i]] > 0)
                 {
                     result = false;
                     break;
