@@ -2116,9 +2116,9 @@ public class AnimalCube : BaseCube
 
     private bool IsTurningPoint()
     {
-        int temp1 = LeftCount + RightCount;
-        int temp2 = UpCount + DownCount;
-        if (temp1 >= 2 && temp2 >= 2)
+        int horizontalCount = LeftCount + RightCount;
+        int verticalCount = UpCount + DownCount;
+        if (horizontalCount >= 2 && verticalCount >= 2)
         {
             return true;
         }
@@ -3126,30 +3126,30 @@ public class AnimalCube : BaseCube
 
     private bool GetFallPosition(Vector2 pos, out AnimalCube fallCube)
     {
-        Vector2 temp1 = new Vector2(pos.x, pos.y + 1);
-        if (temp1.y < 9)
+        Vector2 fallPos = new Vector2(pos.x, pos.y + 1);
+        if (fallPos.y < 9)
         {
-            fallCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)temp1.x, (int)temp1.y);
+            fallCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)fallPos.x, (int)fallPos.y);
             if (fallCube.IsCanThrough() && fallCube.IsBeDestroy)
             {
                 return true;
             }
         }
 
-        temp1 = new Vector2(pos.x - 1, pos.y + 1);
-        Vector2 temp2 = new Vector2(pos.x, pos.y - 1);
-        bool checkUp = (temp2.y >= 0) ? true : false;
-        if (temp1.x >= 0 && temp1.y < 9)
+        fallPos = new Vector2(pos.x - 1, pos.y + 1);
+        Vector2 upPos = new Vector2(pos.x, pos.y - 1);
+        bool checkUp = (upPos.y >= 0) ? true : false;
+        if (fallPos.x >= 0 && fallPos.y < 9)
         {
-            fallCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)temp1.x, (int)temp1.y);
+            fallCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)fallPos.x, (int)fallPos.y);
             if (fallCube.IsCanThrough() && fallCube.IsBeDestroy && fallCube.CanJumpTheQueue)
             {
                 if (checkUp)
                 {
-                    AnimalCube upCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)temp2.x, (int)temp2.y);
+                    AnimalCube upCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)upPos.x, (int)upPos.y);
                     if (!upCube.IsCanThrough() || upCube.IsBeDestroy)
                     {
-                        if (!CheckUpHaveCube(new Vector2(temp1.x, temp1.y - 1)))
+                        if (!CheckUpHaveCube(new Vector2(fallPos.x, fallPos.y - 1)))
                         {
                             return true;
                         }
@@ -3162,18 +3162,18 @@ public class AnimalCube : BaseCube
             }
         }
 
-        temp1 = new Vector2(pos.x + 1, pos.y + 1);
-        if (temp1.x < 9 && temp1.y < 9)
+        fallPos = new Vector2(pos.x + 1, pos.y + 1);
+        if (fallPos.x < 9 && fallPos.y < 9)
         {
-            fallCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)temp1.x, (int)temp1.y);
+            fallCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)fallPos.x, (int)fallPos.y);
             if (fallCube.IsCanThrough() && fallCube.IsBeDestroy && fallCube.CanJumpTheQueue)
             {
                 if (checkUp)
                 {
-                    AnimalCube upCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)temp2.x, (int)temp2.y);
+                    AnimalCube upCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)upPos.x, (int)upPos.y);
                     if (!upCube.IsCanThrough() || upCube.IsBeDestroy)
                     {
-                        if (!CheckUpHaveCube(new Vector2(temp1.x, temp1.y - 1)))
+                        if (!CheckUpHaveCube(new Vector2(fallPos.x, fallPos.y - 1)))
                         {
                             return true;
                         }
