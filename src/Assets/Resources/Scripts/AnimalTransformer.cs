@@ -99,12 +99,12 @@ public class AnimalTransformer : Singleton<AnimalTransformer>
 		if (enable)
 		{
 			mBackAnim.enabled = true;			
-			mAnim.CrossFade("MonkeyOpen", (float) 0);
+			mAnim.CrossFade("MonkeyOpen", 0f);
 		}
 		else
 		{ 
 			mBackAnim.enabled = false;
-			mAnim.CrossFade("MyIdle", (float) 0);
+			mAnim.CrossFade("MyIdle", 0f);
 		}
 	}
 
@@ -183,7 +183,7 @@ public class AnimalTransformer : Singleton<AnimalTransformer>
                 break;
 		}
 
-		mAnim.CrossFade(animatorName, (float) 0);
+		mAnim.CrossFade(animatorName, 0f);
 	}
 
 
@@ -245,7 +245,7 @@ public class AnimalTransformer : Singleton<AnimalTransformer>
 		SetBodyInfo(ref mMouthOpen, bodyInfo[7]);
 		SetBodyInfo(ref mSnivel, bodyInfo[8]);
 
-		mAnim.CrossFade(animatorName, (float) 0);
+		mAnim.CrossFade(animatorName, 0f);
 	}
 
 	private void SetMixSprite(bool lrArrow, bool udArrow, eBomb bomb)
@@ -302,7 +302,7 @@ public class AnimalTransformer : Singleton<AnimalTransformer>
 		SetBodyInfo(ref mMouthOpen, bodyInfo[7]);
 		SetBodyInfo(ref mSnivel, bodyInfo[8]);
 
-		mAnim.CrossFade(animatorName, (float) 0);
+		mAnim.CrossFade(animatorName, 0f);
 	}
 
 	private void SetBodyInfo(ref UISprite sp, sBodyInfo info)
