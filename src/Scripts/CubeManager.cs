@@ -58,7 +58,7 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     private Dictionary<int, GameObject> mFloorObjDic = new Dictionary<int, GameObject>(81);
 
-    private AnimalCube[,] mAnimalObjAy = new AnimalCube[9, 9];
+    private AnimalCube[,] mAnimalObjAy = new AnimalCube[GConst.BOARDSIZE, GConst.BOARDSIZE];
 
     private List<ThrowCube> mThrowObjAy = new List<ThrowCube>(3);
 
@@ -68,9 +68,9 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     private List<Vector2> mFallCube = new List<Vector2>();
 
-    private List<sStageFloorAttributeType> mFullList = new List<sStageFloorAttributeType>(9);
+    private List<sStageFloorAttributeType> mFullList = new List<sStageFloorAttributeType>(GConst.BOARDSIZE);
 
-    private byte[] mFallRate = new byte[9];
+    private byte[] mFallRate = new byte[GConst.BOARDSIZE];
 
     private Dictionary<byte, sPortalData> mPortalPosition = new Dictionary<byte, sPortalData>();
 
@@ -428,9 +428,9 @@ public class CubeManager : MonoSingleton<CubeManager>
     {
         byte cubeNo = 0;
         Dictionary<byte, List<byte>> searchOrderDic = new Dictionary<byte, List<byte>>();
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < GConst.BOARDSIZE; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < GConst.BOARDSIZE; j++)
             {
                 this.mAnimalObjAy[j, i] = new AnimalCube(new Vector2(j, i));
                 this.mAnimalObjAy[j, i].CubeNo = cubeNo++;
@@ -458,12 +458,12 @@ public class CubeManager : MonoSingleton<CubeManager>
         this.mSearchCubeOrderList.Clear();
         for (int l = 0; l < cubeNoList.Count; l++)
         {
-            Vector2 pos = new Vector2(cubeNoList[l] % 9, cubeNoList[l] / 9);
+            Vector2 pos = new Vector2(cubeNoList[l] % GConst.BOARDSIZE, cubeNoList[l] / GConst.BOARDSIZE);
             this.mSearchCubeOrderList.Add(pos);
         }
-        for (int m = 0; m < 9; m++)
+        for (int m = 0; m < GConst.BOARDSIZE; m++)
         {
-            for (int n = 0; n < 9; n++)
+            for (int n = 0; n < GConst.BOARDSIZE; n++)
             {
                 if (!this.mAnimalObjAy[n, m].IsCanThrough())
                 {
@@ -512,7 +512,7 @@ public class CubeManager : MonoSingleton<CubeManager>
     private void LoadStageData()
     {
         sStageFloorAttributeType[][] stageFloorAttributes = GData.Inst.GetStageFloorAttributes(AnimalBoard.Inst.NowStageNo);
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < GConst.BOARDSIZE; i++)
         {
             this.mFallRate[i] = stageFloorAttributes[0][i].v1;
             if (stageFloorAttributes[0][i].v1 != 0)
@@ -522,11 +522,11 @@ public class CubeManager : MonoSingleton<CubeManager>
         }
         this.mFallCube.Clear();
         this.mFullList.Clear();
-        this.mFloorAttributes = new sStageFloorAttributeType[9][];
-        for (int j = 0; j < 9; j++)
+        this.mFloorAttributes = new sStageFloorAttributeType[GConst.BOARDSIZE][];
+        for (int j = 0; j < GConst.BOARDSIZE; j++)
         {
-            this.mFloorAttributes[j] = new sStageFloorAttributeType[9];
-            for (int k = 0; k < 9; k++)
+            this.mFloorAttributes[j] = new sStageFloorAttributeType[GConst.BOARDSIZE];
+            for (int k = 0; k < GConst.BOARDSIZE; k++)
             {
                 if (k == 0)
                 {
@@ -558,9 +558,9 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public void Destroy()
     {
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < GConst.BOARDSIZE; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < GConst.BOARDSIZE; j++)
             {
                 this.mAnimalObjAy[j, i].Destroy();
                 this.mAnimalObjAy[j, i].DestroyFloorObj();
@@ -824,7 +824,7 @@ public class CubeManager : MonoSingleton<CubeManager>
         int stopDownIndex = 1;
         int stopUpIndex = 1;
         int stopRightIndex = 1;
-        for (int i = 1; i < 9; i++)
+        for (int i = 1; i < GConst.BOARDSIZE; i++)
         {
             if (stopUpIndex == 1)
             {
@@ -1009,9 +1009,9 @@ public class CubeManager : MonoSingleton<CubeManager>
         else if (this.NowStatus == eStatus.Block)
         {
             this.mSpecialBlockList.Clear();
-            for (int l = 0; l < 9; l++)
+            for (int l = 0; l < GConst.BOARDSIZE; l++)
             {
-                for (int m = 0; m < 9; m++)
+                for (int m = 0; m < GConst.BOARDSIZE; m++)
                 {
                     if (!this.mAnimalObjAy[m, l].IsEmptyFloor() && this.mAnimalObjAy[m, l].IsSpecialBlock())
                     {
@@ -1052,9 +1052,9 @@ public class CubeManager : MonoSingleton<CubeManager>
         }
         else
         {
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < GConst.BOARDSIZE; i++)
             {
-                for (int j = 0; j < 9; j++)
+                for (int j = 0; j < GConst.BOARDSIZE; j++)
                 {
                     this.mAnimalObjAy[j, i].ChangeStatus();
                     if (this.IsHaveInternalShow)
@@ -1099,9 +1099,9 @@ public class CubeManager : MonoSingleton<CubeManager>
     {
         this.DoBonusAnimation(true);
         List<Vector2> tempBonusList = new List<Vector2>();
-        for (int j = 0; j < 9; j++)
+        for (int j = 0; j < GConst.BOARDSIZE; j++)
         {
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < GConst.BOARDSIZE; i++)
             {
                 if (this.mAnimalObjAy[i, j].IsEmptyFloor())
                 {
@@ -1265,7 +1265,7 @@ public class CubeManager : MonoSingleton<CubeManager>
 			});
             return 0;
         }
-        if (p >= 9)
+        if (p >= GConst.BOARDSIZE)
         {
             D.Warn("Index is out of rang!!!!!!!!!!!!!!!!!!   ,{0}", new object[] {
 				p
@@ -1291,9 +1291,9 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public bool IsHaveEvolution()
     {
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < GConst.BOARDSIZE; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < GConst.BOARDSIZE; j++)
             {
                 if (!this.mAnimalObjAy[j, i].IsEvolutionTypeEqual(eEvolutionType.None))
                 {
@@ -1306,9 +1306,9 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public bool IsAlive()
     {
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < GConst.BOARDSIZE; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < GConst.BOARDSIZE; j++)
             {
                 if (!this.mAnimalObjAy[j, i].IsEmptyFloor() && !this.mAnimalObjAy[j, i].IsAnimalTypeEqual(eAnimalType.None) && !this.mAnimalObjAy[j, i].IsAnimalTypeEqual(eAnimalType.Pea) && this.mAnimalObjAy[j, i].IsCanBeThrow())
                 {
@@ -1542,7 +1542,7 @@ public class CubeManager : MonoSingleton<CubeManager>
         int enumValueWithRandom;
         if (randomNo == 100)
         {
-            enumValueWithRandom = 9;
+            enumValueWithRandom = (int)eAnimalType.Pea;
         }
         else
         {
@@ -2057,9 +2057,9 @@ public class CubeManager : MonoSingleton<CubeManager>
                 evolutionType = eEvolutionType.Horizontal;
                 break;
         }
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < GConst.BOARDSIZE; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < GConst.BOARDSIZE; j++)
             {
                 if (!this.mAnimalObjAy[j, i].IsBeDestroy)
                 {
@@ -2135,9 +2135,9 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public void MonkeyDestroyAll(eAnimalType aniType)
     {
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < GConst.BOARDSIZE; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < GConst.BOARDSIZE; j++)
             {
                 if (!this.mAnimalObjAy[j, i].IsBeDestroy)
                 {

@@ -1164,7 +1164,7 @@ public class AnimalCube : BaseCube
         int stopLeftIndex = 1;
         int stopRightIndex = 1;
 
-        for (int i = 1; i < 9; i++)
+        for (int i = 1; i < GConst.BOARDSIZE; i++)
         {
             if (stopUpIndex == 1)
             {
@@ -1227,7 +1227,7 @@ public class AnimalCube : BaseCube
                 }
             case eDirection.Down:
                 {
-                    if (nowPos.y + unit >= 9)
+                    if (nowPos.y + unit >= GConst.BOARDSIZE)
                     {
                         return -1;
                     }
@@ -1261,7 +1261,7 @@ public class AnimalCube : BaseCube
                 }
             default:
                 {
-                    if (nowPos.x + unit >= 9)
+                    if (nowPos.x + unit >= GConst.BOARDSIZE)
                     {
                         return -1;
                     }
@@ -1288,7 +1288,7 @@ public class AnimalCube : BaseCube
         int stopLeftIndex = 1;
         int stopRightIndex = 1;
 
-        for (int i = 1; i < 9; i++)
+        for (int i = 1; i < GConst.BOARDSIZE; i++)
         {
             if (stopUpIndex == 1)
             {
@@ -1360,7 +1360,7 @@ public class AnimalCube : BaseCube
                 }
             case eDirection.Down:
                 {
-                    if (nowPos.y + unit >= 9)
+                    if (nowPos.y + unit >= GConst.BOARDSIZE)
                     {
                         return -1;
                     }
@@ -1378,7 +1378,7 @@ public class AnimalCube : BaseCube
                 }
             default:
                 {
-                    if (nowPos.x + unit >= 9)
+                    if (nowPos.x + unit >= GConst.BOARDSIZE)
                     {
                         return -1;
                     }
@@ -1427,7 +1427,7 @@ public class AnimalCube : BaseCube
         int stopLeftIndex = 1;
         int stopRightIndex = 1;
 
-        for (int i = 1; i < 9; i++)
+        for (int i = 1; i < GConst.BOARDSIZE; i++)
         {
             if (stopUpIndex == 1)
             {
@@ -1480,7 +1480,7 @@ public class AnimalCube : BaseCube
                 }
             case eDirection.Down:
                 {
-                    if (nowPos.y + unit >= 9)
+                    if (nowPos.y + unit >= GConst.BOARDSIZE)
                     {
                         return -1;
                     }
@@ -1514,7 +1514,7 @@ public class AnimalCube : BaseCube
                 }
             default:
                 {
-                    if (nowPos.x + unit >= 9)
+                    if (nowPos.x + unit >= GConst.BOARDSIZE)
                     {
                         return -1;
                     }
@@ -1561,11 +1561,11 @@ public class AnimalCube : BaseCube
         }
         data.Group = group_index;
         MonoSingleton<CubeManager>.Inst.AddGroupPath(data);
-        if (data.RightCount > 0 || (data.IsEnableSpecialType() && (data.CubePosition.x + 1) < 9))
+        if (data.RightCount > 0 || (data.IsEnableSpecialType() && (data.CubePosition.x + 1) < GConst.BOARDSIZE))
         {
             DFS(MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(data.CubePosition.x + 1), (int)(data.CubePosition.y)), aniType);
         }
-        if (data.DownCount > 0 || (data.IsEnableSpecialType() && (data.CubePosition.y + 1) < 9))
+        if (data.DownCount > 0 || (data.IsEnableSpecialType() && (data.CubePosition.y + 1) < GConst.BOARDSIZE))
         {
             DFS(MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(data.CubePosition.x), (int)(data.CubePosition.y + 1)), aniType);
         }
@@ -2382,9 +2382,9 @@ public class AnimalCube : BaseCube
                 case eEvolutionType.Monkey:
                     {
                         D.Log("PowerDestroy all {0}", aniType);
-                        for (int i = 0; i < 9; i++)
+                        for (int i = 0; i < GConst.BOARDSIZE; i++)
                         {
-                            for (int j = 0; j < 9; j++)
+                            for (int j = 0; j < GConst.BOARDSIZE; j++)
                             {
                                 AnimalCube mCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube(j, i);
                                 if (mCube.IsEvolutionTypeEqual(eEvolutionType.Monkey))
@@ -2420,7 +2420,7 @@ public class AnimalCube : BaseCube
                     AnimalCube mCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x, (int)(CubePosition.y - 1));
                     mCube.StraightPowerDestroy(evoType, true, false);
                 }
-                if ((CubePosition.y + 1) < 9)
+                if ((CubePosition.y + 1) < GConst.BOARDSIZE)
                 {
                     AnimalCube mCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x, (int)(CubePosition.y + 1));
                     mCube.StraightPowerDestroy(evoType, true, false);
@@ -2433,7 +2433,7 @@ public class AnimalCube : BaseCube
                     AnimalCube mCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x - 1), (int)CubePosition.y);
                     mCube.StraightPowerDestroy(evoType, false, true);
                 }
-                if ((CubePosition.x + 1) < 9)
+                if ((CubePosition.x + 1) < GConst.BOARDSIZE)
                 {
                     AnimalCube mCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x + 1), (int)CubePosition.y);
                     mCube.StraightPowerDestroy(evoType, false, true);
@@ -2450,7 +2450,7 @@ public class AnimalCube : BaseCube
                     AnimalCube mCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x, (int)(CubePosition.y - 2));
                     mCube.StraightPowerDestroy(evoType, true, false);
                 }
-                if ((CubePosition.y + 2) < 9)
+                if ((CubePosition.y + 2) < GConst.BOARDSIZE)
                 {
                     AnimalCube mCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x, (int)(CubePosition.y + 2));
                     mCube.StraightPowerDestroy(evoType, true, false);
@@ -2463,7 +2463,7 @@ public class AnimalCube : BaseCube
                     AnimalCube mCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x - 2), (int)CubePosition.y);
                     mCube.StraightPowerDestroy(evoType, false, true);
                 }
-                if ((CubePosition.x + 2) < 9)
+                if ((CubePosition.x + 2) < GConst.BOARDSIZE)
                 {
                     AnimalCube mCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x + 2), (int)CubePosition.y);
                     mCube.StraightPowerDestroy(evoType, false, true);
@@ -2489,7 +2489,7 @@ public class AnimalCube : BaseCube
             {
                 MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x, (int)(CubePosition.y - 1)).CheckPowerDestroy(evoType);
             }
-            if ((CubePosition.x + 1) < 9)
+            if ((CubePosition.x + 1) < GConst.BOARDSIZE)
             {
                 if ((CubePosition.y - 1) >= 0)
                 {
@@ -2500,24 +2500,24 @@ public class AnimalCube : BaseCube
             {
                 MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x - 1), (int)CubePosition.y).CheckPowerDestroy(evoType);
             }
-            if ((CubePosition.x + 1) < 9)
+            if ((CubePosition.x + 1) < GConst.BOARDSIZE)
             {
                 MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x + 1), (int)CubePosition.y).CheckPowerDestroy(evoType);
             }
             if ((CubePosition.x - 1) >= 0)
             {
-                if ((CubePosition.y + 1) < 9)
+                if ((CubePosition.y + 1) < GConst.BOARDSIZE)
                 {
                     MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x - 1), (int)(CubePosition.y + 1)).CheckPowerDestroy(evoType);
                 }
             }
-            if ((CubePosition.y + 1) < 9)
+            if ((CubePosition.y + 1) < GConst.BOARDSIZE)
             {
                 MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x, (int)(CubePosition.y + 1)).CheckPowerDestroy(evoType);
             }
-            if ((CubePosition.x + 1) < 9)
+            if ((CubePosition.x + 1) < GConst.BOARDSIZE)
             {
-                if ((CubePosition.y + 1) < 9)
+                if ((CubePosition.y + 1) < GConst.BOARDSIZE)
                 {
                     MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x + 1), (int)(CubePosition.y + 1)).CheckPowerDestroy(evoType);
                 }
@@ -2543,14 +2543,14 @@ public class AnimalCube : BaseCube
             {
                 MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x, (int)(CubePosition.y - 2)).CheckPowerDestroy(evoType);
             }
-            if ((CubePosition.x + 1) < 9)
+            if ((CubePosition.x + 1) < GConst.BOARDSIZE)
             {
                 if ((CubePosition.y - 2) >= 0)
                 {
                     MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x + 1), (int)(CubePosition.y - 2)).CheckPowerDestroy(evoType);
                 }
             }
-            if ((CubePosition.x + 2) < 9)
+            if ((CubePosition.x + 2) < GConst.BOARDSIZE)
             {
                 if ((CubePosition.y - 2) >= 0)
                 {
@@ -2564,7 +2564,7 @@ public class AnimalCube : BaseCube
                     MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x - 2), (int)(CubePosition.y - 1)).CheckPowerDestroy(evoType);
                 }
             }
-            if ((CubePosition.x + 2) < 9)
+            if ((CubePosition.x + 2) < GConst.BOARDSIZE)
             {
                 if ((CubePosition.y - 1) >= 0)
                 {
@@ -2575,52 +2575,52 @@ public class AnimalCube : BaseCube
             {
                 MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x - 2), (int)CubePosition.y).CheckPowerDestroy(evoType);
             }
-            if ((CubePosition.x + 2) < 9)
+            if ((CubePosition.x + 2) < GConst.BOARDSIZE)
             {
                 MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x + 2), (int)CubePosition.y).CheckPowerDestroy(evoType);
             }
             if ((CubePosition.x - 2) >= 0)
             {
-                if ((CubePosition.y + 1) < 9)
+                if ((CubePosition.y + 1) < GConst.BOARDSIZE)
                 {
                     MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x - 2), (int)(CubePosition.y + 1)).CheckPowerDestroy(evoType);
                 }
             }
-            if ((CubePosition.x + 2) < 9)
+            if ((CubePosition.x + 2) < GConst.BOARDSIZE)
             {
-                if ((CubePosition.y + 1) < 9)
+                if ((CubePosition.y + 1) < GConst.BOARDSIZE)
                 {
                     MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x + 2), (int)(CubePosition.y + 1)).CheckPowerDestroy(evoType);
                 }
             }
             if ((CubePosition.x - 2) >= 0)
             {
-                if ((CubePosition.y + 2) < 9)
+                if ((CubePosition.y + 2) < GConst.BOARDSIZE)
                 {
                     MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x - 2), (int)(CubePosition.y + 2)).CheckPowerDestroy(evoType);
                 }
             }
             if ((CubePosition.x - 1) >= 0)
             {
-                if ((CubePosition.y + 2) < 9)
+                if ((CubePosition.y + 2) < GConst.BOARDSIZE)
                 {
                     MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x - 1), (int)(CubePosition.y + 2)).CheckPowerDestroy(evoType);
                 }
             }
-            if ((CubePosition.y + 2) < 9)
+            if ((CubePosition.y + 2) < GConst.BOARDSIZE)
             {
                 MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x, (int)(CubePosition.y + 2)).CheckPowerDestroy(evoType);
             }
-            if ((CubePosition.x + 1) < 9)
+            if ((CubePosition.x + 1) < GConst.BOARDSIZE)
             {
-                if ((CubePosition.y + 2) < 9)
+                if ((CubePosition.y + 2) < GConst.BOARDSIZE)
                 {
                     MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x + 1), (int)(CubePosition.y + 2)).CheckPowerDestroy(evoType);
                 }
             }
-            if ((CubePosition.x + 2) < 9)
+            if ((CubePosition.x + 2) < GConst.BOARDSIZE)
             {
-                if ((CubePosition.y + 2) < 9)
+                if ((CubePosition.y + 2) < GConst.BOARDSIZE)
                 {
                     MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x + 2), (int)(CubePosition.y + 2)).CheckPowerDestroy(evoType);
                 }
@@ -2634,11 +2634,11 @@ public class AnimalCube : BaseCube
         {
             bool rightStop = false;
             bool leftStop = false;
-            for (int i = 1; i < 9; i++)
+            for (int i = 1; i < GConst.BOARDSIZE; i++)
             {
                 if (!rightStop)
                 {
-                    if ((CubePosition.x + i) < 9)
+                    if ((CubePosition.x + i) < GConst.BOARDSIZE)
                     {
                         AnimalCube mCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)(CubePosition.x + i), (int)CubePosition.y);
                         rightStop = !mCube.CheckPowerDestroy(evoType);
@@ -2670,11 +2670,11 @@ public class AnimalCube : BaseCube
         {
             bool downStop = false;
             bool upStop = false;
-            for (int i = 1; i < 9; i++)
+            for (int i = 1; i < GConst.BOARDSIZE; i++)
             {
                 if (!downStop)
                 {
-                    if ((CubePosition.y + i) < 9)
+                    if ((CubePosition.y + i) < GConst.BOARDSIZE)
                     {
                         AnimalCube mCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x, (int)(CubePosition.y + i));
                         downStop = !mCube.CheckPowerDestroy(evoType);
@@ -2937,7 +2937,7 @@ public class AnimalCube : BaseCube
                 {
                     MonoSingleton<EffectManager>.Inst.SetEffect("E010", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * pos.x, 180.0f - 60.0f * (pos.y - 1), 0f));
                 }
-                if ((pos.y + 1) < 9)
+                if ((pos.y + 1) < GConst.BOARDSIZE)
                 {
                     MonoSingleton<EffectManager>.Inst.SetEffect("E010", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * pos.x, 180.0f - 60.0f * (pos.y + 1), 0f));
                 }
@@ -2948,7 +2948,7 @@ public class AnimalCube : BaseCube
                 {
                     MonoSingleton<EffectManager>.Inst.SetEffect("E011", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * (pos.x - 1), 180.0f - 60.0f * pos.y, 0f));
                 }
-                if ((pos.x + 1) < 9)
+                if ((pos.x + 1) < GConst.BOARDSIZE)
                 {
                     MonoSingleton<EffectManager>.Inst.SetEffect("E011", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * (pos.x + 1), 180.0f - 60.0f * pos.y, 0f));
                 }
@@ -2963,7 +2963,7 @@ public class AnimalCube : BaseCube
                 {
                     MonoSingleton<EffectManager>.Inst.SetEffect("E010", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * pos.x, 180.0f - 60.0f * (pos.y - 2), 0f));
                 }
-                if ((pos.y + 2) < 9)
+                if ((pos.y + 2) < GConst.BOARDSIZE)
                 {
                     MonoSingleton<EffectManager>.Inst.SetEffect("E010", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * pos.x, 180.0f - 60.0f * (pos.y + 2), 0f));
                 }
@@ -2974,7 +2974,7 @@ public class AnimalCube : BaseCube
                 {
                     MonoSingleton<EffectManager>.Inst.SetEffect("E011", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * (pos.x - 2), 180.0f - 60.0f * pos.y, 0f));
                 }
-                if ((pos.x + 2) < 9)
+                if ((pos.x + 2) < GConst.BOARDSIZE)
                 {
                     MonoSingleton<EffectManager>.Inst.SetEffect("E011", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * (pos.x + 2), 180.0f - 60.0f * pos.y, 0f));
                 }
@@ -3032,7 +3032,7 @@ public class AnimalCube : BaseCube
         {
             return;
         }
-        if (x >= 9 || y >= 9)
+        if (x >= GConst.BOARDSIZE || y >= GConst.BOARDSIZE)
         {
             return;
         }
@@ -3127,7 +3127,7 @@ public class AnimalCube : BaseCube
     private bool GetFallPosition(Vector2 pos, out AnimalCube fallCube)
     {
         Vector2 fallPos = new Vector2(pos.x, pos.y + 1);
-        if (fallPos.y < 9)
+        if (fallPos.y < GConst.BOARDSIZE)
         {
             fallCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)fallPos.x, (int)fallPos.y);
             if (fallCube.IsCanThrough() && fallCube.IsBeDestroy)
@@ -3139,7 +3139,7 @@ public class AnimalCube : BaseCube
         fallPos = new Vector2(pos.x - 1, pos.y + 1);
         Vector2 upPos = new Vector2(pos.x, pos.y - 1);
         bool checkUp = (upPos.y >= 0) ? true : false;
-        if (fallPos.x >= 0 && fallPos.y < 9)
+        if (fallPos.x >= 0 && fallPos.y < GConst.BOARDSIZE)
         {
             fallCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)fallPos.x, (int)fallPos.y);
             if (fallCube.IsCanThrough() && fallCube.IsBeDestroy && fallCube.CanJumpTheQueue)
@@ -3163,7 +3163,7 @@ public class AnimalCube : BaseCube
         }
 
         fallPos = new Vector2(pos.x + 1, pos.y + 1);
-        if (fallPos.x < 9 && fallPos.y < 9)
+        if (fallPos.x < GConst.BOARDSIZE && fallPos.y < GConst.BOARDSIZE)
         {
             fallCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)fallPos.x, (int)fallPos.y);
             if (fallCube.IsCanThrough() && fallCube.IsBeDestroy && fallCube.CanJumpTheQueue)
@@ -3466,7 +3466,7 @@ public class AnimalCube : BaseCube
         {
             mCubeAry8[1] = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x, (int)CubePosition.y - 1);
         }
-        if ((CubePosition.x + 1) < 9)
+        if ((CubePosition.x + 1) < GConst.BOARDSIZE)
         {
             if ((CubePosition.y - 1) >= 0)
             {
@@ -3477,24 +3477,24 @@ public class AnimalCube : BaseCube
         {
             mCubeAry8[3] = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x - 1, (int)CubePosition.y);
         }
-        if ((CubePosition.x + 1) < 9)
+        if ((CubePosition.x + 1) < GConst.BOARDSIZE)
         {
             mCubeAry8[4] = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x + 1, (int)CubePosition.y);
         }
         if ((CubePosition.x - 1) >= 0)
         {
-            if ((CubePosition.y + 1) < 9)
+            if ((CubePosition.y + 1) < GConst.BOARDSIZE)
             {
                 mCubeAry8[5] = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x - 1, (int)CubePosition.y + 1);
             }
         }
-        if ((CubePosition.y + 1) < 9)
+        if ((CubePosition.y + 1) < GConst.BOARDSIZE)
         {
             mCubeAry8[6] = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x, (int)CubePosition.y + 1);
         }
-        if ((CubePosition.x + 1) < 9)
+        if ((CubePosition.x + 1) < GConst.BOARDSIZE)
         {
-            if ((CubePosition.y + 1) < 9)
+            if ((CubePosition.y + 1) < GConst.BOARDSIZE)
             {
                 mCubeAry8[7] = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)CubePosition.x + 1, (int)CubePosition.y + 1);
             }
