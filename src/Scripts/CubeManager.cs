@@ -1165,7 +1165,7 @@ public class CubeManager : MonoSingleton<CubeManager>
             int x = (int)this.mBonusList[i].x;
             int y = (int)this.mBonusList[i].y;
             AnimalCube cube = this.mAnimalObjAy[x, y];
-            Vector3 pos = new Vector3((-240f + 60f * cube.CubePosition.x) / 480f, (180f - 60f * cube.CubePosition.y) / 480f);
+            Vector3 pos = new Vector3((GConst.ORGX + GConst.CUBEWIDTH * cube.CubePosition.x) / 480f, (GConst.ORGY - GConst.CUBEWIDTH * cube.CubePosition.y) / 480f);
             yield return new WaitForSeconds(0.2f);
             iTween.MoveTo(this.mBonusStar[i], iTween.Hash(new object[] {
 				"position",
@@ -1360,9 +1360,9 @@ public class CubeManager : MonoSingleton<CubeManager>
         this.IsThrowEnd = false;
         iTween.MoveTo(this.mThrowObjAy[0].AnimalObj, iTween.Hash(new object[] {
 			"x",
-			(-240f + 60f * pos.x) / 480f,
+			(GConst.ORGX + GConst.CUBEWIDTH * pos.x) / 480f,
 			"y",
-			(180f - 60f * pos.y) / 480f,
+			(GConst.ORGY - GConst.CUBEWIDTH * pos.y) / 480f,
 			"easeType",
 			iTween.EaseType.easeOutSine,
 			"oncomplete",
@@ -1627,8 +1627,8 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public void ShowScore(ushort score, Vector2 pos)
     {
-        Vector3 localPos = new Vector3(-240f + 60f * pos.x, 180f - 60f * pos.y + 20f);
-        Vector3 position = new Vector3((-240f + 60f * pos.x) / 480f, (180f - 60f * pos.y + 40f) / 480f);
+        Vector3 localPos = new Vector3(GConst.ORGX + GConst.CUBEWIDTH * pos.x, GConst.ORGY - GConst.CUBEWIDTH * pos.y + 20f);
+        Vector3 position = new Vector3((GConst.ORGX + GConst.CUBEWIDTH * pos.x) / 480f, (GConst.ORGY - GConst.CUBEWIDTH * pos.y + 40f) / 480f);
         MonoSingleton<EffectManager>.Inst.SetScoreEffect("E044", this.UI001Obj, score, localPos, position);
         this.GetScore(score);
     }
@@ -1984,8 +1984,8 @@ public class CubeManager : MonoSingleton<CubeManager>
             {
                 animalCube.MixType = EnumUtil.IntToEnum<eMixType>(mixIndex + 1);
                 animalCube.IsMainEvolution = true;
-                mainPos.x = (-240f + 60f * animalCube.CubePosition.x) / 480f;
-                mainPos.y = (180f - 60f * animalCube.CubePosition.y) / 480f;
+                mainPos.x = (GConst.ORGX + GConst.CUBEWIDTH * animalCube.CubePosition.x) / 480f;
+                mainPos.y = (GConst.ORGY - GConst.CUBEWIDTH * animalCube.CubePosition.y) / 480f;
                 this.EvolutionCount++;
                 if (aniType != eAnimalType.None)
                 {
@@ -2241,7 +2241,7 @@ public class CubeManager : MonoSingleton<CubeManager>
         AnimalCube animalCube = (AnimalCube)args;
         if (animalCube.AnimalObj != null)
         {
-            animalCube.AnimalObj.transform.localPosition = new Vector3(-240f + 60f * animalCube.CubePosition.x, 180f - 60f * animalCube.CubePosition.y);
+            animalCube.AnimalObj.transform.localPosition = new Vector3(GConst.ORGX + GConst.CUBEWIDTH * animalCube.CubePosition.x, GConst.ORGY - GConst.CUBEWIDTH * animalCube.CubePosition.y);
         }
         this.CompleteFallChangeStatus();
     }

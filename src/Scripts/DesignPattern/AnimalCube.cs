@@ -43,7 +43,7 @@ public class AnimalCube : BaseCube
                 SetAnimatorEnable(false);
                 MonoSingleton<CubeManager>.Inst.PeaInBoardCount++;
             }
-            AnimalObj.transform.localPosition = new Vector3(-240.0f + 60.0f * mCubePosition.x, 180.0f - 60.0f * mCubePosition.y);
+            AnimalObj.transform.localPosition = new Vector3(GConst.ORGX + GConst.CUBEWIDTH * mCubePosition.x, GConst.ORGY - GConst.CUBEWIDTH * mCubePosition.y);
         }
         else
         {
@@ -155,7 +155,7 @@ public class AnimalCube : BaseCube
         GameObject floorObj = MonoSingleton<CubeManager>.Inst.GetFloorObj(index);
         floorObj.transform.parent = MonoSingleton<CubeManager>.Inst.UI001Obj.transform;
         floorObj.transform.localScale = Vector3.one;
-        floorObj.transform.localPosition = new Vector3(-240.0f + 60.0f * mCubePosition.x, 180.0f - 60.0f * mCubePosition.y);
+        floorObj.transform.localPosition = new Vector3(GConst.ORGX + GConst.CUBEWIDTH * mCubePosition.x, GConst.ORGY - GConst.CUBEWIDTH * mCubePosition.y);
         UISprite floorSprite = floorObj.GetComponent<UISprite>();
         floorSprite.depth = GData.Inst.GetStageBlock(floorNo).Depth;
         floorSprite.spriteName = String.Format("floor{0:000}", floorNo);
@@ -235,11 +235,11 @@ public class AnimalCube : BaseCube
         {
             int createIndex = MonoSingleton<CubeManager>.Inst.ResetAnimalObj();
             MonoSingleton<CubeManager>.Inst.DestroyAnimalObj(createIndex);
-            MonoSingleton<CubeManager>.Inst.AddPortalEffect(mFloorAttributes.v2, new Vector3(-240.0f + 60.0f * mCubePosition.x, 180.0f - 60.0f * mCubePosition.y, 0f));
+            MonoSingleton<CubeManager>.Inst.AddPortalEffect(mFloorAttributes.v2, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * mCubePosition.x, GConst.ORGY - GConst.CUBEWIDTH * mCubePosition.y, 0f));
         }
         else if (kind == 2)
         {
-            MonoSingleton<CubeManager>.Inst.AddPeaPortal(mFloorAttributes.v2, new Vector3(-240.0f + 60.0f * mCubePosition.x, 180.0f - 60.0f * mCubePosition.y - 45.0f, 0f));
+            MonoSingleton<CubeManager>.Inst.AddPeaPortal(mFloorAttributes.v2, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * mCubePosition.x, GConst.ORGY - GConst.CUBEWIDTH * mCubePosition.y - 45.0f, 0f));
         }
         sPortalData pData = new sPortalData();
         pData.no = mFloorAttributes.v2;
@@ -1037,7 +1037,7 @@ public class AnimalCube : BaseCube
                 mCube.IsBeDestroy = true;
                 mCube.BeUseCount = 2;
                 MonoSingleton<CubeManager>.Inst.AddAnimalPool();
-                mCube.MixAnimation(((-240.0f + 60.0f * firstCube.CubePosition.x) / 480.0f), ((180.0f - 60.0f * firstCube.CubePosition.y) / 480.0f), 0.2f);
+                mCube.MixAnimation(((GConst.ORGX + GConst.CUBEWIDTH * firstCube.CubePosition.x) / 480.0f), ((GConst.ORGY - GConst.CUBEWIDTH * firstCube.CubePosition.y) / 480.0f), 0.2f);
             }
         }
         if (mixIndex >= 0 && mixIndex <= 11)
@@ -2043,8 +2043,8 @@ public class AnimalCube : BaseCube
                 AnimalCube mCube = MonoSingleton<CubeManager>.Inst.GetAnimalCube((int)shapeList[i].x, (int)shapeList[i].y);
                 if (mCube.ObjIndex != firstAnimalCube.ObjIndex)
                 {
-                    float objPosX = ((-240.0f + 60.0f * firstAnimalCube.CubePosition.x) / 480.0f);
-                    float objPosY = ((180.0f - 60.0f * firstAnimalCube.CubePosition.y) / 480.0f);
+                    float objPosX = ((GConst.ORGX + GConst.CUBEWIDTH * firstAnimalCube.CubePosition.x) / 480.0f);
+                    float objPosY = ((GConst.ORGY - GConst.CUBEWIDTH * firstAnimalCube.CubePosition.y) / 480.0f);
                     mCube.MixAnimation(objPosX, objPosY, 0.2f);
                 }
                 else
@@ -2788,7 +2788,7 @@ public class AnimalCube : BaseCube
     public void PlayBombEffect()
     {
         string effectName = "E008";
-        Vector3 pos = new Vector3(-240.0f + 60.0f * mCubePosition.x, 180.0f - 60.0f * mCubePosition.y);
+        Vector3 pos = new Vector3(GConst.ORGX + GConst.CUBEWIDTH * mCubePosition.x, GConst.ORGY - GConst.CUBEWIDTH * mCubePosition.y);
         Vector3 config = new Vector3(0.375f, 0.84375f);
         MonoSingleton<EffectManager>.Inst.SetITweenEffect("E043", MonoSingleton<CubeManager>.Inst.UI001Obj, pos, config);
 
@@ -2799,21 +2799,21 @@ public class AnimalCube : BaseCube
                 case eMixType.Mix9:
                     {
                         effectName = "E012";
-                        MonoSingleton<EffectManager>.Inst.SetEffect(effectName, MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * mCubePosition.x, 180.0f - 60.0f * mCubePosition.y));
+                        MonoSingleton<EffectManager>.Inst.SetEffect(effectName, MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * mCubePosition.x, GConst.ORGY - GConst.CUBEWIDTH * mCubePosition.y));
                         MonoSingleton<SoundManager>.Inst.PlayAudio(DOUBLETHREESOUND);
                         break;
                     }
                 case eMixType.Mix11:
                     {
                         effectName = "E011";
-                        MonoSingleton<EffectManager>.Inst.SetEffect(effectName, MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * mCubePosition.x, 180.0f - 60.0f * mCubePosition.y));
+                        MonoSingleton<EffectManager>.Inst.SetEffect(effectName, MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * mCubePosition.x, GConst.ORGY - GConst.CUBEWIDTH * mCubePosition.y));
                         MonoSingleton<SoundManager>.Inst.PlayAudio(FOURSOUND);
                         break;
                     }
                 case eMixType.Mix12:
                     {
                         effectName = "E010";
-                        MonoSingleton<EffectManager>.Inst.SetEffect(effectName, MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * mCubePosition.x, 180.0f - 60.0f * mCubePosition.y));
+                        MonoSingleton<EffectManager>.Inst.SetEffect(effectName, MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * mCubePosition.x, GConst.ORGY - GConst.CUBEWIDTH * mCubePosition.y));
                         MonoSingleton<SoundManager>.Inst.PlayAudio(FOURSOUND);
                         break;
                     }
@@ -2842,7 +2842,7 @@ public class AnimalCube : BaseCube
                 case eMixType.Mix16:
                     {
                         effectName = "E013";
-                        MonoSingleton<EffectManager>.Inst.SetEffect(effectName, MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * mCubePosition.x, 180.0f - 60.0f * mCubePosition.y));
+                        MonoSingleton<EffectManager>.Inst.SetEffect(effectName, MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * mCubePosition.x, GConst.ORGY - GConst.CUBEWIDTH * mCubePosition.y));
                         MonoSingleton<SoundManager>.Inst.PlayAudio(DOUBLETHREESOUND);
                         break;
                     }
@@ -2914,7 +2914,7 @@ public class AnimalCube : BaseCube
                         break;
                     }
             }
-            MonoSingleton<EffectManager>.Inst.SetEffect(effectName, MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * mCubePosition.x, 180.0f - 60.0f * mCubePosition.y));
+            MonoSingleton<EffectManager>.Inst.SetEffect(effectName, MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * mCubePosition.x, GConst.ORGY - GConst.CUBEWIDTH * mCubePosition.y));
         }
     }
 
@@ -2922,11 +2922,11 @@ public class AnimalCube : BaseCube
     {
         if (isHorizontal)
         {
-            MonoSingleton<EffectManager>.Inst.SetEffect("E010", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * pos.x, 180.0f - 60.0f * pos.y, 0f));
+            MonoSingleton<EffectManager>.Inst.SetEffect("E010", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * pos.x, GConst.ORGY - GConst.CUBEWIDTH * pos.y, 0f));
         }
         if (isVertical)
         {
-            MonoSingleton<EffectManager>.Inst.SetEffect("E011", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * pos.x, 180.0f - 60.0f * pos.y, 0f));
+            MonoSingleton<EffectManager>.Inst.SetEffect("E011", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * pos.x, GConst.ORGY - GConst.CUBEWIDTH * pos.y, 0f));
         }
 
         if (area >= 3)
@@ -2935,22 +2935,22 @@ public class AnimalCube : BaseCube
             {
                 if ((pos.y - 1) >= 0)
                 {
-                    MonoSingleton<EffectManager>.Inst.SetEffect("E010", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * pos.x, 180.0f - 60.0f * (pos.y - 1), 0f));
+                    MonoSingleton<EffectManager>.Inst.SetEffect("E010", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * pos.x, GConst.ORGY - GConst.CUBEWIDTH * (pos.y - 1), 0f));
                 }
                 if ((pos.y + 1) < GConst.BOARDSIZE)
                 {
-                    MonoSingleton<EffectManager>.Inst.SetEffect("E010", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * pos.x, 180.0f - 60.0f * (pos.y + 1), 0f));
+                    MonoSingleton<EffectManager>.Inst.SetEffect("E010", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * pos.x, GConst.ORGY - GConst.CUBEWIDTH * (pos.y + 1), 0f));
                 }
             }
             if (isVertical)
             {
                 if ((pos.x - 1) >= 0)
                 {
-                    MonoSingleton<EffectManager>.Inst.SetEffect("E011", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * (pos.x - 1), 180.0f - 60.0f * pos.y, 0f));
+                    MonoSingleton<EffectManager>.Inst.SetEffect("E011", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * (pos.x - 1), GConst.ORGY - GConst.CUBEWIDTH * pos.y, 0f));
                 }
                 if ((pos.x + 1) < GConst.BOARDSIZE)
                 {
-                    MonoSingleton<EffectManager>.Inst.SetEffect("E011", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * (pos.x + 1), 180.0f - 60.0f * pos.y, 0f));
+                    MonoSingleton<EffectManager>.Inst.SetEffect("E011", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * (pos.x + 1), GConst.ORGY - GConst.CUBEWIDTH * pos.y, 0f));
                 }
             }
         }
@@ -2961,22 +2961,22 @@ public class AnimalCube : BaseCube
             {
                 if ((pos.y - 2) >= 0)
                 {
-                    MonoSingleton<EffectManager>.Inst.SetEffect("E010", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * pos.x, 180.0f - 60.0f * (pos.y - 2), 0f));
+                    MonoSingleton<EffectManager>.Inst.SetEffect("E010", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * pos.x, GConst.ORGY - GConst.CUBEWIDTH * (pos.y - 2), 0f));
                 }
                 if ((pos.y + 2) < GConst.BOARDSIZE)
                 {
-                    MonoSingleton<EffectManager>.Inst.SetEffect("E010", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * pos.x, 180.0f - 60.0f * (pos.y + 2), 0f));
+                    MonoSingleton<EffectManager>.Inst.SetEffect("E010", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * pos.x, GConst.ORGY - GConst.CUBEWIDTH * (pos.y + 2), 0f));
                 }
             }
             if (isVertical)
             {
                 if ((pos.x - 2) >= 0)
                 {
-                    MonoSingleton<EffectManager>.Inst.SetEffect("E011", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * (pos.x - 2), 180.0f - 60.0f * pos.y, 0f));
+                    MonoSingleton<EffectManager>.Inst.SetEffect("E011", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * (pos.x - 2), GConst.ORGY - GConst.CUBEWIDTH * pos.y, 0f));
                 }
                 if ((pos.x + 2) < GConst.BOARDSIZE)
                 {
-                    MonoSingleton<EffectManager>.Inst.SetEffect("E011", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * (pos.x + 2), 180.0f - 60.0f * pos.y, 0f));
+                    MonoSingleton<EffectManager>.Inst.SetEffect("E011", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * (pos.x + 2), GConst.ORGY - GConst.CUBEWIDTH * pos.y, 0f));
                 }
             }
         }
@@ -3082,7 +3082,7 @@ public class AnimalCube : BaseCube
             }
             if (mFloorIndexList[0].Floor.Depth == 110)
             {
-                MonoSingleton<EffectManager>.Inst.SetEffect("E030", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(-240.0f + 60.0f * CubePosition.x, 180.0f - 60.0f * CubePosition.y));
+                MonoSingleton<EffectManager>.Inst.SetEffect("E030", MonoSingleton<CubeManager>.Inst.UI001Obj, new Vector3(GConst.ORGX + GConst.CUBEWIDTH * CubePosition.x, GConst.ORGY - GConst.CUBEWIDTH * CubePosition.y));
             }
             MonoSingleton<RoundManager>.Inst.CheckAchieveTarget(mFloorIndexList[0].Floor.FileNo, false);
             MonoSingleton<CubeManager>.Inst.DestroyFloorObj(mFloorIndexList[0].Index);
@@ -3255,7 +3255,7 @@ public class AnimalCube : BaseCube
                     ObjIndex = -1;
 
                     float speed = SPEED;
-                    fallCube.MoveToAnimation(((-240.0f + 60.0f * fallCube.CubePosition.x) / 480.0f), ((180.0f - 60.0f * fallCube.CubePosition.y) / 480.0f), easeType, MonoSingleton<CubeManager>.Inst.Self, "FallComplete", fallCube, speed);
+                    fallCube.MoveToAnimation(((GConst.ORGX + GConst.CUBEWIDTH * fallCube.CubePosition.x) / 480.0f), ((GConst.ORGY - GConst.CUBEWIDTH * fallCube.CubePosition.y) / 480.0f), easeType, MonoSingleton<CubeManager>.Inst.Self, "FallComplete", fallCube, speed);
                     break;
                 }
             case eFallKind.Portal:
@@ -3290,8 +3290,8 @@ public class AnimalCube : BaseCube
                         AnimalTransformer.Inst.MonkeyEnable(mCube.AnimalObj, mCube.IsMonkeyEnable);
                     }
                     mCube.IsBeDestroy = false;
-                    mCube.SetAnimalObjPositionX(-240.0f + 60.0f * mCube.CubePosition.x);
-                    mCube.SetAnimalObjPositionY(180.0f - 60.0f * mCube.CubePosition.y + 60.0f);
+                    mCube.SetAnimalObjPositionX(GConst.ORGX + GConst.CUBEWIDTH * mCube.CubePosition.x);
+                    mCube.SetAnimalObjPositionY(GConst.ORGY - GConst.CUBEWIDTH * mCube.CubePosition.y + 60.0f);
                     mCube.SetAnimatorEnable(false);
                     mCube.AnimalObj.transform.localScale = new Vector3(0.001f, 0.001f, 1f);
                     mCube.SetAnimalVisible(true);
@@ -3330,8 +3330,8 @@ public class AnimalCube : BaseCube
         MonoSingleton<CubeManager>.Inst.IsHaveFull = true;
         ResetCube(true);
         AddAnimalBtn();
-        SetAnimalObjPositionX(-240.0f + 60.0f * mCubePosition.x);
-        SetAnimalObjPositionY(180.0f - 60.0f * mCubePosition.y + 60f);
+        SetAnimalObjPositionX(GConst.ORGX + GConst.CUBEWIDTH * mCubePosition.x);
+        SetAnimalObjPositionY(GConst.ORGY - GConst.CUBEWIDTH * mCubePosition.y + 60f);
         float y = 0.125f;
         SetAnimatorEnable(false);
         AnimalObj.transform.localScale = new Vector3(0.001f, 0.001f, 1f);
