@@ -50,7 +50,7 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     private GameObject mThrowMonkey;
 
-    private Animator mThrowMonkyAnimator;
+    private Animator mThrowMonkeyAnimator;
 
     private Dictionary<int, GameObject> mAnimalObjDic = new Dictionary<int, GameObject>(81);
 
@@ -94,7 +94,7 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     private int mTempGroupIndex;
 
-    private CubeManager.eDoubleThreeShape mTempDoubleThreeSahpe;
+    private CubeManager.eDoubleThreeShape mTempDoubleThreeShape;
 
     private bool mIsThreeHorizontal;
 
@@ -550,7 +550,7 @@ public class CubeManager : MonoSingleton<CubeManager>
         this.mUIRootCamera = GameObject.Find("UI Root/Camera");
         this.mUI001 = GameObjectUtil.FindChildGameObjectByName(this.mUIRootCamera, "UI001");
         this.mThrowMonkey = GameObjectUtil.FindChildGameObjectByName(this.mUI001, "G01");
-        this.mThrowMonkyAnimator = this.mThrowMonkey.GetComponent<Animator>();
+        this.mThrowMonkeyAnimator = this.mThrowMonkey.GetComponent<Animator>();
         this.mOrgAnimalCube = Resources.Load("CoreObject/CommonCube");
         this.mOrgFloor = Resources.Load("CoreObject/FloorCube");
         this.mBonusAnimation = this.mUI001.GetComponent<Animator>();
@@ -1346,7 +1346,7 @@ public class CubeManager : MonoSingleton<CubeManager>
         this.IsUseItem = false;
     }
 
-    public void ChangCube(Vector2 pos)
+    public void ChangeCube(Vector2 pos)
     {
         AnimalCube animalCube = this.mAnimalObjAy[(int)Math.Truncate(pos.x + 0.5f), (int)Math.Truncate(pos.y + 0.5f)];
         this.AddPriorityCube(animalCube.GetObjIndex(), MonoSingleton<RoundManager>.Inst.ThrowCount);
@@ -1493,7 +1493,7 @@ public class CubeManager : MonoSingleton<CubeManager>
 
     public void MonkeyThrowAnimation()
     {
-        this.mThrowMonkyAnimator.CrossFade("UI001_monkey_throw", 0f);
+        this.mThrowMonkeyAnimator.CrossFade("UI001_monkey_throw", 0f);
     }
 
     public void ResetThrowCube()
@@ -1612,7 +1612,7 @@ public class CubeManager : MonoSingleton<CubeManager>
     public void ScaleToZeroComplete(object args)
     {
         ThrowCube throwCube = (ThrowCube)args;
-        throwCube.ItemChangCube_End();
+        throwCube.ItemChangeCube_End();
     }
 
     public void ScaleToOneComplete(object args)

@@ -56,7 +56,7 @@ public class AnimalBtn : MonoBehaviour
         if (!cm.IsCanBeThrow(pos)) { return; }
         rm.IncThrow();
         cm.MonkeyThrowAnimation();
-        cm.ChangCube(pos);
+        cm.ChangeCube(pos);
     }
 
     private void ResetItemBtn()

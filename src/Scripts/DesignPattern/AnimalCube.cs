@@ -593,7 +593,7 @@ public class AnimalCube : BaseCube
     {
         if (CompareShape(eShape.Horizontal_Five))
         {
-            SetShapAttribute(eShape.Horizontal_Five);
+            SetShapeAttribute(eShape.Horizontal_Five);
             AddScore(eEvolutionType.Monkey, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
@@ -602,7 +602,7 @@ public class AnimalCube : BaseCube
         }
         if (CompareShape(eShape.Vertical_Five))
         {
-            SetShapAttribute(eShape.Vertical_Five);
+            SetShapeAttribute(eShape.Vertical_Five);
             AddScore(eEvolutionType.Monkey, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
@@ -615,7 +615,7 @@ public class AnimalCube : BaseCube
     {
         if (CompareShape(eShape.Horizontal_Four))
         {
-            SetShapAttribute(eShape.Horizontal_Four);
+            SetShapeAttribute(eShape.Horizontal_Four);
             AddScore(eEvolutionType.Horizontal, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
@@ -624,7 +624,7 @@ public class AnimalCube : BaseCube
         }
         if (CompareShape(eShape.Vertical_Four))
         {
-            SetShapAttribute(eShape.Vertical_Four);
+            SetShapeAttribute(eShape.Vertical_Four);
             AddScore(eEvolutionType.Vertical, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
@@ -637,7 +637,7 @@ public class AnimalCube : BaseCube
     {
         if (CompareShape(eShape.LU))
         {
-            SetShapAttribute(eShape.LU);
+            SetShapeAttribute(eShape.LU);
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
@@ -646,7 +646,7 @@ public class AnimalCube : BaseCube
         }
         if (CompareShape(eShape.MU))
         {
-            SetShapAttribute(eShape.MU);
+            SetShapeAttribute(eShape.MU);
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
@@ -655,7 +655,7 @@ public class AnimalCube : BaseCube
         }
         if (CompareShape(eShape.RU))
         {
-            SetShapAttribute(eShape.RU);
+            SetShapeAttribute(eShape.RU);
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
@@ -664,7 +664,7 @@ public class AnimalCube : BaseCube
         }
         if (CompareShape(eShape.LM))
         {
-            SetShapAttribute(eShape.LM);
+            SetShapeAttribute(eShape.LM);
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
@@ -673,7 +673,7 @@ public class AnimalCube : BaseCube
         }
         if (CompareShape(eShape.MM))
         {
-            SetShapAttribute(eShape.MM);
+            SetShapeAttribute(eShape.MM);
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
@@ -682,7 +682,7 @@ public class AnimalCube : BaseCube
         }
         if (CompareShape(eShape.RM))
         {
-            SetShapAttribute(eShape.RM);
+            SetShapeAttribute(eShape.RM);
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
@@ -691,7 +691,7 @@ public class AnimalCube : BaseCube
         }
         if (CompareShape(eShape.LD))
         {
-            SetShapAttribute(eShape.LD);
+            SetShapeAttribute(eShape.LD);
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
@@ -700,7 +700,7 @@ public class AnimalCube : BaseCube
         }
         if (CompareShape(eShape.MD))
         {
-            SetShapAttribute(eShape.MD);
+            SetShapeAttribute(eShape.MD);
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
@@ -709,7 +709,7 @@ public class AnimalCube : BaseCube
         }
         if (CompareShape(eShape.RD))
         {
-            SetShapAttribute(eShape.RD);
+            SetShapeAttribute(eShape.RD);
             AddScore(eEvolutionType.Square, eMixType.none, eScoreType.EvoScore);
             MonoSingleton<CubeManager>.Inst.EvolutionCount++;
             MonoSingleton<CubeManager>.Inst.ComboCount++;
@@ -722,7 +722,7 @@ public class AnimalCube : BaseCube
     {
         if (CompareShape(eShape.Horizontal_Three))
         {
-            SetShapAttribute(eShape.Horizontal_Three);
+            SetShapeAttribute(eShape.Horizontal_Three);
             MonoSingleton<CubeManager>.Inst.ComboCount++;
             UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
@@ -731,7 +731,7 @@ public class AnimalCube : BaseCube
         }
         if (CompareShape(eShape.Vertical_Three))
         {
-            SetShapAttribute(eShape.Vertical_Three);
+            SetShapeAttribute(eShape.Vertical_Three);
             MonoSingleton<CubeManager>.Inst.ComboCount++;
             UI001 i001 = (UI001)MonoSingleton<UIManager>.Inst.GetUIComponent(UIType.UI001);
             i001.AddComboList(MonoSingleton<CubeManager>.Inst.ComboCount);
@@ -1895,7 +1895,7 @@ public class AnimalCube : BaseCube
         return index;
     }
 
-    private void SetShapAttribute(eShape shape)
+    private void SetShapeAttribute(eShape shape)
     {
         List<Vector2> shapeList = new List<Vector2>();
         GetShapeList(shape, ref shapeList);

@@ -75,7 +75,7 @@ public class ThrowCube : BaseCube
         }
     }
 
-    public void ItemChangCube_End()
+    public void ItemChangeCube_End()
     {
         RandomAnimalType();
         SetSprite();

@@ -407,13 +407,13 @@ public class RoundManager : MonoSingleton<RoundManager>
     /// <returns></returns>
     public bool IsPeaDangerRound()
     {
-        int peaThrese = (int)System.Math.Truncate(((float)mStageCondition.Condition.Value/3));
+        int peaThreshold = (int)System.Math.Truncate(((float)mStageCondition.Condition.Value/3));
 
         if (!IsPeaStage)
         {
             return false;
         }
-        if (RemainValue > peaThrese)
+        if (RemainValue > peaThreshold)
         {
             return false;
         }
