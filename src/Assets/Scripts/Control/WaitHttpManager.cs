@@ -38,20 +38,20 @@ public class WaitHttpManager : WelbeTec.DesignPattern.Singleton<WaitHttpManager>
 
 	
 	
-	public eHttpTimeout TimeOutStatue
+	public eHttpTimeout TimeOutStatus
 	{
         get;
         set;
 	}
 
 
-    public void SaveProtocal(string url, Dictionary<string, string> post, Protocol.OnWaitHttp waitHttp, bool isHash, bool isConnect)
+    public void SaveProtocol(string url, Dictionary<string, string> post, Protocol.OnWaitHttp waitHttp, bool isHash, bool isConnect)
     { 
         this.URL = url;
         this.Post = post;
         this.WaitHttp = waitHttp;
         this.IsHash = isHash;
         this.IsConnect = isConnect;
-		this.TimeOutStatue = eHttpTimeout.None;
+		this.TimeOutStatus = eHttpTimeout.None;
     }
 }

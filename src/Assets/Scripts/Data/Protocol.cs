@@ -92,7 +92,7 @@ public class Protocol : MonoSingleton<Protocol>
         if (isConnect)
         {
             Dictionary<string, string> postTemp = new Dictionary<string,string>(post);
-            WaitHttpManager.Inst.SaveProtocal(url, postTemp, waitHttp, isHash, isConnect);
+            WaitHttpManager.Inst.SaveProtocol(url, postTemp, waitHttp, isHash, isConnect);
             StartCoroutine(CheckNetworkDisconnect(www, url, postTemp, waitHttp, isHash));
         }
 
@@ -104,12 +104,12 @@ public class Protocol : MonoSingleton<Protocol>
         UIManager.Inst.OpenUI((int)eUIKind.Waiting);
         yield return new WaitForSeconds(10);
 
-        D.Log("CheckNetworkDisconnect:{0}", WaitHttpManager.Inst.TimeOutStatue);
-        if (WaitHttpManager.Inst.TimeOutStatue == eHttpTimeout.NotConnect)
+        D.Log("CheckNetworkDisconnect:{0}", WaitHttpManager.Inst.TimeOutStatus);
+        if (WaitHttpManager.Inst.TimeOutStatus == eHttpTimeout.NotConnect)
         {
-            WaitHttpManager.Inst.TimeOutStatue = eHttpTimeout.Timeout;       
+            WaitHttpManager.Inst.TimeOutStatus = eHttpTimeout.Timeout;       
         }
-        else if (WaitHttpManager.Inst.TimeOutStatue == eHttpTimeout.NotTimeout)
+        else if (WaitHttpManager.Inst.TimeOutStatus == eHttpTimeout.NotTimeout)
         {
             yield break;
         }
@@ -158,7 +158,7 @@ public class Protocol : MonoSingleton<Protocol>
         {
             if (WaitHttpManager.Inst.IsConnect)
             {
-                WaitHttpManager.Inst.TimeOutStatue = eHttpTimeout.NotTimeout;
+                WaitHttpManager.Inst.TimeOutStatus = eHttpTimeout.NotTimeout;
                 D.Log("checkResponse: not time out");
                 UIManager.Inst.CloseUI((int)eUIKind.Waiting);
             }
@@ -202,7 +202,7 @@ public class Protocol : MonoSingleton<Protocol>
             {
                 if (WaitHttpManager.Inst.IsConnect)
                 {
-                    WaitHttpManager.Inst.TimeOutStatue = eHttpTimeout.Timeout;
+                    WaitHttpManager.Inst.TimeOutStatus = eHttpTimeout.Timeout;
                     D.Log("is not timeout but error");
                 }
             }
@@ -964,7 +964,7 @@ public class Protocol : MonoSingleton<Protocol>
 
                 GameDataManager.Inst.Save();
 
-                GMessage.Inst.ShowCentralMsg(214, DoStageControlEvet, true);
+                GMessage.Inst.ShowCentralMsg(214, DoStageControlEvt, true);
 
                 if (GPlayer.Inst.TMoney != res.MoneyRes.TM || GPlayer.Inst.VMoney != res.MoneyRes.VM)
                 {
@@ -978,7 +978,7 @@ public class Protocol : MonoSingleton<Protocol>
         }
     }
 
-    void DoStageControlEvet()
+    void DoStageControlEvt()
     {
         if (UIManager.Inst.IsUIVisible((int)eUIKind.Stage))
         {

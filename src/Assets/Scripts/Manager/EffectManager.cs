@@ -20,7 +20,7 @@ public class EffectManager : MonoSingleton<EffectManager>
 	private List<ParticleSystem> mLoopList = new List<ParticleSystem>();
 
 	private List<GameObject> mITweenList = new List<GameObject>();
-	private Dictionary<string, List<int>> mIdleITweenEfftectIndex = new Dictionary<string, List<int>>();
+	private Dictionary<string, List<int>> mIdleITweenEffectIndex = new Dictionary<string, List<int>>();
 
 	private void Update()
 	{
@@ -187,7 +187,7 @@ public class EffectManager : MonoSingleton<EffectManager>
 			UnityEngine.Object.Destroy(mITweenList[i]);
 		}
 		mITweenList.Clear();
-		mIdleITweenEfftectIndex.Clear();
+		mIdleITweenEffectIndex.Clear();
 	}
 
 	private void ITweenEffectMoveComplete(object args)
@@ -195,11 +195,11 @@ public class EffectManager : MonoSingleton<EffectManager>
 		int index = System.Convert.ToInt32(args);
 		mITweenList[index].SetActive(false);
 		string _Name = mITweenList[index].name;
-		if(!mIdleITweenEfftectIndex.ContainsKey(_Name))
+		if(!mIdleITweenEffectIndex.ContainsKey(_Name))
 		{
-			mIdleITweenEfftectIndex.Add(_Name, new List<int>());
+			mIdleITweenEffectIndex.Add(_Name, new List<int>());
 		}
-		mIdleITweenEfftectIndex[_Name].Add(index);
+		mIdleITweenEffectIndex[_Name].Add(index);
 	}
 
 	public void SetEffectPosition(string fileName, Vector3 position)
@@ -228,10 +228,10 @@ public class EffectManager : MonoSingleton<EffectManager>
 
 	private int FindUsingITweenEffect(string fileName)
 	{
-		if(!mIdleITweenEfftectIndex.ContainsKey(fileName)) return -1;
-		if(mIdleITweenEfftectIndex[fileName].Count == 0) return -1;
-		int _Index = mIdleITweenEfftectIndex[fileName][0];
-		mIdleITweenEfftectIndex[fileName].RemoveAt(0);
+		if(!mIdleITweenEffectIndex.ContainsKey(fileName)) return -1;
+		if(mIdleITweenEffectIndex[fileName].Count == 0) return -1;
+		int _Index = mIdleITweenEffectIndex[fileName][0];
+		mIdleITweenEffectIndex[fileName].RemoveAt(0);
 		return _Index;
 	}
 

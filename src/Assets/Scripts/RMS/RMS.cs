@@ -448,7 +448,7 @@ public class RMS : Singleton<RMS>
 	/// </summary>
 	/// <returns><c>true</c>, if resource exsist was checked, <c>false</c> otherwise.</returns>
 	/// <param name="name">Name.</param>
-	public bool CheckResourceExsist(string name){
+	public bool CheckResourceExist(string name){
 		LoadType loadType = RMSGlobal.GetLoadType();
 		string reStr = string.Empty;
 		switch(loadType){
