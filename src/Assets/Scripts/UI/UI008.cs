@@ -510,10 +510,10 @@ public class UI008 : BaseUI
 	Vector3[] GetBoatMovePoint(int stageNO)
 	{
 		int stageIndex = GetStageIndex(stageNO);
-		int nodeLeng = PathAy[stageIndex].Length;
+		int nodeLength = PathAy[stageIndex].Length;
 		ushort mapIndex = (ushort)(stageNOChangeMapNO(mBoatStageNO) - 1);
-		Vector3[] path = new Vector3[nodeLeng];
-		for(int i=0;i<nodeLeng;i++)
+		Vector3[] path = new Vector3[nodeLength];
+		for(int i=0;i<nodeLength;i++)
 		{
 			float tmpY = PathAy[stageIndex][i][1] + mScrollViewObj.transform.localPosition.y + mMapList[mapIndex].transform.localPosition.y ;
 			path[i] = new Vector3(PathAy[stageIndex][i][0]/480f,tmpY/480f);

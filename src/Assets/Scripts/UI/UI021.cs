@@ -162,7 +162,7 @@ public class UI021 : BaseUI
 
                 Singleton<GPlayer>.Inst.DecMoney((uint)(mPrize * mItemNum));
 
-                Singleton<GMessage>.Inst.ShowCentralMsg(214, new System.Action(DoStageControlEvet),true);
+                Singleton<GMessage>.Inst.ShowCentralMsg(214, new System.Action(DoStageControlEvt),true);
                 Singleton<GameDataManager>.Inst.Save();
             }
             else
@@ -182,7 +182,7 @@ public class UI021 : BaseUI
     /// <summary>
     /// 是否能夠繼續動畫
     /// </summary>
-    private void DoStageControlEvet()
+    private void DoStageControlEvt()
     {
         if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UIManager.UIPanel.UI_INFO))   //是否顯示 info 介面
         {

@@ -144,7 +144,7 @@ public class UI025 : BaseUI
                 MonoSingleton<UIManager>.Inst.OpenUI((int)UIManager.UIPanel.UI_SHOP);
 
                 //重啟計時
-                MonoSingleton<UIManager>.Inst.SetUIColseEvt((int)UIManager.UIPanel.UI_SHOP, RestartTime);
+                MonoSingleton<UIManager>.Inst.SetUICloseEvt((int)UIManager.UIPanel.UI_SHOP, RestartTime);
             }
         }
     }

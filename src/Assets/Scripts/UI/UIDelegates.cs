@@ -1,5 +1,5 @@
 /// <summary>
-/// 介面關閉時的回呼 (BaseUI.CloseEvt / UIManager.SetUIColseEvt)
+/// 介面關閉時的回呼 (BaseUI.CloseEvt / UIManager.SetUICloseEvt)
 /// </summary>
 public delegate void UIFunction();
 

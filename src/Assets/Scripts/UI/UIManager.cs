@@ -12,7 +12,7 @@ using WelbeTec.DesignPattern;
 ///         OpenUI
 ///         LoadUI
 ///         DestroyUI
-///         SetUIColseEvt
+///         SetUICloseEvt
 ///     NewHandEffect
 /// </summary>
 public class UIManager : MonoSingleton<UIManager>
@@ -110,8 +110,8 @@ public class UIManager : MonoSingleton<UIManager>
     /// <param name="y"></param>
     private void ChangeCubeToXY(int indx, int indy, out float x, out float y)
     {
-        x = -240 + 60 * indx;
-        y = 180 - 60 * indy;
+        x = GConst.ORGX + GConst.CUBEWIDTH * indx;
+        y = GConst.ORGY - GConst.CUBEWIDTH * indy;
     }
     #endregion
 
@@ -198,7 +198,7 @@ public class UIManager : MonoSingleton<UIManager>
     /// <summary>
     /// 设置UI关闭时的回调
     /// </summary>
-    public void SetUIColseEvt(int index, UIFunction closeEvt)
+    public void SetUICloseEvt(int index, UIFunction closeEvt)
     {
         if (this.mComAy.ContainsKey(index))
         {
