@@ -60,7 +60,7 @@ public class GPlayer : Singleton<GPlayer>
     /// <summary>
     /// 是否有變動到資料
     /// </summary>
-    public bool IsUpdataToServer
+    public bool IsUpdateToServer
     {
         get;
         set;
@@ -466,7 +466,7 @@ public class GPlayer : Singleton<GPlayer>
         ss.Score = score;
         ss.Date = System.DateTime.Now;
         mTempScoreList.Add(ss);
-        IsUpdataToServer = true;
+        IsUpdateToServer = true;
     }
 
     /// <summary>

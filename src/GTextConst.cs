@@ -108,13 +108,13 @@ public class GTextConst : Singleton<GTextConst>
     /// <summary>
     /// 根據編號設定多語言文字
     /// </summary>
-    /// <param name="namePathe"></param>
+    /// <param name="namePath"></param>
     /// <param name="No"></param>
     /// <param name="args"></param>
     /// <returns></returns>
-    public UILabel LabelText(string namePathe, uint No, params object[] args)
+    public UILabel LabelText(string namePath, uint No, params object[] args)
     {
-        UILabel tlabel = ComponentUtil.GetComponent<UILabel>(namePathe);
+        UILabel tlabel = ComponentUtil.GetComponent<UILabel>(namePath);
         if (tlabel)
         {
             tlabel.text = GTextConst.Inst[No, args];
@@ -124,12 +124,12 @@ public class GTextConst : Singleton<GTextConst>
     /// <summary>
     /// 設定單一文字Label
     /// </summary>
-    /// <param name="namePathe"></param>
+    /// <param name="namePath"></param>
     /// <param name="Content"></param>
     /// <returns></returns>
-    public UILabel LabelText(string namePathe, string Content)
+    public UILabel LabelText(string namePath, string Content)
     {
-        UILabel tlabel = ComponentUtil.GetComponent<UILabel>(namePathe);
+        UILabel tlabel = ComponentUtil.GetComponent<UILabel>(namePath);
         if (tlabel)
         {
             tlabel.text = Content;

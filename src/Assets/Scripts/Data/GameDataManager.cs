@@ -164,12 +164,12 @@ public class GameDataManager : Singleton<GameDataManager>
 
                         if (GameTempData.Money != 0)
                         {
-                            GPlayer.Inst.IsUpdataToServer = true;
+                            GPlayer.Inst.IsUpdateToServer = true;
                         }
 
                         if (GameTempData.WaitPowerNum > 0)
                         {
-                            GPlayer.Inst.IsUpdataToServer = true;
+                            GPlayer.Inst.IsUpdateToServer = true;
                         }
                         if (GameTempData.StageAy != null)
                         {
@@ -177,7 +177,7 @@ public class GameDataManager : Singleton<GameDataManager>
                             {
                                 GPlayer.Inst.AddTempScore(GameTempData.StageAy[i]);
                             }
-                            GPlayer.Inst.IsUpdataToServer = true;
+                            GPlayer.Inst.IsUpdateToServer = true;
                         }
 
                     }

@@ -595,7 +595,7 @@ public class Protocol : MonoSingleton<Protocol>
 
     public void SendUpdateData()
     {
-        if (!GPlayer.Inst.IsUpdataToServer) return;
+        if (!GPlayer.Inst.IsUpdateToServer) return;
 
         sStartResult pd;
         pd.Power = GPlayer.Inst.Power;
@@ -610,7 +610,7 @@ public class Protocol : MonoSingleton<Protocol>
         mPostDic.Add("ScoreList", JsonConvert.SerializeObject(scoreAry));
         mPostDic.Add("TM", GPlayer.Inst.TempMoney.ToString());
         if (POST(PostUrl("UpdateData"), mPostDic, WaitUpdateDataRequest,true,true) != null)
-            GPlayer.Inst.IsUpdataToServer = false;
+            GPlayer.Inst.IsUpdateToServer = false;
     }
 
     IEnumerator WaitUpdateDataRequest(WWW www)
@@ -869,7 +869,7 @@ public class Protocol : MonoSingleton<Protocol>
         if (res == null)
         {
             GPlayer.Inst.TempPower++;
-            GPlayer.Inst.IsUpdataToServer = true;
+            GPlayer.Inst.IsUpdateToServer = true;
         }
     }
 

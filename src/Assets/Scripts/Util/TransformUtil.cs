@@ -4,7 +4,7 @@ public static class TransformUtil
 {
     #region 设置父物件，Local坐标
 
-    public static void SetTranformLocal(this Transform t, Transform o)
+    public static void SetTransformLocal(this Transform t, Transform o)
     {
         t.SetLocalPositionX(o.transform.localPosition.x);
         t.SetLocalPositionY(o.transform.localPosition.y);
