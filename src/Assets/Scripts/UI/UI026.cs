@@ -64,7 +64,7 @@ public class UI026 : BaseUI
 
             if(Singleton<AnimalBoard>.Inst.IsBossStage)
             {
-                MonoSingleton<SoundManager>.Inst.PlayBGM((ushort)SoundManager.eMUSIC.BOSS  ); //BOSS
+                MonoSingleton<SoundManager>.Inst.PlayBGM((int)SoundManager.eMUSIC.BOSS); //BOSS
             }
         }
         else

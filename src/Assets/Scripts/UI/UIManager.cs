@@ -479,7 +479,7 @@ public class UIManager : MonoSingleton<UIManager>
         this.OpenUI(25);
         (this.mComAy[25] as UI025).SetStageNo(stageNo);
     }
-    //打开使用SP道具界面
+    //打开落敗界面
     public void OpenUI026(ushort stageNo)
     {
         this.OpenUI(26);
