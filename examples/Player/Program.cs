@@ -14,6 +14,8 @@ public static class Program
     {
         Console.OutputEncoding = Encoding.UTF8;
         GameObject uiRoot = new GameObject("UI Root");
+        // NGUI's UIRoot scales itself so that the 960-pixel-high screen is 2 units high: the code's world moves count in those units
+        uiRoot.transform.localScale = new Vector3(1f / 480f, 1f / 480f, 1f);
         GameObject uiCamera = new GameObject("Camera");
         uiCamera.transform.parent = uiRoot.transform;
         uiCamera.AddComponent<UICamera>();

@@ -95,6 +95,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AThrowOntoATopRowCellThatARefillFilledTakesEffect()
+        {
+            using var server = new ServerRun();
+            var player = new PlayerRun(server.Port, "play-refill");
+            player.Env["GAME_RANDOM_SEED"] = "1";
+            File.WriteAllText(Path.Combine(player.DataDir, "FHData.dat"), Save);
+            // two threes clear cells of columns 0 and 2; the refill drops its new animal cube89 into the top-left cell (0, 0)
+            string output = player.Play(Start.Concat(Round("cube21", "cube45", "cube28"))
+                .Concat(new[] { "tap UI001/cube89", "wait 2", "quit" }).ToArray());
+            Assert.Contains("+ UI001/L02 \"240\"", output);
+            Assert.Contains("+ UI001/S04", After(output, "tap UI001/cube89").Split("> wait")[0]);
+        }
+
+        [Fact]
         public void ThrowsDrawEachAnimalOfAnEvenMix()
         {
             using var server = new ServerRun();
